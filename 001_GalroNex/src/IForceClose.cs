@@ -1,0 +1,14 @@
+using System.Net.Sockets;
+using CllWrapper;
+using CalvoTor;
+
+namespace GalroNex
+{
+  /// <summary>
+  /// Implemented by objects that must be closable on demand.
+  /// </summary>
+  public interface IForceClose
+  {
+    void ForceClose();
+  }
+}

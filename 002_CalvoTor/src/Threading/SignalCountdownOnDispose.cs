@@ -1,0 +1,23 @@
+using System;
+
+namespace CalvoTor.Threading
+{
+    public class SignalCountdownOnDispose : IDisposable
+    {
+        private CountdownEventHelper theSemaphore;
+        public bool DoSignalOnDispose { get; set; }
+
+        public SignalCountdownOnDispose( CountdownEventHelper lockMe )
+        {
+            theSemaphore = lockMe;
+            DoSignalOnDispose = true;
+        }
+
+        public void Dispose()
+        {
+            if (DoSignalOnDispose)
+                theSemaphore.Signal();
+            theSemaphore = null;
+        }
+    }
+}

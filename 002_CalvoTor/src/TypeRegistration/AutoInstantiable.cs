@@ -1,0 +1,10 @@
+namespace CalvoTor.TypeRegistration
+{
+    /// <summary>
+    /// GetKey returns the key this type is registered under.
+    /// </summary>
+    public interface AutoInstantiable<K>
+    {
+        K GetKey();
+    }
+}

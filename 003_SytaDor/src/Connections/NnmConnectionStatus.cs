@@ -1,0 +1,7 @@
+namespace SytaDor.Connections
+{
+    /// <summary>
+    /// Callback carrying only the sender; the new status has to be read from the sender itself.
+    /// </summary>
+    public delegate void NnmConnectionStatus(object sender);
+}
