@@ -1,6 +1,6 @@
 using System.Net.Sockets;
 using CllWrapper;
-using CalvoTor;
+using Trident;
 
 namespace GalroNex
 {

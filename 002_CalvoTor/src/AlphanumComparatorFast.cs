@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-namespace CalvoTor
+namespace Trident
 {
 	/// <summary>
 	/// Orders strings by splitting each into runs of digits and runs of non-digits and comparing

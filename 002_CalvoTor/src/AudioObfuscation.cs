@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 
-namespace CalvoTor
+namespace Trident
 {
 	/// <summary>
 	/// Both overloads rebuild 49 bits: six whole bytes plus one more bit. Both tables hold 49

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using System.Xml.Xsl;
 
 
-namespace CalvoTor
+namespace Trident
 {
     /// <summary>
     /// Static helpers for the wire format. ProcType picks the byte order where it is a parameter,

@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 
-namespace CalvoTor
+namespace Trident
 {
     /// <summary>
     /// Contains miscellaneous date/time utilities.

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
 using JetBrains.Annotations;
-using CalvoTor.Threading;
+using Trident.Threading;
 
-namespace CalvoTor
+namespace Trident
 {
     /// <summary>
     /// Singleton that queues messages and writes them from one background thread, so callers never

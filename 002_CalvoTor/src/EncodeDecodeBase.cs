@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-namespace CalvoTor
+namespace Trident
 {
 	public abstract class EncodeDecodeBase
 	{

@@ -10,7 +10,7 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Runtime.ExceptionServices;
 
-namespace CalvoTor
+namespace Trident
 {
     /// <summary>
     /// This class encapsulates the actions of storing program error information in a string, or transmitting it

@@ -3,7 +3,7 @@ using System.Reflection;
 using System.Xml.Serialization;
 using System.Collections;
 
-namespace CalvoTor
+namespace Trident
 {    
 	#region FieldValidationRangeValidator Class
 	

@@ -1,7 +1,7 @@
 using System.Xml.Serialization;
 using System.Text;
 
-namespace CalvoTor
+namespace Trident
 { 
 	#region FieldValidationRule Class
 	

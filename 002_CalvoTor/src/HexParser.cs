@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Text;
 
-namespace CalvoTor
+namespace Trident
 {
     public static class HexParser
     {

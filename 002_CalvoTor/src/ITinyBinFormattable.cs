@@ -1,6 +1,6 @@
 using System.IO;
 
-namespace CalvoTor
+namespace Trident
 {
     /// <summary>
     /// Compact binary round-trip for a type. The three TinyDeseralize overloads are expected to

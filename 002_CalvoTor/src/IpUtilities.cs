@@ -6,10 +6,10 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.IO;
-using CalvoTor.Streams;
+using Trident.Streams;
 using System.Net.NetworkInformation;
 
-namespace CalvoTor
+namespace Trident
 {
     public static class IpUtilities
     {

@@ -1,4 +1,4 @@
-namespace CalvoTor
+namespace Trident
 {
     /// <summary>
     /// Byte order used by ByteShift buffer reads and writes.

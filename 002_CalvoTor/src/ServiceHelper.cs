@@ -1,4 +1,4 @@
-namespace CalvoTor
+namespace Trident
 {
     using System;
     using System.Collections;

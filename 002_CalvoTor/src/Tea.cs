@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-namespace CalvoTor
+namespace Trident
 {
     /// <summary>
     /// Block cipher on 64-bit blocks with a 128-bit key made of four uints and a configurable

@@ -8,12 +8,12 @@ using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
-using CalvoTor.Threading;  // for the lock wrapper classes
+using Trident.Threading;  // for the lock wrapper classes
 using System.ServiceProcess;
 using System.ServiceProcess.Design;
 
 
-namespace CalvoTor {
+namespace Trident {
     public static class TridentConvert {
 
         // Speed Conversions

@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.IO;
-using CalvoTor.Threading;
+using Trident.Threading;
 
-namespace CalvoTor
+namespace Trident
 {
     /// <summary>
     /// Provides OS-independent access to the Firewall.  Works with the XP-style and

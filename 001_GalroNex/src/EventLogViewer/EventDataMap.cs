@@ -8,7 +8,7 @@ using SytaDor.EventLog;
 using SytaDor.Series;
 using System.ComponentModel;
 using System.Windows.Forms;
-using CalvoTor;
+using Trident;
 
 namespace GalroNex.EventLogViewer
 {
@@ -205,13 +205,13 @@ namespace GalroNex.EventLogViewer
                     description = "EXPANDER";
                     break;
                 case EVENT_DATA_COLUMNS.COL_TIMESTAMP:
-                    description = CalvoTor.Translator.Lang.GetString("@EventDataColumnsEnum_KEY_1");
+                    description = Translator.Lang.GetString("@EventDataColumnsEnum_KEY_1");
                     break;
                 case EVENT_DATA_COLUMNS.COL_EVENTTYPE:
-                    description = CalvoTor.Translator.Lang.GetString("@EventDataColumnsEnum_KEY_2");
+                    description = Translator.Lang.GetString("@EventDataColumnsEnum_KEY_2");
                     break;
                 case EVENT_DATA_COLUMNS.COL_DETAILS:
-                    description = CalvoTor.Translator.Lang.GetString("@EventDataColumnsEnum_KEY_3");
+                    description = Translator.Lang.GetString("@EventDataColumnsEnum_KEY_3");
                     break;
                 default:
                     description = string.Empty;
@@ -539,7 +539,7 @@ namespace GalroNex.EventLogViewer
             broadcastSortingStarted();
             // Insertion sort keeps equal keys in their existing order, and OrigIndex breaks ties
             // as well.
-            CalvoTor.SortAlgorithms.InsertionSort(itemList);
+            Trident.SortAlgorithms.InsertionSort(itemList);
             broadcastSortingCompleted();
         }
 
@@ -654,7 +654,7 @@ namespace GalroNex.EventLogViewer
         {
             // Events without a title fall back to a translated placeholder string so the key is
             // never null.
-            string retVal = CalvoTor.Translator.Lang.GetString("@EventDataMapByEventType_Key_1");
+            string retVal = Translator.Lang.GetString("@EventDataMapByEventType_Key_1");
             if ((ne != null) && (ne.Title != null))
             {
                 retVal = ne.Title;

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using CalvoTor;
+using Trident;
 
 namespace GalroNex.Sorting
 {

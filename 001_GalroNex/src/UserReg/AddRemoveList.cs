@@ -11,7 +11,7 @@ using GalroNex.UserReg.Restrict;
 using GalroNex.UserReg.Restrict.Contexts;
 using SytaDor;
 using SytaDor.Util;
-using CalvoTor;
+using Trident;
 
 namespace GalroNex.UserReg
 {

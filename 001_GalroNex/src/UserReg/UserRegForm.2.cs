@@ -6,7 +6,7 @@ using System.Text;
 using System.Windows.Forms;
 using SytaDor;
 using Translator;
-using CalvoTor;
+using Trident;
 
 namespace GalroNex.UserReg
 {

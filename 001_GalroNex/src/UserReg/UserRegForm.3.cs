@@ -9,7 +9,7 @@ using SytaDor;
 using Trident.Diag;
 using GalroNex.BonusTreesNet;
 using Trident.Logging;
-using CalvoTor;
+using Trident;
 
 namespace GalroNex.UserReg
 {

@@ -9,8 +9,7 @@ namespace GalroNex.UserReg {
     using System.Resources;
     using System.Runtime.CompilerServices;
     using System.Windows.Forms;
-    using CalvoTor;
-    using CalvoTor.Core;
+    using Trident;
     using System.Drawing.Drawing2D;
 
     public partial class UserRegForm : Form, IForceClose, IUploadDownload {

@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using CalvoTor.Threading;
+using Trident.Threading;
 using System.Threading;
 using System.Xml.Serialization;
-using CalvoTor.Streams;
+using Trident.Streams;
 using System.Xml.Schema;
 
-namespace CalvoTor.Config
+namespace Trident.Config
 {
 	public partial class GenericConfigBase : EncodeDecodeBase, INotifyPropertyChanged, IXmlSerializable, Streamable
 	{

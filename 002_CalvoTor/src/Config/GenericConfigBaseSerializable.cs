@@ -6,10 +6,10 @@ using System.Linq;
 using System.Text;
 using System.Xml.Serialization;
 using System.Threading;
-using CalvoTor.Streams;
-using CalvoTor.Threading;
+using Trident.Streams;
+using Trident.Threading;
 
-namespace CalvoTor.Config
+namespace Trident.Config
 {
 	public partial class GenericConfigBase : INotifyPropertyChanged, IXmlSerializable, Streamable
 	{

@@ -7,10 +7,10 @@ using System.Xml;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 using System.Collections;
-using CalvoTor.Streams;
-using CalvoTor.Threading;
+using Trident.Streams;
+using Trident.Threading;
 
-namespace CalvoTor.Config
+namespace Trident.Config
 {
 	public partial class GenericConfigBase : EncodeDecodeBase, INotifyPropertyChanged, IXmlSerializable, Streamable
 	{

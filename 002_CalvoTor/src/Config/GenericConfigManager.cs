@@ -4,9 +4,9 @@ using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Xml;
-using CalvoTor.Threading;
+using Trident.Threading;
 
-namespace CalvoTor.Config
+namespace Trident.Config
 {
     /// <summary>
     /// Base for a per-product settings singleton. MANAGER is the concrete subclass, so GetInstance

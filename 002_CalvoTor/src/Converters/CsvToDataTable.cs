@@ -5,7 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 
-namespace CalvoTor.Converters
+namespace Trident.Converters
 {
     /// <summary>
     /// Converts CSV into a DataTable
@@ -200,14 +200,14 @@ namespace CalvoTor.Converters
                         continue;
                     }
 
-                    int countOfLeadingQuotes = RalvotorConvert.CountAtBeginning(part, '"');
+                    int countOfLeadingQuotes = TridentConvert.CountAtBeginning(part, '"');
                     // An even run of leading quotes, such as ""x, does not open a quoted field.
                     if ((countOfLeadingQuotes & 0x01/* is odd */) == 0x01)
                     {
                         quoteStateChanged = true;
                         // start of quoted string
 
-                        int countOfTrailingQuotes = RalvotorConvert.CountAtEnd(part, '"');
+                        int countOfTrailingQuotes = TridentConvert.CountAtEnd(part, '"');
                         if ((countOfTrailingQuotes & 0x01/* is odd */) == 0x01)
                         {
                             // full quoted string
@@ -231,7 +231,7 @@ namespace CalvoTor.Converters
                         continue;
                     }
 
-                    int countOfTrailingQuotesPart1 = RalvotorConvert.CountAtEnd(part, '"');
+                    int countOfTrailingQuotesPart1 = TridentConvert.CountAtEnd(part, '"');
                     if ((countOfTrailingQuotesPart1 & 0x01/* is odd */) == 0x01)
                     {
                         // in a quoted string (shouldnt happen)
@@ -250,7 +250,7 @@ namespace CalvoTor.Converters
                 {
                     // in quoted string already
 
-                    int countOfTrailingQuotesPart2 = RalvotorConvert.CountAtEnd(part, '"');
+                    int countOfTrailingQuotesPart2 = TridentConvert.CountAtEnd(part, '"');
                     if ((countOfTrailingQuotesPart2 & 0x01/* is odd */) == 0x00)
                     {
                         // no ending quote on this part

@@ -2,7 +2,7 @@ using System.Data;
 using System.Linq;
 using System.Text;
 
-namespace CalvoTor.Converters
+namespace Trident.Converters
 {
     /// <summary>
     /// Extension methods over DataTableToCsv.

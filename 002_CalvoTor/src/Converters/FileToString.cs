@@ -1,6 +1,6 @@
 using System.IO;
 
-namespace CalvoTor.Converters
+namespace Trident.Converters
 {
     /// <summary>
     /// Converts file content into a string

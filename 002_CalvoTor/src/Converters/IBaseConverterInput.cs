@@ -1,4 +1,4 @@
-namespace CalvoTor.Converters
+namespace Trident.Converters
 {
     /// <summary>
     /// Receives the value a converter will read from.

@@ -1,4 +1,4 @@
-namespace CalvoTor.Converters
+namespace Trident.Converters
 {
     /// <summary>
     /// Produces the converted result from the source that was set.

@@ -1,7 +1,7 @@
 using System.IO;
 using System.Text;
 
-namespace CalvoTor.Converters
+namespace Trident.Converters
 {
     /// <summary>
     /// Converts a string into file content

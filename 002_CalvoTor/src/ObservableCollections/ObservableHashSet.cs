@@ -1,4 +1,4 @@
-namespace CalvoTor.ObservableCollections
+namespace Trident.ObservableCollections
 {
     using System.Collections;
     using System.Collections.Generic;

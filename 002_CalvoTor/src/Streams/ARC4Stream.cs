@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 
-namespace CalvoTor.Streams
+namespace Trident.Streams
 {
     /// <summary>
     /// Represents an RC4 key stream that uses a MemoryStream as its input, defining a stream cypher

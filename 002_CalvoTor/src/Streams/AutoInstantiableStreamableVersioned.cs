@@ -1,4 +1,4 @@
-namespace CalvoTor.Streams
+namespace Trident.Streams
 {
     using System.IO;
     using TypeRegistration;

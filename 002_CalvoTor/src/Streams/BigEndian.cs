@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 
-namespace CalvoTor.Streams
+namespace Trident.Streams
 {
 	#region BigEndian class
 	/// <summary>

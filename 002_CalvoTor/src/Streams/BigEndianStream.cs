@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-namespace CalvoTor.Streams
+namespace Trident.Streams
 {
     /// <summary>
     /// Wrapper class for stream, reads/writes big endian data types

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-namespace CalvoTor.Streams
+namespace Trident.Streams
 {
     public class Crc16CCITTStream : NullStream
     {

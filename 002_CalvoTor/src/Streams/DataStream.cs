@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text;
 using System.IO;
 
-namespace CalvoTor.Streams {
+namespace Trident.Streams {
 	/// <summary>
 	/// Base for the byte-order-specific readers and writers. Each read(out T) must consume exactly
 	/// the bytes that the matching write(T) emits, in the same order, or every later field shifts.

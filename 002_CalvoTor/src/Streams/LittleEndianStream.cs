@@ -1,6 +1,6 @@
 using System.IO;
 
-namespace CalvoTor.Streams
+namespace Trident.Streams
 {
     /// <summary>
     /// Wrapper class for stream, reads/writes little endian data types

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-namespace CalvoTor.Streams
+namespace Trident.Streams
 {
     /// <summary>
     /// Doesn't contain any data.

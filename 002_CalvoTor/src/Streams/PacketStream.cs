@@ -1,9 +1,9 @@
 using System;
 using System.IO;
 using System.Threading;
-using CalvoTor.Threading;
+using Trident.Threading;
 
-namespace CalvoTor.Streams
+namespace Trident.Streams
 {
 	/// <summary>
 	/// A packet stream is meant to be a way to definitively read down the stream once.  Data is fed

@@ -1,4 +1,4 @@
-namespace CalvoTor.Streams
+namespace Trident.Streams
 {
     /// <summary>
     /// Implemented by types that can populate themselves from a DataStream.

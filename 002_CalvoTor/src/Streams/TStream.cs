@@ -1,6 +1,6 @@
 using System.IO;
 
-namespace CalvoTor.Streams
+namespace Trident.Streams
 {
     /// <summary>
     /// A "T" stream takes a master and slave stream.  Any actions performed against

@@ -1,6 +1,6 @@
 using System;
 
-namespace CalvoTor.Streams
+namespace Trident.Streams
 {
     /// <summary>
     /// A value class representing unsigned 24-bit integers.

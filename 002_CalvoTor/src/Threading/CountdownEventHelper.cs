@@ -1,7 +1,7 @@
 using System;
 using System.Threading;
 
-namespace CalvoTor.Threading
+namespace Trident.Threading
 {
     public class CountdownEventHelper : LockWrapperBase
     {

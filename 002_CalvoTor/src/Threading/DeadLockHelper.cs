@@ -5,7 +5,7 @@ using System.Threading;
 using System.Text.RegularExpressions;
 using System.Diagnostics;
 
-namespace CalvoTor.Threading
+namespace Trident.Threading
 {
     /// <summary>
     /// Represents a locking order conflict - if caught, your code risks deadlocking.
@@ -493,7 +493,7 @@ namespace CalvoTor.Threading
                     string str = string.Format("Risking deadlock by acquiring {0} before {1}.", exceptionMessage, name);
                     try
                     {
-                        throw new CalvoTor.Threading.RiskingDeadlockException(str);
+                        throw new Trident.Threading.RiskingDeadlockException(str);
                     }
                     catch (Exception ex)
                     {

@@ -1,7 +1,7 @@
 using System;
 using System.Threading;
 
-namespace CalvoTor.Threading
+namespace Trident.Threading
 {
     /// <summary>
     /// A simple, scoped entrypoint into a lock that will enter and exit for you.

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 
-namespace CalvoTor.Threading
+namespace Trident.Threading
 {
     public abstract class LockWrapperBase : IDisposable
     {

@@ -1,6 +1,6 @@
 using System;
 
-namespace CalvoTor.Threading
+namespace Trident.Threading
 {
     public class SignalCountdownOnDispose : IDisposable
     {

@@ -1,4 +1,4 @@
-namespace CalvoTor.TypeRegistration
+namespace Trident.TypeRegistration
 {
     /// <summary>
     /// GetKey returns the key this type is registered under.

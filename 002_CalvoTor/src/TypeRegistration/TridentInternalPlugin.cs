@@ -1,4 +1,4 @@
-namespace CalvoTor.TypeRegistration
+namespace Trident.TypeRegistration
 {
     /// <summary>
     /// ExpectedFile names the file that this plug-in is associated with.

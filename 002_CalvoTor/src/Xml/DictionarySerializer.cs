@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Xml;
 using System.Xml.Serialization;
  
-namespace CalvoTor.Xml
+namespace Trident.Xml
 {
     /// <summary>
     /// Reads and writes a Dictionary as a sequence of item elements, each holding a key element and

@@ -1,4 +1,4 @@
-namespace CalvoTor.Resources.SmartAssembly.Attributes
+namespace Trident.Resources.SmartAssembly.Attributes
 {
     using System;
 
@@ -12,7 +12,7 @@ namespace CalvoTor.Resources.SmartAssembly.Attributes
     }
 }
 
-namespace CalvoTor.Resources.SmartAssembly.Attributes
+namespace Trident.Resources.SmartAssembly.Attributes
 {
     using System;
 
