@@ -6,7 +6,7 @@ namespace SytaDor
     /// <summary>
     /// Carries a list of site ids under opcode 179; encoding is left to the visitor.
     /// </summary>
-    public class NnmRemoveMultiSites: MelderiaNetMsg
+    public class NnmRemoveMultiSites: NtiNetMsg
     {
 		public const int OP_CODE = 179;
 
@@ -20,7 +20,7 @@ namespace SytaDor
 			}
 		}
 
-		public override void Accept(IMelderiaNetMsgElementVisitor visitor)
+		public override void Accept(INtiNetMsgElementVisitor visitor)
 		{
 			visitor.Visit(this);
 		}

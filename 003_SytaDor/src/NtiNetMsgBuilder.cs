@@ -16,7 +16,7 @@ using SytaDor.Util;
 
 namespace SytaDor
 {
-    public class NtiNetMsgBuilder : INtiNetMsgBuilder
+    public class NtiNetMsgBuilder
     {
             #region Packet Positions 
         protected int opcode;

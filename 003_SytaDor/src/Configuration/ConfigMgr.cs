@@ -440,7 +440,7 @@ namespace SytaDor.Configuration
                {
                   LoadSiteConfigAndMultisite(ct, out currentSiteConfig, out currentSiteList);
                }
-               catch (CyritraCommException)
+               catch (NnmCommException)
                {
                   // instead of throwing an exception just keep going
                }
@@ -873,7 +873,7 @@ namespace SytaDor.Configuration
             {
                // The file is read before the temp file is disposed; the using order keeps the
                // stream closed first.
-               using (TempFile tempFile = CyritraCommHelper.DownloadFile(ct, netConnection, ConfigReadCmd, (FileTransferPacketHandler)null))
+               using (TempFile tempFile = NnmCommHelper.DownloadFile(ct, netConnection, ConfigReadCmd, (FileTransferPacketHandler)null))
                {
                   if (tempFile != null)
                   {
@@ -899,7 +899,7 @@ namespace SytaDor.Configuration
                MemoryStream stream = new MemoryStream();
                // Formatting is disabled to keep the uploaded document compact.
                Serialize(xDoc, stream, SaveOptions.DisableFormatting);
-               ret = CyritraCommHelper.UploadFile(ct, netConnection, ConfigWriteCmd, stream, rebootFlag, null);
+               ret = NnmCommHelper.UploadFile(ct, netConnection, ConfigWriteCmd, stream, rebootFlag, null);
             }
          }
          return ret;

@@ -18,7 +18,7 @@ namespace SytaDor.Connections
         string spSend;
         string spExpect;
         int spDelay;
-        MelderiaModemConnectionArgs smca;
+        NtiModemConnectionArgs smca;
 
         #region dail event support
 		private DialEventHandler dialEvent;
@@ -55,7 +55,7 @@ namespace SytaDor.Connections
             Setup();
         }
 
-        public MelderiaModemConnection(MelderiaNetMsgBuilder msgBuilder) : base(msgBuilder) {
+        public MelderiaModemConnection(NtiNetMsgBuilder msgBuilder) : base(msgBuilder) {
             Setup();
         }
 
@@ -80,14 +80,14 @@ namespace SytaDor.Connections
         /// we connected to the remote's modem ok. If we get the connection we then see if it's the
         /// remote end of our connection (business process-wise).
         /// </summary>
-		public override bool Connect( MelderiaConnectionArgs args )
+		public override bool Connect( NtiConnectionArgs args )
         {
             bool c = false;
 
             // setup the timeout before making the connection.
 			SetupTimer( args.TimeoutIntervalMs );
 
-            smca = args as MelderiaModemConnectionArgs;
+            smca = args as NtiModemConnectionArgs;
             if (smca != null) {
                 dialNumber = smca.DialNumber;
 

@@ -1,4 +1,5 @@
 using System;
+using MelderiaNetMsg = SytaDor.NtiNetMsg;
 using System.Collections.Generic;
 using System.Text;
 using System.Net.Sockets;
@@ -12,7 +13,7 @@ namespace SytaDor.Connections
     /// Serial port transport. The DataReceived event only copies bytes, and a separate thread
     /// parses them so the port's event thread is never held up by long message handling.
     /// </summary>
-    public class MelderiaSerialConnection : MelderiaConnection
+    public class MelderiaSerialConnection : NtiConnection
     {
         protected SerialPort sp;
         /// <summary>
@@ -45,7 +46,7 @@ namespace SytaDor.Connections
             msgBuilder.Decoder.ProtocolVersion = 14;
         }
 
-        public MelderiaSerialConnection(MelderiaNetMsgBuilder msgBuilder)
+        public MelderiaSerialConnection(NtiNetMsgBuilder msgBuilder)
             : base(msgBuilder) {
         }
 
@@ -54,7 +55,7 @@ namespace SytaDor.Connections
         }
 
         #region Connection implementation
-        public override bool Connect(MelderiaConnectionArgs connectArgs) {
+        public override bool Connect(NtiConnectionArgs connectArgs) {
             bool c = false;
 
             // A timeout of -1 leaves the idle timer off.
@@ -62,7 +63,7 @@ namespace SytaDor.Connections
                 SetupTimer(connectArgs.TimeoutIntervalMs);
             }
 
-            MelderiaSerialConnectionArgs args = connectArgs as MelderiaSerialConnectionArgs;
+            NtiSerialConnectionArgs args = connectArgs as NtiSerialConnectionArgs;
             if (args != null) {
 
                 try {

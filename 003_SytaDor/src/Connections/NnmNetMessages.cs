@@ -3,10 +3,17 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.IO;
-using MelderiaNetConnection;
 using System.Xml.Serialization;
-using SytaDor.MulticastProxyBindingReference;
 using SytaDor.Configuration;
+using MelderiaNetMsg = SytaDor.NtiNetMsg;
+using IMelderiaNetMsgElementVisitor = SytaDor.INtiNetMsgElementVisitor;
+using MelderiaSite = SytaDor.NtiSite;
+using MelderiaSiteList = SytaDor.NtiSiteList;
+using MelderiaSu = SytaDor.NtiSu;
+using MelderiaGroup = SytaDor.NtiGroup;
+using MelderiaUnitRecord = SytaDor.NtiUnitRecord;
+using MelderiaConfig = SytaDor.NtiConfig;
+using NncStatus = SytaDor.Connections.NtiNetConnection.NncStatus;
 
 namespace SytaDor.Connections
 {
@@ -831,14 +838,14 @@ namespace SytaDor
         public override int OpCode { get { return OP_CODE; } }
         public override void Accept(IMelderiaNetMsgElementVisitor visitor) { visitor.Visit(this); }
     }
-    public class NnmMelderiaInfoReq : MelderiaNetMsg
+    public class NnmNtiInfoReq : MelderiaNetMsg
     {
         public const int OP_CODE = 66;
         public override int OpCode { get { return OP_CODE; } }
 		public override void Accept(IMelderiaNetMsgElementVisitor visitor) { visitor.Visit(this); }
 
 
-        public NnmMelderiaInfoReq()
+        public NnmNtiInfoReq()
         {
         }
 

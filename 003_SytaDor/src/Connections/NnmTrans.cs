@@ -1,4 +1,5 @@
 using System;
+using MelderiaNetMsg = SytaDor.NtiNetMsg;
 using System.Threading;
 using System.Timers;
 using System.Collections.Generic;
@@ -27,12 +28,12 @@ namespace SytaDor.Connections
         private int maxAttempts = 3;
         public int MaxAttempts { get { return maxAttempts;  } set { maxAttempts = value;  } }
 
-        private MelderiaConnection c;
+        private NtiConnection c;
         private System.Timers.Timer transTimer = new System.Timers.Timer();
 
         public TransIsMsgMatchHandler IsMsgMatch;
 
-        public NnmTrans(MelderiaConnection c)
+        public NnmTrans(NtiConnection c)
         {
             this.c = c;
 

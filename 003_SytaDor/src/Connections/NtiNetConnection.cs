@@ -469,10 +469,10 @@ namespace SytaDor.Connections
 
             if (Args != null) {
                 if (Args is NtiModemConnectionArgs) {
-                    connection = new NtiModemConnection();
+                    connection = new MelderiaModemConnection();
                 }
                 else if (Args is NtiSerialConnectionArgs) {
-                    connection = new NtiSerialConnection();
+                    connection = new MelderiaSerialConnection();
                 }
                 else if (Args is NtiSocketConnectionArgs) {
                     connection = new NtiSocketConnection();

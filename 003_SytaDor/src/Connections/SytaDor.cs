@@ -123,7 +123,7 @@ namespace SytaDor.Connections
             args.TimeoutIntervalMs = -1;
             args.PortName = ComPort;
            
-            serialConnection = new NtiSerialConnection();
+            serialConnection = new MelderiaSerialConnection();
             serialConnection.IsVerified = true;
             serialConnection.NnmReceived += OnMessage;
             serialConnection.NnmConnectionLoss += (object sender) =>
@@ -508,7 +508,7 @@ namespace SytaDor.Connections
 
         private int acceptSocketPort = 4444;
         private Socket acceptSocket;
-        private NtiSerialConnection serialConnection; 
+        private MelderiaSerialConnection serialConnection; 
 
         private volatile bool running = true;
         private List<NtiConnection> connections = new List<NtiConnection>();

@@ -1,11 +1,13 @@
 namespace SytaDor
 {
     /// <summary>
-    /// Request for SNMP settings; it has no fields, so the op code alone is the request.
+    /// Sends SNMP settings to be stored as a raw byte package; filePackage is null until assigned.
     /// </summary>
-    public class CyritraSnmpReq : NtiNetMsg
+    public class NnmSnmpSave : NtiNetMsg
     {
-        public const int OP_CODE = 0x79;
+        public const int OP_CODE = 0x81;
+
+        public byte[] filePackage;
 
         public override int OpCode
         {

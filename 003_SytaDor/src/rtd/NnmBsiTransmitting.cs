@@ -1,13 +1,13 @@
 namespace SytaDor.rtd
 {
     /// <summary>
-    /// Live-traffic message reporting whether interference was detected.
+    /// Live-traffic message reporting whether a base station is transmitting.
     /// </summary>
-    public class CyritraInterferenceRtd : NtiRtdMsg
+    public class NnmBsiTransmitting : NtiRtdMsg
     {
-        public const int OP_CODE = 86; // 0x56
+        public const int OP_CODE = 102; // x66
 
-        public bool InterferenceDetected;
+        public bool BsiTransmitting;
 
         public override int OpCode
         {

@@ -1,11 +1,13 @@
-namespace SytaDor.rtd
+namespace SytaDor
 {
     /// <summary>
-    /// Starts live-traffic monitoring; it has no fields.
+    /// Request to switch controllers; it carries no fields, so only the op code is meaningful.
     /// </summary>
-    public class CyritraWatchRtd : NtiNetMsg
+    public class NnmSwitchControllerRequest : NtiNetMsg
     {
-        public const int OP_CODE = 84; // 0x54
+        public const int OP_CODE = 0x00AA;
+
+        public NnmSwitchControllerRequest() {}
 
         public override int OpCode
         {

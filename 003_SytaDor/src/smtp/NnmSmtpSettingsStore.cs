@@ -4,20 +4,20 @@ namespace SytaDor.smtp
     /// Stores mail-server settings; the default constructor supplies defaults so the property
     /// starts non-null.
     /// </summary>
-    public class CyritraSmtpSettingsStore : NtiNetMsg
+    public class NnmSmtpSettingsStore : NtiNetMsg
     {
         public const int OP_CODE = 0x00A0;
 
         private NtiSmtpSettings settings = new NtiSmtpSettings();
 
-        public CyritraSmtpSettingsStore()
+        public NnmSmtpSettingsStore()
         {
         }
 
         /// <summary>
         /// Keeps the given object by reference; passing null leaves SmtpSettings null.
         /// </summary>
-        public CyritraSmtpSettingsStore(NtiSmtpSettings settings)
+        public NnmSmtpSettingsStore(NtiSmtpSettings settings)
         {
             this.settings = settings;
         }

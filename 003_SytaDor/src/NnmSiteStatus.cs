@@ -5,7 +5,7 @@ namespace SytaDor
     /// <summary>
     /// Status of one site: connection state, registered units and permanently registered groups.
     /// </summary>
-    public class CyritraSiteStatus : NtiNetMsg
+    public class NnmSiteStatus : NtiNetMsg
     {
         public const int ENCODE_VERSION = 3;
         public const int OP_CODE = 0x003B;
@@ -49,7 +49,7 @@ namespace SytaDor
         private int TrafficSlotsPlaceholder; // Placholder for TrafficSlots
         public int TrafficSlots;
 
-        public CyritraSiteStatus() {}
+        public NnmSiteStatus() {}
 
         /// <summary>
         /// Returns the live list, not a copy, so callers can change this message's contents.

@@ -3,7 +3,7 @@ namespace SytaDor
     /// <summary>
     /// Reports the disabled state of one user record by id.
     /// </summary>
-    public class CyritraUserStatus : NtiNetMsg
+    public class NnmUserStatus : NtiNetMsg
     {
         public const int OP_CODE = 0x0051;
 

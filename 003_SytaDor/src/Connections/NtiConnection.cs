@@ -1,4 +1,6 @@
 using System;
+using MelderiaNetMsg = SytaDor.NtiNetMsg;
+using MelderiaNetMsgBuilder = SytaDor.NtiNetMsgBuilder;
 using System.Timers;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,7 +14,7 @@ namespace SytaDor.Connections
     /// Base for a framed message link. Subclasses open the transport, run SendMsgs on a worker
     /// thread and feed received bytes into HandleRead.
     /// </summary>
-    public abstract class MelderiaConnection
+    public abstract class NtiConnection
     {
         /// <summary>
         /// Measures the time since the last NetMsg was received.
@@ -45,7 +47,7 @@ namespace SytaDor.Connections
         /// </summary>
         /// <param name="connectArgs">Args specific to a type of Connection.</param>
         /// <returns>True if successful, false on any error.</returns>
-        public abstract bool Connect(MelderiaConnectionArgs connectArgs);
+        public abstract bool Connect(NtiConnectionArgs connectArgs);
 
         public abstract bool IsConnected { get; }
 
@@ -139,12 +141,12 @@ namespace SytaDor.Connections
 
         public abstract uint FileBlockSize { get; }
 
-        public MelderiaConnection() {
+        public NtiConnection() {
             lastMsgReceived.Start();
             msgBuilder = new MelderiaNetMsgBuilder();
         }
 
-        public MelderiaConnection(MelderiaNetMsgBuilder msgBuilder) {
+        public NtiConnection(MelderiaNetMsgBuilder msgBuilder) {
             lastMsgReceived.Start();
             this.msgBuilder = msgBuilder;
         }

@@ -4,13 +4,13 @@ namespace SytaDor.smtp
     /// Reply with the mail-server settings; a default settings object means SmtpSettings is never
     /// null unless set to null.
     /// </summary>
-    public class CyritraSmtpSettingsResponse : NtiNetMsg
+    public class NnmSmtpSettingsResponse : NtiNetMsg
     {
         public const int OP_CODE = 0x009F;
 
         private NtiSmtpSettings settings = new NtiSmtpSettings();
 
-        public CyritraSmtpSettingsResponse() {}
+        public NnmSmtpSettingsResponse() {}
 
         public NtiSmtpSettings SmtpSettings
         {

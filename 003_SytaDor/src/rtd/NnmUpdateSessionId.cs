@@ -1,13 +1,14 @@
 namespace SytaDor.rtd
 {
     /// <summary>
-    /// Live-traffic message reporting whether a base station is transmitting.
+    /// Tells listeners that a session id changed from oldSessionId to newSessionId.
     /// </summary>
-    public class CyritraBsiTransmitting : NtiRtdMsg
+    public class NnmUpdateSessionId : NtiRtdMsg
     {
-        public const int OP_CODE = 102; // x66
+        public const int OP_CODE = 0x007E;
 
-        public bool BsiTransmitting;
+        public Tuuid newSessionId = new Tuuid();
+        public Tuuid oldSessionId = new Tuuid();
 
         public override int OpCode
         {

@@ -3,7 +3,7 @@ namespace SytaDor
     /// <summary>
     /// Reply carrying the time; it reuses TimeString and changes only the op code.
     /// </summary>
-    public class CyritraTimeReturn : CyritraTimeSet
+    public class NnmTimeReturn : NnmTimeSet
     {
         public const int OP_CODE = 0x59;
 

@@ -4,18 +4,18 @@ namespace SytaDor
     /// Reply message carrying a site list; SiteList stays null unless assigned or passed to the
     /// constructor.
     /// </summary>
-    public class CyritraSiteReturn : NtiNetMsg
+    public class NnmSiteReturn : NtiNetMsg
     {
         public const int OP_CODE = 0x0021;
 
         public NtiSiteList SiteList { get; set; }
 
-        public CyritraSiteReturn() {}
+        public NnmSiteReturn() {}
 
         /// <summary>
         /// Holds the given list by reference; later changes to it show in this message.
         /// </summary>
-        public CyritraSiteReturn(NtiSiteList siteList)
+        public NnmSiteReturn(NtiSiteList siteList)
         {
             SiteList = siteList;
         }

@@ -1,14 +1,13 @@
 namespace SytaDor.rtd
 {
     /// <summary>
-    /// Tells listeners that a session id changed from oldSessionId to newSessionId.
+    /// Live-traffic message reporting whether interference was detected.
     /// </summary>
-    public class CyritraUpdateSessionId : NtiRtdMsg
+    public class NnmInterferenceRtd : NtiRtdMsg
     {
-        public const int OP_CODE = 0x007E;
+        public const int OP_CODE = 86; // 0x56
 
-        public Tuuid newSessionId = new Tuuid();
-        public Tuuid oldSessionId = new Tuuid();
+        public bool InterferenceDetected;
 
         public override int OpCode
         {

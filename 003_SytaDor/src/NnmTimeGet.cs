@@ -1,13 +1,11 @@
 namespace SytaDor
 {
     /// <summary>
-    /// Reply to the SNMP request; filePackage holds raw bytes and is null until set.
+    /// Request for the current time; no fields, so the op code alone selects the action.
     /// </summary>
-    public class CyritraSnmpResp : NtiNetMsg
+    public class NnmTimeGet : NtiNetMsg
     {
-        public const int OP_CODE = 0x80;
-
-        public byte[] filePackage;
+        public const int OP_CODE = 0x58;
 
         public override int OpCode
         {

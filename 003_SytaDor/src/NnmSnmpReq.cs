@@ -1,11 +1,11 @@
 namespace SytaDor
 {
     /// <summary>
-    /// Request for the current time; no fields, so the op code alone selects the action.
+    /// Request for SNMP settings; it has no fields, so the op code alone is the request.
     /// </summary>
-    public class CyritraTimeGet : NtiNetMsg
+    public class NnmSnmpReq : NtiNetMsg
     {
-        public const int OP_CODE = 0x58;
+        public const int OP_CODE = 0x79;
 
         public override int OpCode
         {

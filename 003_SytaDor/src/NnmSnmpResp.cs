@@ -1,11 +1,11 @@
 namespace SytaDor
 {
     /// <summary>
-    /// Sends SNMP settings to be stored as a raw byte package; filePackage is null until assigned.
+    /// Reply to the SNMP request; filePackage holds raw bytes and is null until set.
     /// </summary>
-    public class CyritraSnmpSave : NtiNetMsg
+    public class NnmSnmpResp : NtiNetMsg
     {
-        public const int OP_CODE = 0x81;
+        public const int OP_CODE = 0x80;
 
         public byte[] filePackage;
 

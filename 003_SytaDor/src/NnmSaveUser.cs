@@ -4,18 +4,18 @@ namespace SytaDor
     /// Message that carries one user record to be saved; Record is sent as set and may be null
     /// after the default constructor.
     /// </summary>
-    public class CyritraSaveUser : NtiNetMsg
+    public class NnmSaveUser : NtiNetMsg
     {
         public const int OP_CODE = 0x0004;
 
         public NtiSu Record { get; set; }
 
-        public CyritraSaveUser() {}
+        public NnmSaveUser() {}
 
         /// <summary>
         /// Constructor used when sending; the record is held by reference, not copied.
         /// </summary>
-        public CyritraSaveUser(NtiSu record)
+        public NnmSaveUser(NtiSu record)
         {
             Record = record;
         }

@@ -4,7 +4,7 @@ namespace SytaDor
     /// Sets the time from TimeString, which starts empty rather than null so it can be read without
     /// a null check.
     /// </summary>
-    public class CyritraTimeSet : NtiNetMsg
+    public class NnmTimeSet : NtiNetMsg
     {
         public const int OP_CODE = 0x57;
 

@@ -3,7 +3,7 @@ namespace SytaDor
     /// <summary>
     /// Request for the status of one site; GetUnits asks for the registered unit lists as well.
     /// </summary>
-    public class CyritraSiteStatusReq : NtiNetMsg
+    public class NnmSiteStatusReq : NtiNetMsg
     {
         public const int OP_CODE = 0x003A;
         public int SiteNo;
@@ -16,6 +16,6 @@ namespace SytaDor
             visitor.Visit(this);
         }
 
-        public CyritraSiteStatusReq() {}
+        public NnmSiteStatusReq() {}
     }
 }

@@ -3,7 +3,7 @@ namespace SytaDor.rtd
     /// <summary>
     /// Live-traffic message naming the source and target of an emergency within a call session.
     /// </summary>
-    public class CyritraEmergencyDeclarer : NtiRtdMsg
+    public class NnmEmergencyDeclarer : NtiRtdMsg
     {
         public const int OP_CODE = 151; // 0x97
 

@@ -3,7 +3,7 @@ namespace SytaDor.smtp
     /// <summary>
     /// Request for the mail-server settings; it carries no fields.
     /// </summary>
-    public class CyritraSmtpSettingsRequest : NtiNetMsg
+    public class NnmSmtpSettingsRequest : NtiNetMsg
     {
         public const int OP_CODE = 0x009E;
 
@@ -12,7 +12,7 @@ namespace SytaDor.smtp
             get { return OP_CODE; }
         }
 
-        public CyritraSmtpSettingsRequest() { }
+        public NnmSmtpSettingsRequest() { }
 
         public override void Accept(INtiNetMsgElementVisitor visitor)
         {

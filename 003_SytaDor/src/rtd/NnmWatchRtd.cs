@@ -1,15 +1,15 @@
 namespace SytaDor.rtd
 {
     /// <summary>
-    /// Stops live-traffic monitoring; it has no fields.
+    /// Starts live-traffic monitoring; it has no fields.
     /// </summary>
-    public class CyritraUnwatchRtd : NtiNetMsg
+    public class NnmWatchRtd : NtiNetMsg
     {
-        public const int OP_CODE = 85; // 0x55
+        public const int OP_CODE = 84; // 0x54
 
         public override int OpCode
         {
-            get { return OP_CODE;  }
+            get { return OP_CODE; }
         }
 
         public override void Accept(INtiNetMsgElementVisitor visitor)

@@ -3,7 +3,7 @@ namespace SytaDor
     /// <summary>
     /// Reply carrying unit records; the list starts empty, not null.
     /// </summary>
-    public class CyritraUserReturn : NtiNetMsg
+    public class NnmUserReturn : NtiNetMsg
     {
         public const int OP_CODE = 0x0002;
 
