@@ -1,5 +1,4 @@
 using System.Net.Sockets;
-using CllWrapper;
 using Trident;
 
 namespace GalroNex

@@ -4,13 +4,19 @@ using System.Linq;
 using System.Timers;
 using SytaDor.Connections;
 using SytaDor.auth;
-using Podium.MessageControl;
 using SytaDor.Features.Disconnected;
-using CllWrapper;
 using SytaDor.Util;
 using SytaDor.FileXfer;
 using System.Threading;
 using System.Threading.Tasks;
+using MelderiaNetConnection = SytaDor.Connections.NtiNetConnection;
+using MelderiaConnectionArgs = SytaDor.Connections.NtiConnectionArgs;
+using MelderiaSingleConnectionArgs = SytaDor.Connections.NtiSingleConnectionArgs;
+using MelderiaSocketConnectionArgs = SytaDor.Connections.NtiSocketConnectionArgs;
+using MelderiaModemConnectionArgs = SytaDor.Connections.NtiModemConnectionArgs;
+using MelderiaSerialConnectionArgs = SytaDor.Connections.NtiSerialConnectionArgs;
+using MelderiaGroupConnectionArgs = SytaDor.Connections.NtiGroupConnectionArgs;
+using MelderiaSiteRebootStateChangedEventArgs = SytaDor.Connections.NtiSiteRebootStateChangedEventArgs;
 
 namespace GalroNex
 {
@@ -342,7 +348,7 @@ namespace GalroNex
             // The conditions short-circuit in order. A connection that needs an update skips the
             // downloads, and the out-of-network check only runs after the downloads succeed.
             if (netConn != null && 
-                netConn.IsNmUpdateRequired(MelderiaVersion.CurrentVersion()) == false &&
+                netConn.IsNmUpdateRequired(NtiVersion.CurrentVersion()) == false &&
                 netConn.DoInitialDownloads() == true &&
                 IsOutOfNetwork(netConn) == false)
             {
@@ -366,7 +372,7 @@ namespace GalroNex
             // Serial connections never take part in choosing the winner and are never out of
             // network. If authenticated, they still raise WinnerNetworkIdChosen, and they do so
             // every time they get here.
-            if (netConn.Args.Device == ComEnum.DeviceTypeEnum.SERIAL)
+            if (netConn.Args is MelderiaSerialConnectionArgs)
             {
                 if (netConn.IsAuthenticatedAndConfigured == true)
                 {
@@ -433,7 +439,7 @@ namespace GalroNex
 
         /// <summary>
         /// A connection counts as done once it has been attempted, and has either settled at
-        /// CONNECTED or DISCONNECTED or been authenticated, and has, if authenticated, attempted
+        /// Unauthorized or Disconnected or been authenticated, and has, if authenticated, attempted
         /// its downloads. An empty list counts as completed.
         /// </summary>
         private bool IsAllConnectionsCompleted()
@@ -447,8 +453,8 @@ namespace GalroNex
                 if (loopCon.IsConnectionAttempted == true)
                 {
                     // not authenticated and still connecting, so not completed yet
-                    if (loopCon.Status != MelderiaNetConnection.NncStatus.DISCONNECTED &&
-                        loopCon.Status != MelderiaNetConnection.NncStatus.CONNECTED &&
+                    if (loopCon.Status != MelderiaNetConnection.NncStatus.Disconnected &&
+                        loopCon.Status != MelderiaNetConnection.NncStatus.Unauthorized &&
                         loopCon.IsAuthenticated == false)
                     {
                         retVal = false;
@@ -495,7 +501,7 @@ namespace GalroNex
 
         /// <summary>
         /// This runs on a thread-pool thread. For a first connect it blocks until the connection
-        /// reports AUTHENTICATED or DISCONNECTED, or until Stop cancels.
+        /// reports Connected, Unauthorized or Disconnected, or until Stop cancels.
         /// </summary>
         private void DoConnection(object netConnObj, bool isReconnect)
         {
@@ -508,8 +514,9 @@ namespace GalroNex
                 // going.
                 NetConStatusChangedHandler handler = new NetConStatusChangedHandler((object sender, NetConStatusChangedEventArgs args) =>
                 {
-                    if (args.Status == MelderiaNetConnection.NncStatus.AUTHENTICATED ||
-                        args.Status == MelderiaNetConnection.NncStatus.DISCONNECTED)
+                    if (args.Status == MelderiaNetConnection.NncStatus.Connected ||
+                        args.Status == MelderiaNetConnection.NncStatus.Unauthorized ||
+                        args.Status == MelderiaNetConnection.NncStatus.Disconnected)
                     {
                         mre.Set();
                     }
@@ -523,11 +530,11 @@ namespace GalroNex
                     //It is fine to send a MakeConnection() in that case
                     if (isReconnect == false)
                     {
-                        // A connection whose initial status is DISCONNECTED or CONNECTED only
+                        // A connection whose initial status is Disconnected or Unauthorized only
                         // calls MakeConnection and returns. It gets no reboot-state subscription
                         // and no initial downloads here.
-                        if (netCon.Args.InitialStatus == MelderiaNetConnection.NncStatus.DISCONNECTED ||
-                            netCon.Args.InitialStatus == MelderiaNetConnection.NncStatus.CONNECTED)
+                        if (netCon.Args.InitialStatus == MelderiaNetConnection.NncStatus.Disconnected ||
+                            netCon.Args.InitialStatus == MelderiaNetConnection.NncStatus.Unauthorized)
                         {
                             netCon.MakeConnection();
                             return;
@@ -544,7 +551,7 @@ namespace GalroNex
                     netCon.ConnStatusChanged -= handler;
 
                     //If authenticated, but no downloads are done, do so now.
-                    if (tokenSource.IsCancellationRequested == false && netCon.Status == MelderiaNetConnection.NncStatus.AUTHENTICATED)
+                    if (tokenSource.IsCancellationRequested == false && netCon.Status == MelderiaNetConnection.NncStatus.Connected)
                     {
                         if (DoInitialDownloads(netCon) == true)
                         {
@@ -585,7 +592,7 @@ namespace GalroNex
             // Set isSiteInLocalInitPendingReboot to true if any site is in the specific initilization
             // phase that requires a local reboot after files are copied.
             isSiteInLocalInitPendingReboot = connections.Any(netCon => netCon.CachedRebootState.IsLocalSet &&
-                                                                       netCon.CachedRebootState.RebootState == RebootFlags.INIT_PENDING_REBOOT);
+                                                                       netCon.CachedRebootState.RebootState == RebootFlags.RebootPending);
 
             // After the above has been set, we can check for IsSiteInLocalInitPendingReboot change say from false to true for the notification below
             // However we have to check it before this comparison below since the change can happen from another thread along the way 
@@ -595,7 +602,7 @@ namespace GalroNex
             // in the near future.   There are conditions where only some of the sites should be rebooted which can be requested with the
             // ControlSiteReboot message.  This would not stop the reboot prompt from occurring because it can't tell the reason for
             // the change.
-            isSiteInRebootNow = connections.Any(netCon => netCon.CachedRebootState.RebootState == RebootFlags.CAN_REBOOT);
+            isSiteInRebootNow = connections.Any(netCon => netCon.CachedRebootState.RebootState == RebootFlags.RebootNow);
 
             // Save off the selected site 
             MelderiaNetConnection updatedSelSite = CurrentlySelectedConnection;
@@ -741,7 +748,7 @@ namespace GalroNex
             MelderiaNetConnection netConn = sender as MelderiaNetConnection;
 
             // If not a null connection, and the connection is disconnected
-            if (netConn != null && args.Status == MelderiaNetConnection.NncStatus.DISCONNECTED)
+            if (netConn != null && args.Status == MelderiaNetConnection.NncStatus.Disconnected)
             {
                 // Need to check if we are disconnected on the selected connection
                 MelderiaNetConnection selConn = null;

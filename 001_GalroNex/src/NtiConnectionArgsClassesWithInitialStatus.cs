@@ -10,17 +10,11 @@ namespace GalroNex{
         /// <summary>
         /// Lets the creator choose the status the link reports before its first use.
         /// </summary>
-        public NtiNetConnection.NncStatus InitialStatus
+        public new NtiNetConnection.NncStatus InitialStatus
         {
-            get { return initialStatus; }
-            set { initialStatus = value; }
+            get { return base.InitialStatus; }
+            set { base.InitialStatus = value; }
         }
-
-        /// <summary>
-        /// Defaults to neverUsed, so a caller that never sets InitialStatus gets the same starting
-        /// status as the base args.
-        /// </summary>
-        private NtiNetConnection.NncStatus initialStatus = NtiNetConnection.NncStatus.neverUsed;
 
       }
 
@@ -30,16 +24,11 @@ namespace GalroNex{
       /// </summary>
       public class NtiSerialConnectionArgsWithInitialStatus:NtiSerialConnectionArgs{
 
-        public NtiNetConnection.NncStatus InitialStatus
+        public new NtiNetConnection.NncStatus InitialStatus
         {
-            get { return initialStatus; }
-            set { initialStatus = value; }
+            get { return base.InitialStatus; }
+            set { base.InitialStatus = value; }
         }
-
-        /// <summary>
-        /// Unset, this stays neverUsed, matching the default of the base serial args.
-        /// </summary>
-        private NtiNetConnection.NncStatus initialStatus = NtiNetConnection.NncStatus.neverUsed;
       }
 
     /// <summary>
@@ -48,15 +37,10 @@ namespace GalroNex{
     /// </summary>
       public class NtiModemConnectionArgsWithInitialStatus:NtiModemConnectionArgs{
 
-        public NtiNetConnection.NncStatus InitialStatus
+        public new NtiNetConnection.NncStatus InitialStatus
         {
-            get { return initialStatus; }
-            set { initialStatus = value; }
+            get { return base.InitialStatus; }
+            set { base.InitialStatus = value; }
         }
-
-       /// <summary>
-       /// Unset, this stays neverUsed, matching the default of the base modem args.
-       /// </summary>
-       private NtiNetConnection.NncStatus initialStatus = NtiNetConnection.NncStatus.neverUsed;
       }
 }

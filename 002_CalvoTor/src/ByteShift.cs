@@ -13,7 +13,7 @@ namespace Trident
     /// Static helpers for the wire format. ProcType picks the byte order where it is a parameter,
     /// and the fixed-width Get/Put wrappers always use big-endian.
     /// </summary>
-    public static class ByteShift
+    public static partial class ByteShift
     {
         // the variable length bytes store 7 bits per byte and the upper bit of a byte is
         // set if the next byte is part of the value

@@ -85,7 +85,7 @@ namespace Trident {
 
         // This function will convert a list of numbers to a short string displaying ranges of
         // integers.  Example input {1, 2, 3, 4, 6, 8, 9, 10} will convert to "1-4,6,8-10"
-        public static string IntegersToRangeString<T>(IEnumerable<T> input) where T : struct, IConvertible {
+        public static string IntegersToRangeString<T>(this IEnumerable<T> input) where T : struct, IConvertible {
             var result = new StringBuilder();
             var values = input.Select(val => val.To<long, T>()).OrderBy(val => val).ToList();
             int sameSequenceCount = 0;
@@ -492,8 +492,8 @@ namespace Trident {
             return source.SplitAndParse(val => val.To<T>(), delimiter);
         }
 
-        public static IEnumerable<T> SplitAndParseWithRanges<T>(this string source, Func<string, long> parse = null, Func<long, T> cast = null, 
-            char delimiter = ',', char range = '-', long maxCount = Int32.MaxValue, long minValue = Int64.MinValue, long maxValue = Int64.MaxValue) where T : struct {
+        public static IEnumerable<T> SplitAndParseWithRanges<T>(this string source, char delimiter = ',', char range = '-', long maxCount = Int32.MaxValue, 
+            long minValue = Int64.MinValue, long maxValue = Int64.MaxValue, Func<string, long> parse = null, Func<long, T> cast = null) where T : struct {
             if (string.IsNullOrEmpty(source))
                 yield break;
 

@@ -29,6 +29,17 @@ namespace SytaDor
         public const int OP_CODE_NNM_LOCK_UR_REQUEST = 0xE006;
 
         #endregion Input/Output Controller
+
+        /// <summary>
+        /// Opcodes the file upload waits for, under their protocol names.
+        /// </summary>
+        public static class MsgCodes
+        {
+            public const int MSG_COM_FILE_BLOCK_REQ_NUM = FileXfer.NnmFileBlockReq.OP_CODE;
+            public const int MSG_COM_FILE_XFER_COMPLETE_NUM = FileXfer.NnmFileXferComplete.OP_CODE;
+            public const int OP_CODE_ACK = NnmAck.OP_CODE;
+        }
+
         public Tuuid MessageId = new Tuuid();
 
         // Flags for event persistence and acknowledgment

@@ -50,7 +50,7 @@ namespace SytaDor
 
         public int ProtocolVersion { get; set; }
 
-        public ComEnum.DeviceTypeEnum DeviceType { get; set; }
+        public Util.ComEnum.DeviceTypeEnum DeviceType { get; set; }
 
         /// <summary>
         /// Constructor.  Should be called if the inheriting class doesn't take an NtiNetMsgVisitorDecoder parameter in its
@@ -236,7 +236,7 @@ namespace SytaDor
         {
             Visit(e as NtiNetMsg);
             e.SiteNo = ByteShift.GetUint16(bufStream);
-            e.Status = (ComEnum.BtStatus)ByteShift.GetUint16(bufStream);
+            e.Status = (Util.ComEnum.BtStatus)ByteShift.GetUint16(bufStream);
             e.PercentComplete = ByteShift.GetUint16(bufStream);
             CompleteVisit();
         }
@@ -653,7 +653,7 @@ namespace SytaDor
             e.NtiVersion = ByteShift.GetUint64(bufStream); // 8 bytes for nti version
             e.NtiKey = smallString.Decode(bufStream);
             e.NtiReboots = ByteShift.GetUint64(bufStream);
-            if (this.DeviceType == ComEnum.DeviceTypeEnum.XRT)
+            if (this.DeviceType == Util.ComEnum.DeviceTypeEnum.XRT)
             {
                 e.AdccNoTalkpaths = ByteShift.GetUint16(bufStream);
             }
@@ -2531,13 +2531,13 @@ namespace SytaDor
             var userInsStream = new MemoryStream(userByteArray);
             e.EncodeType = (RoleEncodingType)userInsStream.ReadByte(); // 1-byte for user instance encoding type
             IStrCodeStrategy strStrategy = null;
-            if (e.EncodeType == RoleEncodingType.Ascii)
+            if (e.EncodeType == RoleEncodingType.SmallAscii)
             {
                 strStrategy = ByteShift.NtiSmallAscii;
             }
             else if (e.EncodeType == RoleEncodingType.Utf8)
             {
-                strStrategy = ByteShift.NtiBigAscii;
+                strStrategy = ByteShift.NtiUtf8;
             }
             userInsStream.ReadByte(); //reserved bytes
             userInsStream.ReadByte(); //reserved bytes

@@ -1794,7 +1794,7 @@ namespace SytaDor
             // Reading the whole stream leaves the position at the end, so the CRC is appended
             // after the data rather than over it.
             os.Read(payload, 0, payload.Length);
-            UInt16 crc = ByteShift.GetCrc16CCITT(payload, 0, payload.Length);
+            UInt16 crc = (UInt16)ByteShift.GetCrc16CCITT(payload, 0, payload.Length);
             ByteShift.PutUint16(crc, os);
         }
 

@@ -7,6 +7,16 @@ namespace SytaDor
     {
         public const int EncodeRecVersion = 12;
 
+        /// <summary>
+        /// The format byte written before a record's id; the decoder reads it as the record
+        /// version. TYPE_STRING is the current layout, whose alias and notes use the connection's
+        /// string codecs (version 6 and later).
+        /// </summary>
+        public enum FormatCode
+        {
+            TYPE_STRING = EncodeRecVersion
+        }
+
         public const int MIN_ID = 0x1;
         public const int MAX_ID = 0xFFFC9F;
 

@@ -9,6 +9,9 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
+using MelderiaNetConnection = SytaDor.Connections.NtiNetConnection;
+using MelderiaDownloaderArgs = GalroNex.Utilities.NtiDownloaderArgs;
+using MelderiaExporter = GalroNex.Utilities.NtiExporter;
 
 namespace GalroNex.AirLog
 {
@@ -48,8 +51,8 @@ namespace GalroNex.AirLog
 				netCon, 
 				MelderiaModuleRegister.MonRel_ADR_Log_Entry, 
 				GenerateOutputPath(netCon, defaultOutputPath),
-				new List<EnumFileTypeFilters>() { EnumFileTypeFilters.ATRX, 
-					EnumFileTypeFilters.ATRXM });
+				new List<EnumFileTypeFilters>() { EnumFileTypeFilters.atr, 
+					EnumFileTypeFilters.bin });
 		}
 
 		/// <summary>
@@ -59,13 +62,13 @@ namespace GalroNex.AirLog
 		private static MelderiaDownloaderArgs GetMelderiaDownloaderArgs(MelderiaNetConnection netCon, string defaultOutputPath, MelderiaExporter exporter)
 		{
 			// Provide an external decoder
-			exporter.Decoder = new MelderiaAtrLogBinaryToDataSetDecoder(netCon.SiteInfoCache, Translator.Lang);
+			exporter.Decoder = new NtiAtrLogBinaryToDataSetDecoder(netCon.SiteInfoCache, Translator.Lang);
 
 			return new MelderiaDownloaderArgs(
 				netCon, 
 				MelderiaModuleRegister.MonRel_ADR_Log_Entry,
 				GenerateOutputPath(netCon, defaultOutputPath),
-				new List<EnumFileTypeFilters>() { EnumFileTypeFilters.CSV, EnumFileTypeFilters.ATRXM }, 
+				new List<EnumFileTypeFilters>() { EnumFileTypeFilters.csv, EnumFileTypeFilters.bin }, 
 				exporter);
 		}
 

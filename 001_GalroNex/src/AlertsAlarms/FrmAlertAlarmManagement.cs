@@ -9,9 +9,8 @@ using SytaDor.Connections;
 using SytaDor;
 using SytaDor.AlertsAlarms;
 using SytaDor.Util;
-using SytaDor.UnitBasic;
-using TraceLogging;
 using SytaDor.UserRole;
+using ComEnum = SytaDor.Util.ComEnum;
 
 namespace GalroNex.AlertsAlarms
 {
@@ -27,12 +26,12 @@ namespace GalroNex.AlertsAlarms
             // The user role is read only for UCIPAD. XRTSERVER and any other app type keep the
             // default role, so the watch-only lockout applies only when that default is
             // USER_WATCH. Repeater columns exist only for UCIPAD.
-            if (AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.UCIPAD)
+            if (AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.DRARIZA)
             {
                 aaManagement_userrole = netConn.LastKnowUserRole;
                 SetupRepeaterAlarmColumns();
             }
-            else if (AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.XRTSERVER)
+            else if (AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.XRT)
             {
                 groupControllerAlerts.Text = Translator.Lang.GetString("@FrmAlertManagement.groupControllerAlerts.TextXrt");
                 aaManagement_userrole = default(UserRolesEnum);
@@ -82,13 +81,13 @@ namespace GalroNex.AlertsAlarms
             groupControllerAlerts.Enabled = !isDisabled;
 
             // Remove all the repeater pieces, since the controllers don't have any repeater alarms.
-            if (AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.XRTSERVER)
+            if (AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.XRT)
             {
                 groupRepeaterAlarms.Visible = false;
                 dgvRepeaterAlarms.Visible = false;
 
             }
-            else if (AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.UCIPAD)
+            else if (AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.DRARIZA)
             {
                 groupRepeaterAlarms.Visible = true;
                 dgvRepeaterAlarms.Visible = true;
@@ -130,7 +129,7 @@ namespace GalroNex.AlertsAlarms
                     dgvRepeaterAlarms.AutoResizeColumns(DataGridViewAutoSizeColumnsMode.ColumnHeader);
 
                     //disable if we only have watch rights
-                    if (aaManagement_userrole == UserRolesEnum.USER_WATCH)
+                    if (aaManagement_userrole == UserRolesEnum.Monitor)
                     {
                         dgvControllerAlerts.Enabled = false;
                         dgvRepeaterAlarms.Enabled = false;
@@ -143,7 +142,7 @@ namespace GalroNex.AlertsAlarms
                     // then closes, while a failed refresh leaves it open with the old data.
                     if (Visible)
                     {
-                        if (AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.XRTSERVER)
+                        if (AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.XRT)
                         {
                             MessageBox.Show(this, Translator.Lang.GetString("@FrmAlertAlarmManagement_KEY_16"),
                             Translator.Lang.GetString("@FrmAlertAlarmManagement_KEY_2"), MessageBoxButtons.OK, MessageBoxIcon.Error);

@@ -6,6 +6,7 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
+using SytaDor.Connections;
 
 namespace GalroNex.AlertsAlarms
 {
@@ -78,16 +79,16 @@ namespace GalroNex.AlertsAlarms
 
       switch (failureType)
       {
-        case NtiSmtpFailureTypes.None:
+        case NtiSmtpFailureTypes.NONE:
           sb.Append(Translator.Lang.GetString("@FrmAlertNotificationTester_KEY_1"));
           break;
-        case NtiSmtpFailureTypes.ConnectionFailure:
+        case NtiSmtpFailureTypes.SSL_CONN_FAILED:
           sb.Append(Translator.Lang.GetString("@FrmAlertNotificationTester_KEY_2"));
           break;
-        case NtiSmtpFailureTypes.EmailSenderNotSet:
+        case NtiSmtpFailureTypes.ADDRESS_FAILED:
           sb.Append(Translator.Lang.GetString("@FrmAlertNotificationTester_KEY_3"));
           break;
-        case NtiSmtpFailureTypes.GeneralFailure:
+        case NtiSmtpFailureTypes.SEND_FAILED:
           sb.Append(Translator.Lang.GetString("@FrmAlertNotificationTester_KEY_4"));
           break;
         case NtiSmtpFailureTypes.MailboxBusy:
@@ -102,14 +103,14 @@ namespace GalroNex.AlertsAlarms
         case NtiSmtpFailureTypes.RecipientNotSet:
           sb.Append(Translator.Lang.GetString("@FrmAlertNotificationTester_KEY_8"));
           break;
-        case NtiSmtpFailureTypes.UnknownConfigurationFailure:
+        case NtiSmtpFailureTypes.NO_CONFIGURATION:
           sb.Append(Translator.Lang.GetString("@FrmAlertNotificationTester_KEY_9"));
           break;
       }
 
       // Any value other than None blinks, including a failure type that no case above lists, which
       // also leaves the status empty.
-      if (failureType == NtiSmtpFailureTypes.None)
+      if (failureType == NtiSmtpFailureTypes.NONE)
       {
         this.progressAnimator.AnimationMode = PROGRESS_ANIMATION_CONTROL_MODES.ALTERNATE;
       }

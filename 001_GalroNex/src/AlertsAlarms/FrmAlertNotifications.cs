@@ -9,10 +9,11 @@ using SytaDor.AlertsAlarms;
 using SytaDor.Connections;
 using GalroNex.AlertsAlarms;
 using SytaDor.Util.Communication;
-using SytaDor.NnmNak;
+using static SytaDor.NnmNak;
 using GalroNex.General;
 using SytaDor.Util;
 using SytaDor.UserRole;
+using ComEnum = SytaDor.Util.ComEnum;
 
 namespace GalroNex.AlertsAlarms
 {
@@ -28,7 +29,7 @@ namespace GalroNex.AlertsAlarms
         /// <summary>
         /// Stays OPERATIONS when no connection is given.
         /// </summary>
-        private UserRolesEnum notificationRole = UserRolesEnum.OPERATIONS;
+        private UserRolesEnum notificationRole = UserRolesEnum.Manager;
 
         /// <summary>
         /// Both fields hold the same connection. Trigger setup reads netConn, while load, save and
@@ -105,7 +106,7 @@ namespace GalroNex.AlertsAlarms
 
         private void FrmAlertNotifications_Shown(object sender, EventArgs e)
         {
-            if (AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.GATEWAY)
+            if (AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.XRT)
             {
                 groupTriggers.Text = Translator.Lang.GetString("@FrmAlertNotifications_GatewayNotificationTriggers");
             }
@@ -157,11 +158,11 @@ namespace GalroNex.AlertsAlarms
                         (val.Description() == ControllerAlert.COMMUNICATIONS_PORT_NETWORK_ALERT.Description()))
                     {
 
-                        if (AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.GATEWAY)
+                        if (AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.XRT)
                         {
                             checkbox.Enabled = netConn.IsSupportsXrt15Features;
                         }
-                        else if (AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.CONTROLLER)
+                        else if (AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.DRARIZA)
                         {
                             checkbox.Enabled = netConn.IsSupportRedundantController;
                         }
@@ -214,7 +215,7 @@ namespace GalroNex.AlertsAlarms
                     catch (NnmCommTimeoutException)
                     {
                         // Timeout response
-                        errorBody = AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.GATEWAY ? 
+                        errorBody = AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.XRT ? 
                             Translator.Lang.GetString("@FrmAlertNotifications_KEY_21") :
                             Translator.Lang.GetString("@FrmAlertNotifications_KEY_4");
                     }
@@ -236,8 +237,8 @@ namespace GalroNex.AlertsAlarms
                                 // Runs after SetFormDisabled(false) because that call re-enables
                                 // the buttons this turns off. A controller with the operations
                                 // role is read-only.
-                                if ((AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.CONTROLLER) &&
-                                        (notificationRole == UserRolesEnum.OPERATIONS))
+                                if ((AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.DRARIZA) &&
+                                        (notificationRole == UserRolesEnum.Manager))
                                 {
                                     SetReadOnlyForm();
                                 }
@@ -693,7 +694,7 @@ namespace GalroNex.AlertsAlarms
                             // NACK response
                             ret = false;
 
-                            if (nnce.NakReason == NAK_REASONS.NAK_REBOOT_PENDING)
+                            if (nnce.NakReason == NAK_REASONS.NR_REBOOT_OPERATION_INPROGRESS)
                             {
                                 this.ShowRebootPendingWarning();
                                 // A reboot-pending NAK ends the loop without the Retry/Cancel
@@ -998,7 +999,7 @@ namespace GalroNex.AlertsAlarms
             // Gateway and controller show different message keys.
             if (!isTriggerChecked)
             {
-                if ( AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.GATEWAY)
+                if ( AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.XRT)
                 {
                     errorProvider.SetError(lblTriggerErrorDisplay, Translator.Lang.GetString("@FrmAlertNotifications_KEY_21"));
                 }

@@ -4,13 +4,14 @@ using SytaDor.Connections;
 using SytaDor.Util;
 using SytaDor.Util.Communication;
 using SytaDor.smtp;
+using ComEnum = SytaDor.Util.ComEnum;
 using System;
 using System.ComponentModel;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Translator;
+using static GalroNex.Translator;
 
 namespace GalroNex.AlertsAlarms
 {
@@ -147,7 +148,7 @@ namespace GalroNex.AlertsAlarms
                     }
                     catch (NnmCommTimeoutException ex)
                     {
-                        errorBody = AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.AND_TRIDENT_XM_DEVICE ? Lang.GetString("@FrmSmtpSetup_KEY_14") : Lang.GetString("@FrmSmtpSetup_KEY_2");
+                        errorBody = AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.XRT ? Lang.GetString("@FrmSmtpSetup_KEY_14") : Lang.GetString("@FrmSmtpSetup_KEY_2");
                     }
 
                     // UI work is posted to the GUI scheduler and the worker waits on it. This
@@ -281,7 +282,7 @@ namespace GalroNex.AlertsAlarms
                             retryBody = Lang.GetString("@FrmSmtpSetup_KEY_4");
 
                             // A pending reboot ends the loop at once without offering Retry.
-                            if (ex.NakReason == NnmNak.NAK_REASONS.ALARM_REBOOT_PENDING)
+                            if (ex.NakReason == NnmNak.NAK_REASONS.NR_REBOOT_OPERATION_INPROGRESS)
                             {
                                 this.ShowRebootPendingWarning();
                                 break;

@@ -21,9 +21,10 @@ namespace GalroNex.AlertsAlarms
         }
 
         public NamedRepeaterAlarmWRepeaterId(long repeaterId, int alarmIndex, string alarmName)
-            : base(alarmIndex, alarmName)
+            : base(alarmIndex, repeaterId)
         {
             this.repeaterId = repeaterId;
+            this.AlarmName = alarmName;
         }
 
         /// <summary>
@@ -33,8 +34,8 @@ namespace GalroNex.AlertsAlarms
             : this()
         {
             this.repeaterId = repeaterId;
-            this.alarmCode = namedRepeaterAlarm.AlarmCode;
-            this.alarmName = namedRepeaterAlarm.AlarmName;
+            this.AlarmCode = namedRepeaterAlarm.AlarmCode;
+            this.AlarmName = namedRepeaterAlarm.AlarmName;
         }
         #endregion Constructors
 

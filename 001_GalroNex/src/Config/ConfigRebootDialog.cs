@@ -34,11 +34,11 @@ namespace GalroNex.Config
             // RebootFlag is set only here, so after Cancel it keeps its default.
             if (rbRebootNow.Checked)
             {
-                RebootFlag = RebootFlags.Now;
+                RebootFlag = RebootFlags.RebootNow;
             }
             else if (rbRebootLater.Checked)
             {
-                RebootFlag = RebootFlags.EndOfSession;
+                RebootFlag = RebootFlags.RebootPending;
             }
             this.Close();
         }

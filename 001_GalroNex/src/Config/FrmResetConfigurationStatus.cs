@@ -23,7 +23,7 @@ namespace GalroNex.Config
         protected override void DoSendCommand()
         {
             //Make sure we don't have another reboot queued up on this same config session
-            if (netCon.CachedRebootState.RebootState != RebootFlags.None)
+            if (netCon.CachedRebootState.RebootState != RebootFlags.NoReboot)
             {
                 this.lblStatus.Text = Translator.Lang.GetString("@NAK_RebootPendingSameSession_Body");
                 SetButtonsForError();

@@ -5,7 +5,6 @@ using System.Text;
 using System.IO;
 using SytaDor.Util;
 using SytaDor.EventLog;
-using SytaDor.Series;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Trident;

@@ -1,4 +1,5 @@
 using SytaDor.Util;
+using ComEnum = SytaDor.Util.ComEnum;
 
 namespace GalroNex.MultiSite
 {
@@ -415,7 +416,7 @@ namespace GalroNex.MultiSite
                         this.Rows[i].DefaultCellStyle.ForeColor = SystemColors.InactiveCaptionText;
                         foreach (DataGridViewCell gridRowCell in this.Rows[i].Cells)
                         {
-                            gridRowCell.ToolTipText = AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.Xrt
+                            gridRowCell.ToolTipText = AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.XRT
                                                           ? Translator.Lang.GetString("@NtiMulitiSite_LocalSiteEditWarning")
                                                           : Translator.Lang.GetString("@NtiMulitiSite_LocalGatewayEditWarning");
                         }

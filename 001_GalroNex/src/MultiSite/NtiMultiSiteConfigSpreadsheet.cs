@@ -11,7 +11,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using GalroNex.Config;
 using GalroNex.General;
-using GalroNex.General.TridentWizard;
 using SytaDor;
 using SytaDor.Connections;
 using SytaDor.Failover;
@@ -19,7 +18,8 @@ using SytaDor.Features;
 using SytaDor.FileXfer;
 using SytaDor.Util;
 using SytaDor.Util.Communication;
-using NtiLib.Logging;
+using UserRole = SytaDor.UserRole;
+using ComEnum = SytaDor.Util.ComEnum;
 
 namespace GalroNex.MultiSite
 {
@@ -37,12 +37,12 @@ namespace GalroNex.MultiSite
         readonly CancellationTokenSource tokenSource = new CancellationTokenSource();
         bool isFormShown = false;
         TaskScheduler GuiTaskScheduler;
-        RebootFlags rebootFlag = RebootFlags.DoNotReboot;
+        RebootFlags rebootFlag = RebootFlags.NoReboot;
 
         /// <summary>
         /// Until a role is given, the form is read-only.
         /// </summary>
-        UserRole.UserRolesEnum userRole = UserRole.UserRolesEnum.Viewer2DSRLF;
+        UserRole.UserRolesEnum userRole = UserRole.UserRolesEnum.Monitor;
 
         public NtiNetConnection Connection
         {
@@ -150,7 +150,7 @@ namespace GalroNex.MultiSite
         void SetUserRoleRestrictions(UserRole.UserRolesEnum ur)
         {
             // Only this role is restricted; every other role can edit.
-            if (ur == UserRole.UserRolesEnum.Viewer2DSRLF)
+            if (ur == UserRole.UserRolesEnum.Monitor)
             {
                 SetReadOnlyForm();
             }
@@ -476,10 +476,10 @@ namespace GalroNex.MultiSite
             bool retVal = false;
 
             // A missing key or a value that is not a bool feature gives false.
-            if (props.PropertiesDict.ContainsKey(NtiFeatureKey.IsNetworkEnabled))
+            if (props.PropertiesDict.ContainsKey(NtiFeatureKey.DrarizaMultisite))
             {
                 NtiFeature f = null;
-                props.PropertiesDict.TryGetValue(NtiFeatureKey.IsNetworkEnabled, out f);
+                props.PropertiesDict.TryGetValue(NtiFeatureKey.DrarizaMultisite, out f);
                 NtiFeatureBoolVal fbVal = f as NtiFeatureBoolVal;
 
                 if (fbVal != null)
@@ -524,7 +524,7 @@ namespace GalroNex.MultiSite
             var retVal = true;
             // A read-only permission refusal shows a message, closes the form and returns false.
             // Other reasons return true.
-            if (nakReason == NnmNak.NAK_REASONS.READONLY_PERM)
+            if (nakReason == NnmNak.NAK_REASONS.NR_ACCESS_DENIED)
             {
                 MessageBox.Show(this, Translator.Lang.GetString("@NtiMultiSiteConfigForm_KEY_1"));
                 retVal = false;
@@ -667,7 +667,7 @@ namespace GalroNex.MultiSite
                         {
                             if (callbackRetVal == true)
                             {
-                                if (rebootFlag == RebootFlags.Reboot)
+                                if (rebootFlag == RebootFlags.RebootNow)
                                 {
                                     // isFormClosing is set before the close is queued, so the
                                     // finally block shows no retry prompt, EnableForm is skipped,
@@ -701,7 +701,7 @@ namespace GalroNex.MultiSite
 
                         // A reboot already pending on the device ends the loop with no retry
                         // prompt.
-                        if (nakException.NakReason == NnmNak.NAK_REASONS.REBOOT_PENDING)
+                        if (nakException.NakReason == NnmNak.NAK_REASONS.NR_REBOOT_OPERATION_INPROGRESS)
                         {
                             this.ShowRebootPendingWarning();
                             isContinue = false;

@@ -242,7 +242,7 @@ namespace GalroNex.RealTimeDisplay
         /// <summary>
         /// Default mode for a new record until a caller sets it.
         /// </summary>
-        public RepeaterStatus peerMode = RepeaterStatus.OPERATIONALMAJORMINOR;
+        public RepeaterStatus peerMode = RepeaterStatus.PM_PS_ENABLED;
 
         public bool RptrAlarmOn = false;
         public bool RptrAlarmClear = false;

@@ -6,7 +6,7 @@ using SytaDor;
 using SytaDor.rtd;
 using SytaDor.Connections;
 using SytaDor.Util;
-using SytaDor.Trans;
+using ComEnum = SytaDor.Util.ComEnum;
 using System.Runtime.CompilerServices;
 
 
@@ -205,7 +205,7 @@ namespace GalroNex.RealTimeDisplay
                     if (ResourceAdded != null)
                     {
                         NnmResourceAddedRtd ra = (NnmResourceAddedRtd)ntiRtdMsg;
-                        if (ra.isExitMode)
+                        if (ra.PeerMode != RepeaterStatus.PM_PS_ENABLED)
                         {
                             this.NewResourceAdded(String.Format("{0}:{1}", ntiRtdMsg.RepeaterId, ntiRtdMsg.RepeaterSlot),ra.PeerMode);
                         }
@@ -261,7 +261,7 @@ namespace GalroNex.RealTimeDisplay
                         else
                         {
                             //set the sessiontype to emergency so it will appear in the UI
-                            rtdSession.SessionType = ComEnum.CallRequestTypeEnum.Emergency;
+                            rtdSession.SessionType = ComEnum.CallRequestTypeEnum.EmergencyCall;
                         }
                     }
                     else

@@ -3,7 +3,7 @@ using SytaDor;
 using SytaDor.rtd;
 using SytaDor.Util;
 using SytaDor.Connections;
-using SytaDor.Trans;
+using ComEnum = SytaDor.Util.ComEnum;
 using System.Runtime.CompilerServices;
 
 

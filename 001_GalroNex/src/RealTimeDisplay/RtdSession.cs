@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using SytaDor.Util;
+using ComEnum = SytaDor.Util.ComEnum;
 
 namespace GalroNex.RealTimeDisplay
 {
@@ -25,7 +26,7 @@ namespace GalroNex.RealTimeDisplay
         public string SessionDescription = "";
         public int Priority = 0;
 
-        public ComEnum.CallRequestTypeEnum SessionType = ComEnum.CallRequestTypeEnum.RADIO;
+        public ComEnum.CallRequestTypeEnum SessionType = ComEnum.CallRequestTypeEnum.RadioEnable;
         public string RunTime = "0 min 0 sec";
         public bool VoiceCall = false;
         public bool updateSessionIdFlag = false;
@@ -48,13 +49,13 @@ namespace GalroNex.RealTimeDisplay
             SessionType = (ComEnum.CallRequestTypeEnum)msg.SessionType;
 
             // What type of session is this?
-            if ((SessionType == ComEnum.CallRequestTypeEnum.PRIVATE_CALL) ||
-                (SessionType == ComEnum.CallRequestTypeEnum.PUBLIC_CALL) ||
-                (SessionType == ComEnum.CallRequestTypeEnum.PRIVATE_CALL_WITH_ANNOUNCE_TONES) ||
-                (SessionType == ComEnum.CallRequestTypeEnum.PUBLIC_CALL_WITH_ANNOUNCE_TONES) ||
-                (SessionType == ComEnum.CallRequestTypeEnum.EMERGENCY_PRIVATE_CALL) ||
-                (SessionType == ComEnum.CallRequestTypeEnum.EMERGENCY_PRIVATE_CALL_WITH_ANNOUNCE) ||
-                (SessionType == ComEnum.CallRequestTypeEnum.TEST_PRIVATE_CALL)
+            if ((SessionType == ComEnum.CallRequestTypeEnum.PrivateCall) ||
+                (SessionType == ComEnum.CallRequestTypeEnum.GroupCall) ||
+                (SessionType == ComEnum.CallRequestTypeEnum.PrivatePhoneCall) ||
+                (SessionType == ComEnum.CallRequestTypeEnum.SiteAllCall) ||
+                (SessionType == ComEnum.CallRequestTypeEnum.EmergencyCall) ||
+                (SessionType == ComEnum.CallRequestTypeEnum.MultigroupCall) ||
+                (SessionType == ComEnum.CallRequestTypeEnum.NetworkWideAllCall)
                 )
             {
                 VoiceCall = true;
@@ -62,11 +63,11 @@ namespace GalroNex.RealTimeDisplay
 
             // DeclaredEmergency and VoiceCall are fixed here from the initial session type; only
             // EmergencyDeclarer changes DeclaredEmergency afterwards.
-            if ((SessionType == ComEnum.CallRequestTypeEnum.EMERGENCY_PRIVATE_CALL) ||
+            if ((SessionType == ComEnum.CallRequestTypeEnum.EmergencyCall) ||
                 (SessionType == (ComEnum.CallRequestTypeEnum)7) ||
-                (SessionType == ComEnum.CallRequestTypeEnum.EMERGENCY_GROUP_CALL) ||
-                (SessionType == ComEnum.CallRequestTypeEnum.EMERGENCY_PRIVATE_CALL_INDIVIDUAL_ACK) ||
-                (SessionType == ComEnum.CallRequestTypeEnum.EMERGENCY_GROUP_CALL_INDIVIDUAL_ACK)
+                (SessionType == ComEnum.CallRequestTypeEnum.EmergencyAlert) ||
+                (SessionType == ComEnum.CallRequestTypeEnum.EmergencyAlertUpdate) ||
+                (SessionType == ComEnum.CallRequestTypeEnum.EmergencyLocationUpdate)
                 )
             {
                 DeclaredEmergency = true;
@@ -191,7 +192,7 @@ namespace GalroNex.RealTimeDisplay
             {
                 // manufacture
                 SourceId = msg.SourceId;
-                SessionType = ComEnum.CallRequestTypeEnum.EMERGENCY_PRIVATE_CALL;
+                SessionType = ComEnum.CallRequestTypeEnum.EmergencyCall;
                 DeclaredEmergency = true;
             }
             DeclarerId = msg.SourceId;

@@ -5,7 +5,8 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using SytaDor;
-using Translator;
+using SytaDor.Connections;
+using static GalroNex.Translator;
 using Trident;
 
 namespace GalroNex.UserReg

@@ -6,9 +6,7 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using SytaDor;
-using Trident.Diag;
-using GalroNex.BonusTreesNet;
-using Trident.Logging;
+using SytaDor.Connections;
 using Trident;
 
 namespace GalroNex.UserReg

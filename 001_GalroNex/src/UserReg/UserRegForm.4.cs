@@ -6,12 +6,9 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.Collections.Generic;
 using SytaDor;
+using SytaDor.Connections;
 using System.Net.Sockets;
-using CllWrapper;
 using SytaDor.Util;
-using SytaDor.Fact;
-using SytaDor.Network;
-using SytaDor.ExtensionMethods;
 
 namespace GalroNex.UserReg
 {

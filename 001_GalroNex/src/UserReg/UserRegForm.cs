@@ -3,16 +3,11 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using NnmTridentInterfaces;
-using GalroNex.GpsPlot;
 using SytaDor;
+using SytaDor.Connections;
 using System.Globalization;
 using System.ComponentModel;
 using System.Collections.Generic;
-using GalroNex.RadioStatusMonitorForm;
-using GalroNex.UserRegForm.GroupForm;
-using GalroNex.UserRegForm.MultiGroupForm;
-using GalroNex.UserRegForm.UserForm;
 using UnitRecordType = SytaDor.RecordTypeValues;
 
 namespace GalroNex.UserReg

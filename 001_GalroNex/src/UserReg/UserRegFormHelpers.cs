@@ -241,7 +241,7 @@ namespace GalroNex.UserReg {
                             c.Checked = false;
                             c.MouseDown += siteDisAllowed_MouseClick;
                             c.CheckedChanged += c_CheckedChanged;
-                            this.toolTip.SetToolTip(c, string.Format(Translator.Lang.GetString("@UserRegForm_KEY_113"), restrict));
+                            this.ttSiteInfo.SetToolTip(c, string.Format(Translator.Lang.GetString("@UserRegForm_KEY_113"), restrict));
                             totalCnt++;
                             options.Add(c);
                         }
@@ -518,7 +518,7 @@ namespace GalroNex.UserReg {
         /// Sets the page to the Site-based All Call details page
         /// </summary>
         private void ViewSiteAllCallDetails() {
-            this.rt = RecordType.SiteAllCall;
+            this.rt = RecordType.SacGroup;
             pnlSiteAllCall.Enabled = true;
             pnlSiteAllCall.BringToFront();
             pnlSiteAllCall.Dock = DockStyle.Fill;

@@ -64,7 +64,7 @@ namespace GalroNex.UserRoles
                 NtiUserRoleFileLegacy legacyUserRoleFile = null;
                 try
                 {
-                    if (netConn.DeviceType == SytaDor.Util.ComEnum.DeviceTypeEnum.DEVICE_TYPE_IPT)
+                    if (netConn.DeviceType == SytaDor.Util.ComEnum.DeviceTypeEnum.TORRIRIX)
                         i18nUrFile = netConn.ConfigurationManager.LoadDrarizaI18NUserRoleFileLegacy(tokenSource.Token);
                     else if (this.isI18N)
                         userRoleFile = netConn.ConfigurationManager.LoadDrarizaI18NUserRoleFile(tokenSource.Token);
@@ -130,7 +130,7 @@ namespace GalroNex.UserRoles
         {
             bool proceed = true;
 
-            if ((msg is NnmNak) && (((NnmNak)msg).NakReasonCode == (int)SytaDor.NnmNak.NAK_REASONS.INSUFFICIENT_PRIVILEGE))
+            if ((msg is NnmNak) && (((NnmNak)msg).NakReasonCode == (int)SytaDor.NnmNak.NAK_REASONS.NR_ACCESS_DENIED))
             {
                 MessageBox.Show(Translator.Lang.GetString("@UserRolesManager_KEY_2"));
 
@@ -208,7 +208,7 @@ namespace GalroNex.UserRoles
                 {
                     if (m_urFile == null)  ///I18N
                     {
-                        if (netConn.DeviceType == SytaDor.Util.ComEnum.DeviceTypeEnum.DEVICE_TYPE_IPT)
+                        if (netConn.DeviceType == SytaDor.Util.ComEnum.DeviceTypeEnum.TORRIRIX)
                             result = netConn.ConfigurationManager.SaveTorririxUserRoleFile(tokenSource.Token, m_i18nFile);
                         else
                             result = netConn.ConfigurationManager.SaveDrarizaI18NUserRoleFile(tokenSource.Token, m_i18nFile);
@@ -218,7 +218,7 @@ namespace GalroNex.UserRoles
                 }
                 catch (NnmCommNakException eCommNak)
                 {
-                    if (eCommNak.NakReason == SytaDor.NnmNak.NAK_REASONS.REBOOT_REQUIRED_PENDING)
+                    if (eCommNak.NakReason == SytaDor.NnmNak.NAK_REASONS.NR_REBOOT_OPERATION_INPROGRESS)
                     {
                         this.ShowRebootPendingWarning();
                         isByPassResultMsg = true;
@@ -253,7 +253,7 @@ namespace GalroNex.UserRoles
 
         private void addNewUserToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            if (this.currentUser.UserType == UserRolesEnum.cENG)
+            if (this.currentUser.UserType == UserRolesEnum.Admin)
             {
                 var userRolesList = GetUrListFromGui();
                 var fromAddNewUserRole = new AddNewUserRole(userRolesList, isI18N);
@@ -274,7 +274,7 @@ namespace GalroNex.UserRoles
                         userRole = new NtiUserRoleI18N
                         {
                             EncryptedPassword = ByteShift.EncryptPasswordUtf8(fromAddNewUserRole.DecryptedPassword),
-                            EncodeType = RoleEncodingType.UTF8
+                            EncodeType = RoleEncodingType.Utf8
                         };
                     }
 
@@ -307,7 +307,7 @@ namespace GalroNex.UserRoles
                     if (!this.netConn.UserLoginArgs.Username.Equals(this.lstUsers.SelectedItems[0].Text,
                                                                     StringComparison.CurrentCultureIgnoreCase))
                     {
-                        if (this.currentUser.UserType == UserRolesEnum.cENG)
+                        if (this.currentUser.UserType == UserRolesEnum.Admin)
                         {
                             this.lstUsers.SelectedItems[0].Remove();
                             SaveUsers();
@@ -327,11 +327,11 @@ namespace GalroNex.UserRoles
             {
                 var userSelected = (INtiUserRole)this.lstUsers.SelectedItems[0].Tag;
 
-                if (this.currentUser.Username == userSelected.Username || this.currentUser.UserType == UserRolesEnum.cENG)
+                if (this.currentUser.Username == userSelected.Username || this.currentUser.UserType == UserRolesEnum.Admin)
                 {
                     bool isAdminMode = false;
 
-                    if (this.currentUser.UserType == UserRolesEnum.cENG
+                    if (this.currentUser.UserType == UserRolesEnum.Admin
                         && this.currentUser.Username != userSelected.Username)
                     {
                         isAdminMode = true;
@@ -348,7 +348,7 @@ namespace GalroNex.UserRoles
                             if (userSelected is NtiUserRoleI18N)
                             {
                                 var userRole = userSelected as NtiUserRoleI18N;
-                                userRole.EncodeType = RoleEncodingType.UTF8;
+                                userRole.EncodeType = RoleEncodingType.Utf8;
                             }
 
                         }

@@ -7,11 +7,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 
-using CllWrapperDotNet;
-
 using SytaDor;
 using SytaDor.Connections;
-using SytaDor.Data;
 using SytaDor.Util;
 
 using Trident;

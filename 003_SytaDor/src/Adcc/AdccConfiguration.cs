@@ -69,7 +69,7 @@ namespace SytaDor.Adcc
             ByteShift.PutUint16((ushort) SuidPool.Count, os);
             foreach(int suidId in SuidPool)
             {
-                ByteShift.PutUint24InBuf((uint)suidId, os);
+                ByteShift.PutUint24InBuf(suidId, os);
             }
             os.WriteByte((byte)(EnableAirtimeFarming ? 1 : 0));
             ByteShift.PutUint32((uint)(AtrDownloadInterval), os);

@@ -4,7 +4,7 @@ using System.IO;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
-using SytaDor.Localization;
+using GalroNex.Localization;
 using System.Globalization;
 
 namespace SytaDor.AlertsAlarms

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using SytaDor.Util;
+using ComEnum = SytaDor.Util.ComEnum;
 namespace SytaDor.AlertsAlarms
 {
     /// <summary>
@@ -54,7 +55,7 @@ namespace SytaDor.AlertsAlarms
         public static IEnumerable<ControllerAlert> GetValues()
         {
             List<ControllerAlert> returnList = new List<ControllerAlert>();
-            if (AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.NNM)
+            if (AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.DRARIZA)
             {
                 returnList.Add(ControllerAlert.ControlChannelLost);
                 returnList.Add(ControllerAlert.RepeaterAlarmDetected);
@@ -87,7 +88,7 @@ namespace SytaDor.AlertsAlarms
         public static string Description(this ControllerAlert alert)
         {
             string description = string.Empty;
-            if (AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.NNM)
+            if (AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.DRARIZA)
             {
                 description = GetDrarizaDescription(alert);
             }

@@ -115,7 +115,7 @@ namespace SytaDor.Connections
 
                 // Waits with no limit for DialWorker to set a status. If the port failed to open,
                 // no dial thread runs and this loop spins for ever.
-                while (dialStatus == DialEventStatus.Waiting)
+                while (dialStatus == DialEventStatus.Dialing)
                     Thread.Sleep(50);
 
 

@@ -860,6 +860,7 @@ namespace SytaDor
         [Flags]
         public enum PingFlagVals
         {
+            PingFlags_NoFlags = 0,
             UrEmpty = 1,
             UrUpdating = 2,
             IsNtpServer = 4
@@ -872,7 +873,7 @@ namespace SytaDor
         /// after 2.5A.
         /// </summary>
         [Obsolete("This field is no longer encoded in > 2.5A.")]
-        public ulong MelderiaVersion;
+        public ulong NtiVersion;
         public int SuFingerprint;
         public bool YouAreTheRebootStateTokenHolder;
         public FileXfer.RebootFlags RebootState;

@@ -232,7 +232,7 @@ namespace SytaDor.Connections
                 else if (this.DeviceType == DeviceTypeEnum.DRARIZA) {
                     if (SiteInfoCache.NtiVersion >= DRARIZA_MINIMUM_VERISON_SUPPORTING_ALERTS_ALARMS) {
                         // ACM 2594 Allow conditional running of TORRIRIX connection
-                        if (SiteInfoCache.Role == NtiSiteInfoCache.SiteRoles.Primary || SiteInfoCache.State == NtiSiteInfoCache.SiteStates.Normal) {
+                        if (SiteInfoCache.Role == Failover.FailoverRole.Primary || SiteInfoCache.State == Failover.FailoverState.Active) {
                             isSupportAlertsAlarms = true;
                         }
                     }

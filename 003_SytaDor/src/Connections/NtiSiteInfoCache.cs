@@ -38,7 +38,7 @@ namespace SytaDor.Connections
         {
             // This check is made on every call, so a change in the connection's protocol or device
             // type switches the data source without clearing the cache.
-            return connection.ProtocolVersion > 2 || connection.DeviceType == ComEnum.DeviceTypeEnum.TORRIRIX;
+            return connection.ProtocolVersion > 2 || connection.DeviceType == Util.ComEnum.DeviceTypeEnum.TORRIRIX;
         }
 
         private bool IsNtiConfigUsed()

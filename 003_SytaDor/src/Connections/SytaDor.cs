@@ -288,7 +288,7 @@ namespace SytaDor.Connections
                 return;
             }
 
-            if (con.IsVerified == false && msg.OpCode != NnmChallengeConnect.OPCODE && msg.OpCode != NnmChallengeAnswer.OPCODE)
+            if (con.IsVerified == false && msg.OpCode != NnmChallengeConnect.OP_CODE && msg.OpCode != NnmChallengeAnswer.OP_CODE)
             {
                 // connections that are not verified must send a NnmChallengeConnect Message
                 return;
@@ -296,23 +296,23 @@ namespace SytaDor.Connections
 
             switch (msg.OpCode)
             {
-                case NnmChallengeConnect.OPCODE:
+                case NnmChallengeConnect.OP_CODE:
                     Console.WriteLine("Handling 0x{0:X2}", msg.OpCode);
                     HandleChallengeConnect(con, (NnmChallengeConnect)msg);
                     break;
-                case NnmTokenRequestI18N.OPCODE:
+                case NnmTokenRequestI18N.OP_CODE:
                     if (msg is NnmTokenRequestI18N)
                     {
                         HandleTokenRequest(con, ((NnmTokenRequestI18N)msg).Username, ((NnmTokenRequestI18N)msg).EncryptedPassword, msg.MessageId);
                     }
                     break;
-                case NnmTokenRequest.OPCODE:
+                case NnmTokenRequest.OP_CODE:
                     if (msg is NnmTokenRequest)
                     {
                         HandleTokenRequest(con, ((NnmTokenRequest)msg).Username, ((NnmTokenRequest)msg).EncryptedPassword, msg.MessageId);
                     }
                     break;
-                case NnmAccessRequest.OPCODE:
+                case NnmAccessRequest.OP_CODE:
                     HandleAccessRequest(con, (NnmAccessRequest)msg);
                     break;
                 default:
@@ -334,7 +334,7 @@ namespace SytaDor.Connections
                 };
             challengeTrans.IsMsgMatch += (NtiNetMsg netMsg) =>
                 {
-                    if (netMsg.OpCode == NnmChallengeAnswer.OPCODE)
+                    if (netMsg.OpCode == NnmChallengeAnswer.OP_CODE)
                     {
                         return true;
                     }

@@ -1,8 +1,7 @@
-using SytaDor.Messages;
 
 using System.Text;
 using System.IO;
-using Translator;
+using static SytaDor.Translator;
 using Trident;
 
 namespace SytaDor.EventLog

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text;
 using System.IO;
 using Trident;
-using Translator;
+using static SytaDor.Translator;
 using SytaDor.Util;
 
 namespace SytaDor.EventLog

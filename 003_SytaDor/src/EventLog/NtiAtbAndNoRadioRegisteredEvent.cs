@@ -5,7 +5,7 @@ using System.Text;
 using SytaDor.Util;
 using System.IO;
 using Trident;
-using Translator;
+using static SytaDor.Translator;
 
 namespace SytaDor.EventLog
 {

@@ -2,7 +2,7 @@ using System.Linq;
 using System.Text;
 using System.IO;
 using Trident;
-using Translator;
+using static SytaDor.Translator;
 
 namespace SytaDor.EventLog
 {

@@ -32,7 +32,7 @@ namespace SytaDor.EventLog {
                     ? Translator.Lang.GetString("@NtiCodeplugOTAEvent_KEY_2")
                     : Translator.Lang.GetString("@NtiCodeplugOTAEvent_KEY_3"));
                 sb.Append("|");
-                sb.Append(SessionShutdownStateEnumExtension.Description(Remarks));
+                sb.Append(OtaEventRemarksEnumExtension.Description(Remarks));
                 return sb.ToString();
             }
         }

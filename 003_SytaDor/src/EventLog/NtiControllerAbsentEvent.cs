@@ -18,7 +18,7 @@ namespace SytaDor.EventLog {
         /// empty.
         /// </summary>
         public NtiControllerAbsentEvent() {
-            if (AppIdentifier.Instance.AppType == DeviceTypeEnum.XPR) {
+            if (AppIdentifier.Instance.AppType == DeviceTypeEnum.DRARIZA) {
                 EVENT_TITLE = Translator.Lang.GetString("@NtiControllerAbsentEvent_KEY_1");
             }
             else if (AppIdentifier.Instance.AppType == DeviceTypeEnum.XRT) {
@@ -37,7 +37,7 @@ namespace SytaDor.EventLog {
         public override string Details {
             get {
                 var details = string.Empty;
-                if (AppIdentifier.Instance.AppType == DeviceTypeEnum.XPR) {
+                if (AppIdentifier.Instance.AppType == DeviceTypeEnum.DRARIZA) {
                     details = string.Format(
                         Translator.Lang.GetString("@NtiControllerAbsentEvent_KEY_2"),
                         absentRole.Description());

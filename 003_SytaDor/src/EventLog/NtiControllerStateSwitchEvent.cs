@@ -21,7 +21,7 @@ namespace SytaDor.EventLog {
             get {
                 // Other device types get an empty title.
                 var title = string.Empty;
-                if (AppIdentifier.Instance.AppType == DeviceTypeEnum.XPR) {
+                if (AppIdentifier.Instance.AppType == DeviceTypeEnum.DRARIZA) {
                     title = Translator.Lang.GetString("@NtiControllerStateSwitchEvent_KEY_1");
                 }
                 else if (AppIdentifier.Instance.AppType == DeviceTypeEnum.XRT) {
@@ -34,7 +34,7 @@ namespace SytaDor.EventLog {
         public override string Details {
             get {
                 var details = string.Empty;
-                if (AppIdentifier.Instance.AppType == DeviceTypeEnum.XPR) {
+                if (AppIdentifier.Instance.AppType == DeviceTypeEnum.DRARIZA) {
                     details = string.Format(
                         Translator.Lang.GetString("@NtiControllerStateSwitchEvent_KEY_2"),
                         role.Description(),

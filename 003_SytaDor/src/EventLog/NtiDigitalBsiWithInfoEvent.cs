@@ -1,7 +1,7 @@
 using System.Text;
 using System.IO;
 using Trident;
-using Translator;
+using static SytaDor.Translator;
 
 namespace SytaDor.EventLog
 {
@@ -36,7 +36,7 @@ namespace SytaDor.EventLog
 
         public override void DecodeBody(Stream ios)
         {
-            RepeaterId = ios.ReadByte();
+            RepeaterId = ByteShift.GetUint16(ios);
             TimeSlot = ios.ReadByte();
         }
         #endregion

@@ -2,7 +2,7 @@ using System.Linq;
 using System.Text;
 using System.IO;
 using Trident;
-using Translator;
+using static SytaDor.Translator;
 
 namespace SytaDor.EventLog
 {
@@ -35,7 +35,6 @@ namespace SytaDor.EventLog
         /// </summary>
         public override void DecodeBody(System.IO.Stream ios)
         {
-            this.SuId = ByteShift.GetUint24FromBuf(ios);
             int reason = ios.ReadByte();
             if (reason > -1)
             {
@@ -45,6 +44,7 @@ namespace SytaDor.EventLog
             {
                 this.reason = FgpsAllocationFailureReason.Unknown;
             }
+            this.SuId = ByteShift.GetUint24FromBuf(ios);
         }
         #endregion
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.IO;
-using SytaDor.Localization;
+using GalroNex.Localization;
 
 namespace SytaDor.EventLog
 {

@@ -27,9 +27,9 @@ namespace SytaDor.EventLog
         {
             get
             {
-                // An Unknown reason uses a format that has no reason part; every other reason also
+                // NoReason uses a format that has no reason part; every other reason also
                 // fills in its description.
-                if (Reason == SiteConnectReasons.Unknown)
+                if (Reason == SiteConnectReasons.NoReason)
                 {
                     return string.Format(Translator.Lang.GetString("@NtiSiteConnectEvent_KEY_1"),
                                          IsConnected ? Translator.Lang.GetString("@NtiSiteConnectEvent_KEY_2") : Translator.Lang.GetString("@NtiSiteConnectEvent_KEY_3"),

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.IO;
 
-using Ionic.Zip;
 using Trident;
 using SytaDor.Util;
 using SytaDor.Features.Properties;

@@ -1,3 +1,5 @@
+using NtiDebugMessage = SytaDor.MelderiaDebug.MelderiaDebugMessage;
+
 namespace SytaDor.NtiDebug
 {
     /// <summary>

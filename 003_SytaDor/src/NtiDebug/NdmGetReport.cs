@@ -1,4 +1,5 @@
 using System.IO;
+using NtiDebugMessage = SytaDor.MelderiaDebug.MelderiaDebugMessage;
 
 namespace SytaDor.NtiDebug
 {

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Text;
 using Trident;
+using NtiDebugMessage = SytaDor.MelderiaDebug.MelderiaDebugMessage;
 
 namespace SytaDor.NtiDebug
 {

@@ -1,5 +1,6 @@
 using System.IO;
 using Trident;
+using NtiDebugMessage = SytaDor.MelderiaDebug.MelderiaDebugMessage;
 
 namespace SytaDor.NtiDebug
 {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using Trident;
+using NtiDebugMessage = SytaDor.MelderiaDebug.MelderiaDebugMessage;
 
 namespace SytaDor.NtiDebug
 {

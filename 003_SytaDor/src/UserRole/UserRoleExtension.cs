@@ -15,19 +15,19 @@ namespace SytaDor.UserRole
             switch (uRole)
             {
                 case UserRolesEnum.Admin:
-                    result = SytaDor.Util.Translator.Lang.GetString("@UserRoleExtension_KEY_1");
+                    result = SytaDor.Translator.Lang.GetString("@UserRoleExtension_KEY_1");
                     break;
                 case UserRolesEnum.Manager:
-                    result = SytaDor.Util.Translator.Lang.GetString("@UserRoleExtension_KEY_2");
+                    result = SytaDor.Translator.Lang.GetString("@UserRoleExtension_KEY_2");
                     break;
                 case UserRolesEnum.Monitor:
-                    result = SytaDor.Util.Translator.Lang.GetString("@UserRoleExtension_KEY_3");
+                    result = SytaDor.Translator.Lang.GetString("@UserRoleExtension_KEY_3");
                     break;
                 case UserRolesEnum.Accountant:
-                    result = SytaDor.Util.Translator.Lang.GetString("@UserRoleExtension_KEY_4");
+                    result = SytaDor.Translator.Lang.GetString("@UserRoleExtension_KEY_4");
                     break;
                 default:
-                    result = SytaDor.Util.Translator.Lang.GetString("@UserRoleExtension_KEY_5");
+                    result = SytaDor.Translator.Lang.GetString("@UserRoleExtension_KEY_5");
                     break;
             }
 

@@ -53,7 +53,7 @@ namespace SytaDor.Util {
                         DataColumnCollection cols = dt.Columns;
                         // Column names and their order come from a translated comma-separated
                         // header string.
-                        string[] columnNames = SytaDor.Util.Translator.Lang.GetString("@Torririx_Call_Log_CSV_Header").Split(',');
+                        string[] columnNames = SytaDor.Translator.Lang.GetString("@Torririx_Call_Log_CSV_Header").Split(',');
                         cols.AddRange(columnNames.Select(item => new DataColumn(item)).ToArray()); 
 
                         while (inputStream.Position < inputStream.Length) {

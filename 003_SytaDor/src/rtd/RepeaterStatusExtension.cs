@@ -12,16 +12,16 @@ namespace SytaDor.rtd
             string desc = string.Empty;
             switch (status) {
                 case rtd.RepeaterStatus.PM_PS_DISABLED:
-                    desc = SytaDor.Util.Translator.Lang.GetString("@RepeaterStatusExtension_KEY_1");
+                    desc = SytaDor.Translator.Lang.GetString("@RepeaterStatusExtension_KEY_1");
                     break;
                 case rtd.RepeaterStatus.PM_PS_ENABLED:
-                    desc = SytaDor.Util.Translator.Lang.GetString("@RepeaterStatusExtension_KEY_2");
+                    desc = SytaDor.Translator.Lang.GetString("@RepeaterStatusExtension_KEY_2");
                     break;
                 case rtd.RepeaterStatus.PM_PS_KNOCKED_DOWN:
-                    desc = SytaDor.Util.Translator.Lang.GetString("@RepeaterStatusExtension_KEY_3");
+                    desc = SytaDor.Translator.Lang.GetString("@RepeaterStatusExtension_KEY_3");
                     break;
                 case rtd.RepeaterStatus.PM_PS_LOCKED:
-                    desc = SytaDor.Util.Translator.Lang.GetString("@RepeaterStatusExtension_KEY_4");
+                    desc = SytaDor.Translator.Lang.GetString("@RepeaterStatusExtension_KEY_4");
                     break;
             }
             return desc;

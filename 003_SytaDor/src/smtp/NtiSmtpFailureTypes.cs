@@ -19,5 +19,12 @@ namespace SytaDor.smtp
         /// </summary>
         SEND_FAILED,        // catch-all for an error that happened within SMTP
         SSL_CONN_FAILED,    // if no cert, if wrong cert, etc. 
+
+        // Reported failures the test dialog (FrmAlertNotificationTester) names that none of the
+        // values above covers.
+        MailboxBusy,
+        MailboxUnavailable,
+        PickupFolderCorrupt,
+        RecipientNotSet,
     }
 }

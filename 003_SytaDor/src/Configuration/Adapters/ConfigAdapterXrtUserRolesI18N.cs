@@ -80,7 +80,7 @@ namespace SytaDor.Configuration.Adapters
                 var passResp = NnmCommHelper.DoNnmTransaction(ct, connection, passReq) as NnmChangePasswordResponse;
                 // Any non-SUCCESS reply, a different response type or no response all return
                 // false; an empty role list also returns false without contacting the device.
-                if ((passResp != null) && (passResp.Response == NnmChangePasswordResponse.ResponseType.SUCCESS))
+                if ((passResp != null) && (passResp.Response == NnmChangePasswordResponse.NnmChangePasswordResponseTypes.RESP_OK_SUCCESS))
                 {
                     saved = true;
                 }

@@ -60,7 +60,7 @@ namespace SytaDor.Configuration.Adapters
             };
 
             var passResp = NnmCommHelper.DoNnmTransaction(ct, connection, passReq) as NnmChangePasswordResponse;
-            if ((passResp != null) && (passResp.Response == NnmChangePasswordResponse.ResponseType.SUCCESS))
+            if ((passResp != null) && (passResp.Response == NnmChangePasswordResponse.NnmChangePasswordResponseTypes.RESP_OK_SUCCESS))
             {
                 saved = true;
             }

@@ -67,7 +67,7 @@ namespace SytaDor.Features.Disconnected
         {
             // Recorded only for connected links that have tried downloads; XRT apps record any
             // connection they get.
-            if (AppIdentifier.Instance.AppType == DeviceTypeEnum.NNM_CP ||       // Cp or Route in RouteMode
+            if (AppIdentifier.Instance.AppType == DeviceTypeEnum.DRARIZA ||       // Cp or Route in RouteMode
                 AppIdentifier.Instance.AppType == DeviceTypeEnum.TORRIRIX)           // Route in DataMode
             {
                 if (netCon != null && netCon.Status == NtiNetConnection.NncStatus.Connected && netCon.IsDownloadsAttempted)

@@ -12,7 +12,7 @@ namespace SytaDor.Util.Communication {
 		/// The header request is tried up to three times with a 20-second timeout on each attempt.
 		/// NAK and timeout responses throw, and a cancelled or failed transfer returns null.
 		/// </summary>
-		public static TempFile DownloadFile(CancellationToken ct, NtiNetConnection netCon, NnmFileXferReq fileReq, FileTransferPacketHandler progressHandler = null) {
+		public static TempFile DownloadFile(CancellationToken ct, NtiNetConnection netCon, NtiNetMsg fileReq, FileTransferPacketHandler progressHandler = null) {
 			TempFile tempFile = null;
 			ManualResetEventSlim doneEvent = new ManualResetEventSlim(false);
 			// DoNnmTransaction already throws on a NAK or timeout unless cancellation was
@@ -120,11 +120,11 @@ namespace SytaDor.Util.Communication {
 					// cancellation happens after the signal.
 					mresCompletedSignal.Wait(ct);
 					if(!ct.IsCancellationRequested) {
-						if(ret && upload.PostTransferResult == PostTransferResult.SUCCESS) {
-							if(rebootFlag != RebootFlags.NONE) {
+						if(ret && upload.PostTransferResult == NnmFileXferComplete.ResultEnum.Success) {
+							if(rebootFlag != RebootFlags.NoReboot) {
 								// Records that a reboot is now pending, marked as locally set so
 								// that a later config download will not replace it.
-								netConnection.CachedRebootState.SetState(rebootFlag, isLocalSetState: true);
+								netConnection.CachedRebootState.SetState(rebootFlag, isLocalSet: true);
 							}
 							else {
 								// no reboot required

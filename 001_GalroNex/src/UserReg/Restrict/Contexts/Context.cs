@@ -4,7 +4,7 @@ using System.Threading;
 using SytaDor;
 using SytaDor.Connections;
 using SytaDor.Util.Communication;
-using Translator;
+using static GalroNex.Translator;
 
 namespace GalroNex.UserReg.Restrict.Contexts
 {
@@ -111,7 +111,7 @@ namespace GalroNex.UserReg.Restrict.Contexts
             }
             catch (NnmCommNakException ex)
             {
-                if (ex.NakReason == SytaDor.NnmNak.NAK_REASONS.REC_NOT_IN_UR)
+                if (ex.NakReason == SytaDor.NnmNak.NAK_REASONS.NR_USER_NOT_FOUND)
                 {
                     errorString = string.Format(Lang.GetString("@SAPR_RecordNotInUr"), SytaDor.NtiUnitRecord.GetRecordTypeDescription(type), id);
                 }
@@ -182,10 +182,10 @@ namespace GalroNex.UserReg.Restrict.Contexts
                 }
                 switch (ex.NakReason)
                 {
-                    case SytaDor.NnmNak.NAK_REASONS.REC_NOT_IN_UR:
+                    case SytaDor.NnmNak.NAK_REASONS.NR_USER_NOT_FOUND:
                         errorString = string.Format(Lang.GetString("@SAPR_RecordNotInUr"), SytaDor.NtiUnitRecord.GetRecordTypeDescription(record.GetRecordType()), record.Id);
                         break;
-                    case SytaDor.NnmNak.NAK_REASONS.INVALID_ALIAS:
+                    case SytaDor.NnmNak.NAK_REASONS.NR_VALIDATION_ERROR:
                         // An invalid alias refusal gets extra guidance appended to the usual
                         // refusal text.
                         errorString = string.Format(Lang.GetString("@SAPR_Nak_WithRecordId"), record.Id, string.Format(Lang.GetString("@SAPR_Nak"), ex.NakReason.Description())) + Lang.GetString("@SAPR_Validation_MoreInfo");

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Threading;
 using SytaDor;
 using SytaDor.Connections;
-using Translator;
+using static GalroNex.Translator;
 
 namespace GalroNex.UserReg.Restrict.Contexts
 {

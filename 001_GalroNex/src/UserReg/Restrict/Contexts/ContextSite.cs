@@ -6,7 +6,7 @@ using SytaDor.Connections;
 using SytaDor.UserReg;
 using SytaDor.Util;
 using SytaDor.Util.Communication;
-using Translator;
+using static GalroNex.Translator;
 
 namespace GalroNex.UserReg.Restrict.Contexts
 {

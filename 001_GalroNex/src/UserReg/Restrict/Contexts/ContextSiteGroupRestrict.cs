@@ -4,7 +4,7 @@ using SytaDor;
 using SytaDor.Connections;
 using SytaDor.UserReg;
 using SytaDor.Util;
-using Translator;
+using static GalroNex.Translator;
 
 namespace GalroNex.UserReg.Restrict.Contexts
 {

@@ -7,11 +7,11 @@ namespace GalroNex.General {
   /// DataGridView base that validates cells row by row and raises CheckDirty after rows are added
   /// or deleted, after a cell edit ends and after a row is validated.
   /// </summary>
-  public class MelderiaDgvConfig : DataGridView {
+  public class NtiDgvConfig : DataGridView {
 
     public event EventHandler CheckDirty;
 
-    public MelderiaDgvConfig() {
+    public NtiDgvConfig() {
       // The designer also runs this constructor, so double buffering and event hooks are applied
       // only at run time.
       bool isDesignTime = LicenseManager.UsageMode == LicenseUsageMode.Designtime;

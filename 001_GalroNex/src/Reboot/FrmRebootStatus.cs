@@ -1,0 +1,136 @@
+using System;
+using System.Threading;
+using System.Windows.Forms;
+using SytaDor;
+using SytaDor.Connections;
+
+namespace GalroNex.Reboot
+{
+    /// <summary>
+    /// Status dialog for a command that makes a site reboot. When shown in SendCommand mode it
+    /// sends the command (DoSendCommand), shows the progress and then the result. The Cancel
+    /// button cancels the pending send and closes the dialog.
+    /// </summary>
+    public partial class FrmRebootStatus : Form
+    {
+        /// <summary>
+        /// What the dialog does when it is shown.
+        /// </summary>
+        protected enum OperatingMode
+        {
+            /// <summary>
+            /// Nothing is sent; the dialog only shows its status.
+            /// </summary>
+            None,
+            /// <summary>
+            /// The command is sent as soon as the dialog is shown.
+            /// </summary>
+            SendCommand,
+        }
+
+        /// <summary>
+        /// The site the command is sent to.
+        /// </summary>
+        protected NtiNetConnection netCon;
+
+        protected OperatingMode operatingMode = OperatingMode.None;
+
+        /// <summary>
+        /// Cancelled by the Cancel button and when the dialog closes, so a send still waiting
+        /// for its reply stops.
+        /// </summary>
+        protected CancellationTokenSource tokenSource = new CancellationTokenSource();
+
+        public FrmRebootStatus()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Sends the command on a pool thread and hands the reply to HandleSendResults. The base
+        /// command is a plain reboot of the site.
+        /// </summary>
+        protected virtual void DoSendCommand()
+        {
+            System.Threading.Tasks.Task.Factory.StartNew(() =>
+            {
+                if (tokenSource.IsCancellationRequested)
+                    return;
+
+                NnmTrans trans = new NnmTrans(netCon.Con);
+                HandleSendResults(trans.DoTask(tokenSource.Token, new NnmReboot()));
+            }, CancellationToken.None, System.Threading.Tasks.TaskCreationOptions.None, System.Threading.Tasks.TaskScheduler.Default);
+        }
+
+        /// <summary>
+        /// Shows the error image and turns the Cancel button into a Close button.
+        /// </summary>
+        protected void SetButtonsForError()
+        {
+            this.pbStatus.Image = Properties.Resources.base_exclamationmark_32;
+            this.btnCancel.Text = Translator.Lang.GetString("@FrmRebootStatus_Close");
+        }
+
+        /// <summary>
+        /// Shows the result of the send. An ack is a success; a nak, no reply (timeout) or any
+        /// other reply is an error. Can be called from any thread. Nothing is shown once the
+        /// send was cancelled.
+        /// </summary>
+        protected void HandleSendResults(NtiNetMsg reply)
+        {
+            if (InvokeRequired)
+            {
+                MethodInvoker method = () => HandleSendResults(reply);
+                if (!IsDisposed && IsHandleCreated)
+                {
+                    BeginInvoke(method);
+                }
+            }
+            else
+            {
+                if (tokenSource.IsCancellationRequested || IsDisposed)
+                    return;
+
+                if (reply is NnmAck)
+                {
+                    this.pbStatus.Image = null;
+                    this.lblStatus.Text = Translator.Lang.GetString("@FrmRebootStatus_Success");
+                    this.btnCancel.Text = Translator.Lang.GetString("@FrmRebootStatus_Close");
+                }
+                else
+                {
+                    NnmNak nak = reply as NnmNak;
+                    if (nak != null)
+                    {
+                        this.lblStatus.Text = string.Format(Translator.Lang.GetString("@FrmRebootStatus_Nak"), nak.NakReason.Description());
+                    }
+                    else
+                    {
+                        this.lblStatus.Text = Translator.Lang.GetString("@FrmRebootStatus_NoResponse");
+                    }
+                    SetButtonsForError();
+                }
+            }
+        }
+
+        private void FrmRebootStatus_Shown(object sender, EventArgs e)
+        {
+            if (operatingMode == OperatingMode.SendCommand)
+            {
+                this.pbStatus.Image = Properties.Resources.wait;
+                DoSendCommand();
+            }
+        }
+
+        private void btnCancel_Click(object sender, EventArgs e)
+        {
+            Close();
+        }
+
+        private void FrmRebootStatus_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (!tokenSource.IsCancellationRequested)
+                tokenSource.Cancel();
+        }
+    }
+}
