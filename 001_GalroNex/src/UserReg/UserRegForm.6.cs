@@ -31,16 +31,16 @@ namespace GalroNex.UserReg
         }
 
         /// <summary>
-        /// Edit state of a detail panel. None means no record has been loaded yet, so no dirty
-        /// check runs.
+        /// Edit state of a detail panel. None is New: the dirty checks skip a panel in that state,
+        /// so a record being created stays New, and is saved as new, until it is saved.
         /// </summary>
         private enum RecordStatus
         {
             New,
             Dirty,
             Clean,
-            None,
-            LoadingNewMessage
+            LoadingNewMessage,
+            None = New
         }
 
         private enum CustomSortDirection
@@ -54,8 +54,8 @@ namespace GalroNex.UserReg
         /// </summary>
         private enum Nak_Types
         {
-            NAK_OBJECT_IN_USE = NnmNak.NAK_REASONS.NR_REGISTRY_LOCKED,
-            NAK_ILLEGAL_VALUE = NnmNak.NAK_REASONS.NR_VALIDATION_ERROR
+            NAK_OBJECT_IN_USE = (int)NnmNak.NAK_REASONS.NR_REGISTRY_LOCKED,
+            NAK_ILLEGAL_VALUE = (int)NnmNak.NAK_REASONS.NR_VALIDATION_ERROR
         }
 
         #endregion
@@ -106,10 +106,10 @@ namespace GalroNex.UserReg
 
         // Edit state of the user, group, multigroup and site all-call panels, and the snapshots
         // their dirty checks compare with.
-        private RecordStatus us = RecordStatus.None;
-        private RecordStatus gs = RecordStatus.None;
-        private RecordStatus ms = RecordStatus.None;
-        private RecordStatus ss = RecordStatus.None;
+        private RecordStatus us = RecordStatus.Clean;
+        private RecordStatus gs = RecordStatus.Clean;
+        private RecordStatus ms = RecordStatus.Clean;
+        private RecordStatus ss = RecordStatus.Clean;
         private RecordType rt = RecordType.None;
         private string userDirty = string.Empty;
         private string groupDirty = string.Empty;
@@ -238,6 +238,11 @@ namespace GalroNex.UserReg
 
             isClosing = true;
             tokenSource.Cancel();
+            // A download cut short leaves the main menu disabled; SetEnable gives it back.
+            if (!splitContainer1.Enabled)
+            {
+                SetEnable();
+            }
             if (urChangeTracker != null)
             {
                 urChangeTracker.Dispose();

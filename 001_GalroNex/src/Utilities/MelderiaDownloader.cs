@@ -234,8 +234,7 @@ namespace GalroNex.Utilities
             }
             catch (Exception)
             {
-                endDownloadState = token.IsCancellationRequested ? EnumDownloadState.Cancelled : EnumDownloadState.Error;
-                endState = token.IsCancellationRequested ? EnumOverallState.Cancelled : EnumOverallState.Error;
+                endDownloadState = EnumDownloadState.Error;
             }
             finally
             {
@@ -243,6 +242,14 @@ namespace GalroNex.Utilities
                 {
                     tempFile.Dispose();
                 }
+            }
+
+            // A cancelled transaction can also end in a timeout or a failed transfer; it is shown
+            // as cancelled.
+            if (token.IsCancellationRequested && endState != EnumOverallState.Completed)
+            {
+                endState = EnumOverallState.Cancelled;
+                endDownloadState = EnumDownloadState.Cancelled;
             }
 
             // A run replaced by a newer Start reports nothing.
@@ -292,6 +299,7 @@ namespace GalroNex.Utilities
                     foreach (NtiArchiveFileInfo fileInfo in files)
                     {
                         NnmFileXferReqPath request = new NnmFileXferReqPath() { FileName = fileInfo.FileName };
+                        Interlocked.Exchange(ref bytesReceived, 0);
                         using (TempFile part = NnmCommHelper.DownloadFile(token, args.Connection, request, (bytesRecd, fileLen) => OnPacketReceived(cts, bytesRecd, fileLen)))
                         {
                             if (part == null)

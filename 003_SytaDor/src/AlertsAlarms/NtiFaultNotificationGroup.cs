@@ -75,7 +75,7 @@ namespace SytaDor.AlertsAlarms
 
 
         /// <summary>
-        /// The template text is chosen by the running application type; any type other than R3 gets
+        /// The template text is chosen by the running application type; any type other than DRARIZA gets
         /// the XRT template.
         /// </summary>
         public string EmailSubjectTemplate
@@ -83,7 +83,7 @@ namespace SytaDor.AlertsAlarms
             get
             {
                 string retVal = String.Empty;
-                if (Util.AppIdentifier.Instance.AppType == Util.AppType.R3)
+                if (Util.AppIdentifier.Instance.AppType == Util.ComEnum.DeviceTypeEnum.DRARIZA)
                     retVal = Translator.Lang.GetString("@NtiAlertNotificationGroup_DRARIZATemplate");
                 else
                     retVal = Translator.Lang.GetString("@NtiAlertNotificationGroup_XRTTemplate");

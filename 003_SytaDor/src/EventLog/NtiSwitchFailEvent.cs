@@ -27,9 +27,9 @@ namespace SytaDor.EventLog
             get
             {
                 string tempLanguage = string.Empty;
-                // Only the air traffic controller application uses the switch wording; every other
+                // Only the controller (DRARIZA) application uses the switch wording; every other
                 // application type uses the gateway wording.
-                if (AppIdentifier.Instance.AppType == AppIdentifier.AppTypes.CgwAirTrafficController)
+                if (AppIdentifier.Instance.AppType == Util.ComEnum.DeviceTypeEnum.DRARIZA)
                 {
                     tempLanguage = Translator.Lang.GetString("@NtiSwitchFailEvent_KEY_1");
                 }
@@ -48,7 +48,7 @@ namespace SytaDor.EventLog
                 string tempLanguage = string.Empty;
                 // The same application check as Title, so title and details always use the same
                 // wording.
-                if (AppIdentifier.Instance.AppType == AppIdentifier.AppTypes.CgwAirTrafficController)
+                if (AppIdentifier.Instance.AppType == Util.ComEnum.DeviceTypeEnum.DRARIZA)
                 {
                     tempLanguage = Translator.Lang.GetString("@NtiSwitchFailEvent_KEY_2");
                 }
