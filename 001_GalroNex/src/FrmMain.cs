@@ -218,21 +218,44 @@ namespace GalroNex
 
         private void mnuDisconnect_Click(object sender, EventArgs e)
         {
-            if (!IsUploadDownloadInProgress())
-            {
-                DisconnectAll();
-                lblStatus.Text = Translator.Lang.GetString("@FrmMain_KEY_16");
-            }
+            if (connMgr == null || IsUploadDownloadInProgress())
+                return;
+
+            ForceCloseChildren();
+            foreach (NtiNetConnection netCon in connMgr.Connections)
+                connMgr.Disconnect(netCon);
+            lblStatus.Text = Translator.Lang.GetString("@FrmMain_KEY_16");
         }
 
+        /// <summary>
+        /// Connects again the sites that are not logged in, and selects the first that is once it
+        /// has its information.
+        /// </summary>
         private void mnuReconnect_Click(object sender, EventArgs e)
         {
             if (connMgr == null || IsUploadDownloadInProgress())
                 return;
 
             ForceCloseChildren();
-            foreach (NtiNetConnection netCon in connMgr.Connections.Where(c => !c.IsAuthenticated))
-                connMgr.Reconnect(netCon);
+            MelderiaNetConnMgr mgr = connMgr;
+            List<NtiNetConnection> reconnecting = mgr.Connections.Where(c => !c.IsAuthenticated).ToList();
+            reconnecting.ForEach(mgr.Reconnect);
+            lblStatus.Text = Translator.Lang.GetString("@FrmMain_KEY_14");
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                DateTime giveUp = DateTime.Now.AddSeconds(30);
+                while (DateTime.Now < giveUp && reconnecting.Any(c => c.Status != NtiNetConnection.NncStatus.Unauthorized &&
+                                                                     c.Status != NtiNetConnection.NncStatus.Disconnected &&
+                                                                     !c.IsAuthenticatedAndConfigured))
+                    System.Threading.Thread.Sleep(200);
+                BeginInvoke((Action)(() =>
+                {
+                    RefreshSites();
+                    NtiNetConnection first = reconnecting.FirstOrDefault(c => c.IsAuthenticatedAndConfigured);
+                    if (mgr == connMgr && first != null && mgr.CurrentlySelectedConnection == null)
+                        SelectSite(first);
+                }));
+            });
         }
 
         private void mnuExit_Click(object sender, EventArgs e)

@@ -83,6 +83,13 @@ namespace SiteController
             }
             lock (served)
             {
+                // An accepted socket that the client closed reports no loss: let go of those here.
+                foreach (NtiConnection closed in served.Where(c => !c.IsConnected).ToList())
+                {
+                    closed.NnmReceived -= OnMessage;
+                    served.Remove(closed);
+                }
+
                 // Raised after the challenge and again after an access request: listen once.
                 if (e.IsConnected && served.Add(con))
                 {
