@@ -31,6 +31,16 @@ namespace GalroNex
             this.mnuReconnect = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuSite = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuUserReg = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuAlertsAlarms = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuAlertNotifications = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuSmtpSetup = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuMultiSite = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuUserRoles = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuResetConfig = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuAirLog = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuRealTimeDisplay = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuLanguage = new System.Windows.Forms.ToolStripMenuItem();
             this.lvSites = new System.Windows.Forms.ListView();
             this.statusMain = new System.Windows.Forms.StatusStrip();
             this.lblSite = new System.Windows.Forms.ToolStripStatusLabel();
@@ -48,7 +58,8 @@ namespace GalroNex
             // mnuConnection
             // 
             this.mnuConnection.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-                this.mnuConnect, this.mnuDisconnect, this.mnuReconnect, new System.Windows.Forms.ToolStripSeparator(), this.mnuExit });
+                this.mnuConnect, this.mnuDisconnect, this.mnuReconnect, new System.Windows.Forms.ToolStripSeparator(),
+                this.mnuLanguage, new System.Windows.Forms.ToolStripSeparator(), this.mnuExit });
             this.mnuConnection.Text = Translator.Lang.GetString("@FrmMain_KEY_1");
             this.mnuConnect.Text = Translator.Lang.GetString("@FrmMain_KEY_2");
             this.mnuConnect.Click += new System.EventHandler(this.mnuConnect_Click);
@@ -58,10 +69,32 @@ namespace GalroNex
             this.mnuReconnect.Click += new System.EventHandler(this.mnuReconnect_Click);
             this.mnuExit.Text = Translator.Lang.GetString("@FrmMain_KEY_5");
             this.mnuExit.Click += new System.EventHandler(this.mnuExit_Click);
+            this.mnuLanguage.Text = Translator.Lang.GetString("@FrmMain_KEY_30");
+            this.mnuLanguage.Click += new System.EventHandler(this.mnuLanguage_Click);
             // 
             // mnuSite
             // 
             this.mnuSite.Text = Translator.Lang.GetString("@FrmMain_KEY_6");
+            this.mnuSite.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+                this.mnuUserReg, this.mnuAlertsAlarms, this.mnuAlertNotifications, this.mnuSmtpSetup, this.mnuMultiSite, this.mnuUserRoles, this.mnuResetConfig, this.mnuAirLog, this.mnuRealTimeDisplay });
+            this.mnuUserReg.Text = Translator.Lang.GetString("@FrmMain_KEY_21");
+            this.mnuUserReg.Click += new System.EventHandler(this.mnuUserReg_Click);
+            this.mnuAlertsAlarms.Text = Translator.Lang.GetString("@FrmMain_KEY_22");
+            this.mnuAlertsAlarms.Click += new System.EventHandler(this.mnuAlertsAlarms_Click);
+            this.mnuAlertNotifications.Text = Translator.Lang.GetString("@FrmMain_KEY_23");
+            this.mnuAlertNotifications.Click += new System.EventHandler(this.mnuAlertNotifications_Click);
+            this.mnuSmtpSetup.Text = Translator.Lang.GetString("@FrmMain_KEY_24");
+            this.mnuSmtpSetup.Click += new System.EventHandler(this.mnuSmtpSetup_Click);
+            this.mnuMultiSite.Text = Translator.Lang.GetString("@FrmMain_KEY_25");
+            this.mnuMultiSite.Click += new System.EventHandler(this.mnuMultiSite_Click);
+            this.mnuUserRoles.Text = Translator.Lang.GetString("@FrmMain_KEY_26");
+            this.mnuUserRoles.Click += new System.EventHandler(this.mnuUserRoles_Click);
+            this.mnuResetConfig.Text = Translator.Lang.GetString("@FrmMain_KEY_27");
+            this.mnuResetConfig.Click += new System.EventHandler(this.mnuResetConfig_Click);
+            this.mnuAirLog.Text = Translator.Lang.GetString("@FrmMain_KEY_28");
+            this.mnuAirLog.Click += new System.EventHandler(this.mnuAirLog_Click);
+            this.mnuRealTimeDisplay.Text = Translator.Lang.GetString("@FrmMain_KEY_29");
+            this.mnuRealTimeDisplay.Click += new System.EventHandler(this.mnuRealTimeDisplay_Click);
             // 
             // lvSites
             // 
@@ -115,6 +148,16 @@ namespace GalroNex
         private System.Windows.Forms.ToolStripMenuItem mnuReconnect;
         private System.Windows.Forms.ToolStripMenuItem mnuExit;
         private System.Windows.Forms.ToolStripMenuItem mnuSite;
+        private System.Windows.Forms.ToolStripMenuItem mnuUserReg;
+        private System.Windows.Forms.ToolStripMenuItem mnuAlertsAlarms;
+        private System.Windows.Forms.ToolStripMenuItem mnuAlertNotifications;
+        private System.Windows.Forms.ToolStripMenuItem mnuSmtpSetup;
+        private System.Windows.Forms.ToolStripMenuItem mnuMultiSite;
+        private System.Windows.Forms.ToolStripMenuItem mnuUserRoles;
+        private System.Windows.Forms.ToolStripMenuItem mnuResetConfig;
+        private System.Windows.Forms.ToolStripMenuItem mnuAirLog;
+        private System.Windows.Forms.ToolStripMenuItem mnuRealTimeDisplay;
+        private System.Windows.Forms.ToolStripMenuItem mnuLanguage;
         private System.Windows.Forms.ListView lvSites;
         private System.Windows.Forms.StatusStrip statusMain;
         private System.Windows.Forms.ToolStripStatusLabel lblSite;

@@ -7,6 +7,15 @@ using System.Net;
 using System.Windows.Forms;
 using SytaDor.Connections;
 using SytaDor.Features.Disconnected;
+using GalroNex.AirLog;
+using GalroNex.AlertsAlarms;
+using GalroNex.Config;
+using GalroNex.Language;
+using GalroNex.MultiSite;
+using GalroNex.RealTimeDisplay;
+using GalroNex.UserReg;
+using GalroNex.UserRoles;
+using GalroNex.Utilities;
 using Trident;
 
 namespace GalroNex
@@ -272,6 +281,84 @@ namespace GalroNex
             }
             DisconnectAll();
             base.OnFormClosing(e);
+        }
+
+        #endregion
+
+        #region Screens
+
+        private void mnuUserReg_Click(object sender, EventArgs e)
+        {
+            OpenSiteChild(netCon => new UserRegForm(netCon));
+        }
+
+        private void mnuAlertsAlarms_Click(object sender, EventArgs e)
+        {
+            OpenSiteChild(netCon => new FrmAlertAlarmManagement(netCon));
+        }
+
+        private void mnuAlertNotifications_Click(object sender, EventArgs e)
+        {
+            OpenSiteChild(netCon => new FrmAlertNotifications(netCon));
+        }
+
+        private void mnuSmtpSetup_Click(object sender, EventArgs e)
+        {
+            OpenSiteChild(netCon => new FrmSmtpSetup(netCon));
+        }
+
+        /// <summary>
+        /// After a save that reboots the site the connection is dropped; one that needs a reboot
+        /// is connected again.
+        /// </summary>
+        private void mnuMultiSite_Click(object sender, EventArgs e)
+        {
+            OpenSiteChild(netCon =>
+            {
+                NtiMultiSiteConfigSpreadsheet sheet = new NtiMultiSiteConfigSpreadsheet(netCon);
+                sheet.FormClosed += (s, args) =>
+                {
+                    if (connMgr == null)
+                        return;
+                    if (sheet.IsDisconnectNeeded)
+                        connMgr.Disconnect(netCon);
+                    else if (sheet.IsRebootNeeded)
+                        connMgr.Reconnect(netCon);
+                };
+                return sheet;
+            });
+        }
+
+        private void mnuUserRoles_Click(object sender, EventArgs e)
+        {
+            OpenSiteChild(netCon => new UserRoleManager(netCon));
+        }
+
+        private void mnuResetConfig_Click(object sender, EventArgs e)
+        {
+            NtiNetConnection netCon = CurrentlySelectedConnection;
+            if (netCon == null || !netCon.IsAuthenticated ||
+                MessageBox.Show(this, Translator.Lang.GetString("@FrmMain_KEY_20"), Text, MessageBoxButtons.YesNo,
+                                MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2) != DialogResult.Yes)
+                return;
+
+            using (FrmResetConfigurationStatus dlg = new FrmResetConfigurationStatus(netCon))
+                dlg.ShowDialog(this);
+        }
+
+        private void mnuAirLog_Click(object sender, EventArgs e)
+        {
+            OpenSiteChild(netCon => new MelderiaAirLoggerDownloader(netCon, OutputFolder, new NtiDataSetToAtrCsvExporter()));
+        }
+
+        private void mnuRealTimeDisplay_Click(object sender, EventArgs e)
+        {
+            OpenSiteChild(netCon => new NtiRealTimeDisplay(netCon));
+        }
+
+        private void mnuLanguage_Click(object sender, EventArgs e)
+        {
+            OpenChild(new LanguageSelectorForm(Program.UserSettings.LangSelMgr));
         }
 
         #endregion

@@ -14,7 +14,7 @@ namespace SiteController
     /// logged-in connection then goes to the handler registered for its op code, which answers it
     /// from the site's state. A request with no handler, or one the site refuses, gets an NnmNak.
     /// </summary>
-    public class SiteControllerHost
+    public partial class SiteControllerHost
     {
         private delegate NtiNetMsg RequestHandler(NtiConnection con, NtiNetMsg request);
 

@@ -13,7 +13,7 @@ namespace SiteController
     /// One site's state held in memory, in the project's own record types, seeded from the data
     /// file. Request handlers read and change it while holding SyncRoot.
     /// </summary>
-    public class SiteState
+    public partial class SiteState
     {
         public readonly object SyncRoot = new object();
 
