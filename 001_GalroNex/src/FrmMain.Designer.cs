@@ -40,6 +40,8 @@ namespace GalroNex
             this.mnuResetConfig = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuAirLog = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuRealTimeDisplay = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuSiteAccess = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuEventLog = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuLanguage = new System.Windows.Forms.ToolStripMenuItem();
             this.lvSites = new System.Windows.Forms.ListView();
             this.statusMain = new System.Windows.Forms.StatusStrip();
@@ -59,7 +61,7 @@ namespace GalroNex
             // 
             this.mnuConnection.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
                 this.mnuConnect, this.mnuDisconnect, this.mnuReconnect, new System.Windows.Forms.ToolStripSeparator(),
-                this.mnuLanguage, new System.Windows.Forms.ToolStripSeparator(), this.mnuExit });
+                this.mnuEventLog, this.mnuLanguage, new System.Windows.Forms.ToolStripSeparator(), this.mnuExit });
             this.mnuConnection.Text = Translator.Lang.GetString("@FrmMain_KEY_1");
             this.mnuConnect.Text = Translator.Lang.GetString("@FrmMain_KEY_2");
             this.mnuConnect.Click += new System.EventHandler(this.mnuConnect_Click);
@@ -69,6 +71,8 @@ namespace GalroNex
             this.mnuReconnect.Click += new System.EventHandler(this.mnuReconnect_Click);
             this.mnuExit.Text = Translator.Lang.GetString("@FrmMain_KEY_5");
             this.mnuExit.Click += new System.EventHandler(this.mnuExit_Click);
+            this.mnuEventLog.Text = Translator.Lang.GetString("@FrmMain_KEY_32");
+            this.mnuEventLog.Click += new System.EventHandler(this.mnuEventLog_Click);
             this.mnuLanguage.Text = Translator.Lang.GetString("@FrmMain_KEY_30");
             this.mnuLanguage.Click += new System.EventHandler(this.mnuLanguage_Click);
             // 
@@ -76,7 +80,7 @@ namespace GalroNex
             // 
             this.mnuSite.Text = Translator.Lang.GetString("@FrmMain_KEY_6");
             this.mnuSite.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-                this.mnuUserReg, this.mnuAlertsAlarms, this.mnuAlertNotifications, this.mnuSmtpSetup, this.mnuMultiSite, this.mnuUserRoles, this.mnuResetConfig, this.mnuAirLog, this.mnuRealTimeDisplay });
+                this.mnuUserReg, this.mnuAlertsAlarms, this.mnuAlertNotifications, this.mnuSmtpSetup, this.mnuMultiSite, this.mnuUserRoles, this.mnuResetConfig, this.mnuAirLog, this.mnuRealTimeDisplay, this.mnuSiteAccess });
             this.mnuUserReg.Text = Translator.Lang.GetString("@FrmMain_KEY_21");
             this.mnuUserReg.Click += new System.EventHandler(this.mnuUserReg_Click);
             this.mnuAlertsAlarms.Text = Translator.Lang.GetString("@FrmMain_KEY_22");
@@ -95,6 +99,8 @@ namespace GalroNex
             this.mnuAirLog.Click += new System.EventHandler(this.mnuAirLog_Click);
             this.mnuRealTimeDisplay.Text = Translator.Lang.GetString("@FrmMain_KEY_29");
             this.mnuRealTimeDisplay.Click += new System.EventHandler(this.mnuRealTimeDisplay_Click);
+            this.mnuSiteAccess.Text = Translator.Lang.GetString("@FrmMain_KEY_33");
+            this.mnuSiteAccess.Click += new System.EventHandler(this.mnuSiteAccess_Click);
             // 
             // lvSites
             // 
@@ -157,6 +163,8 @@ namespace GalroNex
         private System.Windows.Forms.ToolStripMenuItem mnuResetConfig;
         private System.Windows.Forms.ToolStripMenuItem mnuAirLog;
         private System.Windows.Forms.ToolStripMenuItem mnuRealTimeDisplay;
+        private System.Windows.Forms.ToolStripMenuItem mnuSiteAccess;
+        private System.Windows.Forms.ToolStripMenuItem mnuEventLog;
         private System.Windows.Forms.ToolStripMenuItem mnuLanguage;
         private System.Windows.Forms.ListView lvSites;
         private System.Windows.Forms.StatusStrip statusMain;

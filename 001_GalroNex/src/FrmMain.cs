@@ -10,6 +10,7 @@ using SytaDor.Features.Disconnected;
 using GalroNex.AirLog;
 using GalroNex.AlertsAlarms;
 using GalroNex.Config;
+using GalroNex.EventLogViewer;
 using GalroNex.Language;
 using GalroNex.MultiSite;
 using GalroNex.RealTimeDisplay;
@@ -173,6 +174,8 @@ namespace GalroNex
         {
             BeginInvoke((Action)(() =>
             {
+                if (sender != connMgr)
+                    return;
                 RefreshSites();
                 NtiNetConnection first = connMgr.Connections.FirstOrDefault(c => c.IsAuthenticated);
                 if (first != null)
@@ -354,6 +357,16 @@ namespace GalroNex
         private void mnuRealTimeDisplay_Click(object sender, EventArgs e)
         {
             OpenSiteChild(netCon => new NtiRealTimeDisplay(netCon));
+        }
+
+        private void mnuSiteAccess_Click(object sender, EventArgs e)
+        {
+            OpenSiteChild(netCon => new UserReg.Restrict.FrmSiteAccess(netCon));
+        }
+
+        private void mnuEventLog_Click(object sender, EventArgs e)
+        {
+            OpenChild(new FrmEventLog());
         }
 
         private void mnuLanguage_Click(object sender, EventArgs e)

@@ -208,6 +208,7 @@ namespace GalroNex
         // assumed to need to be marked volatile because the change is being made in a delegate callback
         private volatile bool isSiteInLocalInitPendingReboot;
         private volatile bool isSiteInRebootNow;
+        private volatile bool isAllConnectionsCreated;
 
         /// <summary>
         /// Raised when there are changes to the reboot status of one or more sites
@@ -316,6 +317,7 @@ namespace GalroNex
                 // connections before connecting begins.
                 if (AllConnectionsCreated != null)
                     AllConnectionsCreated(this, EventArgs.Empty);
+                isAllConnectionsCreated = true;
 
                 foreach (MelderiaNetConnection loopCon in connections)
                 {
@@ -444,7 +446,8 @@ namespace GalroNex
         /// </summary>
         private bool IsAllConnectionsCompleted()
         {
-            bool retVal = true;
+            // Until the start task has created the connections, an empty list means not begun.
+            bool retVal = isAllConnectionsCreated;
 
             foreach (MelderiaNetConnection loopCon in connections)
             {

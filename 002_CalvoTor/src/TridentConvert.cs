@@ -507,7 +507,7 @@ namespace Trident {
             foreach (var token in tokens) {
                 var rangeTokens = token.Split(range);
                 if (rangeTokens.Length > 2) {
-                    yield break;
+                    throw new FormatException();
                 }
                 if (rangeTokens.Length == 1) {
                     if (total++ >= maxCount)

@@ -1400,7 +1400,8 @@ namespace SytaDor
             MemoryStream os = new MemoryStream();
             VisitHelper(e, os);
             os.WriteByte((byte)e.ResourceType);
-            os.WriteByte((byte)e.PeerMode);
+            // The peer mode goes in the top two bits (PM_PEER_STATUS_MASK), where the decoder reads it.
+            os.WriteByte((byte)((int)e.PeerMode << 6));
             CompleteVisit(e, os);
         }
 
@@ -1437,17 +1438,14 @@ namespace SytaDor
             CompleteVisit(e, os);
         }
 
+        /// <summary>
+        /// Unkey messages carry session and source like a keyup, as the decoder reads them.
+        /// </summary>
         public void Visit(NnmUnkeyRtd e)
         {
-            MemoryStream os = new MemoryStream();
-            VisitHelper(e, os);
-            CompleteVisit(e, os);
+            Visit((NnmKeyupRtd)e);
         }
 
-        /// <summary>
-        /// The Sr14 unkey message carries session and source like a keyup. The base NnmUnkeyRtd
-        /// carries only the common part.
-        /// </summary>
         public void Visit(NnmUnkeyRtdSr14 e)
         {
             Visit((NnmKeyupRtd)e);

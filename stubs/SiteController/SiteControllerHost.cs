@@ -48,6 +48,8 @@ namespace SiteController
             };
             server.OnBeforeTokenIssued += (sender, e) => e.NetworkManagerVersion = site.Info.NetworkManagerVersion ?? "";
             server.OnNtiConnection += OnConnectionChanged;
+            HookRebootState();
+            server.OnBeforePing += StampPing;
 
             // One handler a request type: add more here.
             handlers = new Dictionary<int, RequestHandler>
@@ -56,6 +58,28 @@ namespace SiteController
                 { NnmSignedUserRoleReq.OP_CODE, HandleSignedUserRoleRequest },
                 { NnmAlertsAlarmsRequest.OP_CODE, HandleAlertsAlarmsRequest },
                 { NnmGetSite.OP_CODE, HandleGetSite },
+                { SytaDor.rtd.NnmWatchRtd.OP_CODE, HandleWatchRtd },
+                { SytaDor.rtd.NnmUnwatchRtd.OP_CODE, HandleUnwatchRtd },
+                { SytaDor.FileXfer.NnmFileXferHdr.OP_CODE, HandleFileXferHdr },
+                { SytaDor.FileXfer.NnmFileBlockResp.OP_CODE, HandleFileBlockResp },
+                { NnmResetConfiguration.OP_CODE, HandleResetConfiguration },
+                { SytaDor.Features.NnmFeaturesReq.OP_CODE, HandleFeaturesReq },
+                { NnmAlertClearRequest.OP_CODE, HandleAlertClearRequest },
+                { NnmAlertNotificationTestRequest.OP_CODE, HandleAlertNotificationTestRequest },
+                { NnmGetUser.OP_CODE, HandleGetUser },
+                { NnmNewUser.OP_CODE, HandleNewUser },
+                { NnmSaveUser.OP_CODE, HandleSaveUser },
+                { NnmRemoveUser.OP_CODE, HandleRemoveUser },
+                { NnmUserStatus.OP_CODE, HandleUserStatus },
+                { NnmNewGroup.OP_CODE, HandleNewGroup },
+                { NnmSaveGroup.OP_CODE, HandleSaveGroup },
+                { NnmRemoveGroup.OP_CODE, HandleRemoveGroup },
+                { NnmGetConfig.OP_CODE, HandleGetConfig },
+                { NnmSaveConfig.OP_CODE, HandleSaveConfig },
+                { SytaDor.FileXfer.NnmFileXferReqSitePrivs.OP_CODE, HandleFileXferReqSitePrivs },
+                { SytaDor.FileXfer.NnmFileXferReq.OP_CODE, HandleFileXferReq },
+                { SytaDor.FileXfer.NnmFileBlockReq.OP_CODE, HandleFileBlockReq },
+                { SytaDor.FileXfer.NnmFileXferComplete.OP_CODE, HandleFileXferComplete },
             };
         }
 

@@ -24,12 +24,18 @@ namespace SiteController
         [XmlArray("Groups"), XmlArrayItem("Group")]
         public List<UnitEntry> Groups = new List<UnitEntry>();
 
+        [XmlArray("MultiGroups"), XmlArrayItem("MultiGroup")]
+        public List<UnitEntry> MultiGroups = new List<UnitEntry>();
+
         [XmlArray("MultiSite"), XmlArrayItem("Site")]
         public List<SiteEntry> MultiSite = new List<SiteEntry>();
 
         public SmtpEntry Smtp = new SmtpEntry();
 
         public AlertsEntry Alerts = new AlertsEntry();
+
+        [XmlArray("AlertNotifications"), XmlArrayItem("Group")]
+        public List<NotificationGroupEntry> AlertNotifications = new List<NotificationGroupEntry>();
 
         public static SiteFile Read(string path)
         {
@@ -64,6 +70,8 @@ namespace SiteController
         [XmlAttribute] public int MaxTrafficSlots;
         [XmlAttribute] public int FgpsReportChannelsEnabled;
         [XmlAttribute] public string NetworkManagerVersion = "";
+        /// <summary>Whether the site is licensed to be networked with other sites (multisite).</summary>
+        [XmlAttribute] public bool NetworkingEnabled = true;
     }
 
     /// <summary>

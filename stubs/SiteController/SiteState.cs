@@ -120,6 +120,10 @@ namespace SiteController
                 state.RepeaterAlarms.Add(alarm);
             }
 
+            state.SeedAirLog();
+            state.SeedConfig();
+            state.SeedNotificationGroups(file);
+            state.SeedRegistry(file);
             return state;
         }
 

@@ -52,7 +52,7 @@ namespace GalroNex.AirLog
 				MelderiaModuleRegister.MonRel_ADR_Log_Entry, 
 				GenerateOutputPath(netCon, defaultOutputPath),
 				new List<EnumFileTypeFilters>() { EnumFileTypeFilters.atr, 
-					EnumFileTypeFilters.bin });
+					EnumFileTypeFilters.atr });
 		}
 
 		/// <summary>
@@ -68,7 +68,7 @@ namespace GalroNex.AirLog
 				netCon, 
 				MelderiaModuleRegister.MonRel_ADR_Log_Entry,
 				GenerateOutputPath(netCon, defaultOutputPath),
-				new List<EnumFileTypeFilters>() { EnumFileTypeFilters.csv, EnumFileTypeFilters.bin }, 
+				new List<EnumFileTypeFilters>() { EnumFileTypeFilters.csv, EnumFileTypeFilters.atr }, 
 				exporter);
 		}
 
@@ -161,7 +161,14 @@ namespace GalroNex.AirLog
 
 					// Opens the folder that holds the output file rather than the file itself;
 					// ActualOutputPath is the file path.
-					Process.Start(Path.GetDirectoryName(userOutputPath));
+					try
+					{
+						Process.Start(Path.GetDirectoryName(userOutputPath));
+					}
+					catch (Win32Exception)
+					{
+						// Nothing here opens folders (e.g. Mono without a desktop); the file is saved.
+					}
 					CloseForm();
 				}
 			}

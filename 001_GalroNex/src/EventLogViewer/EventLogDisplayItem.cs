@@ -12,7 +12,7 @@ namespace GalroNex.EventLogViewer
     public class EventLogDisplayItem
     {
         /// <summary>
-        /// Gets the local time the event was logged.
+        /// Gets the time the event was logged (UTC).
         /// </summary>
         public DateTime TimeStamp { get; private set; }
 
@@ -32,11 +32,17 @@ namespace GalroNex.EventLogViewer
         public int EventTypeCode { get; private set; }
 
         /// <summary>
+        /// Gets the decoded event the row was made from.
+        /// </summary>
+        public NtiEvent Event { get; private set; }
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="EventLogDisplayItem"/> class.
         /// </summary>
         /// <param name="ne">The decoded event.</param>
         public EventLogDisplayItem(NtiEvent ne)
         {
+            this.Event = ne;
             this.TimeStamp = DateTimeHelper.JavaTimeToDateTime(ne.TimeStamp);
             this.EventTypeCode = ne.EventType;
             // Records without a title are shown under the same placeholder the event type index

@@ -18,6 +18,12 @@ namespace GalroNex.MultiSite
         public DataGridView Dgv { get; set; }
 
         /// <summary>
+        ///     Mono's grid takes its new row out of Rows before it calls AddNew, so there the row
+        ///     count equals Count on every call and says nothing about an item already added.
+        /// </summary>
+        private static readonly bool IsMono = System.Type.GetType("Mono.Runtime") != null;
+
+        /// <summary>
         ///     If we have already added a new row this function will
         ///     return that object and not add another.
         ///     This is used for the last row of the dataview object.
@@ -31,7 +37,7 @@ namespace GalroNex.MultiSite
             // A grid with AllowUserToAddRows shows one extra new row. When the grid row count
             // equals Count, the new row's item is already in the list, so it is returned and a
             // second item is not added.
-            if ((Dgv != null) && (Dgv.Rows.Count == Count))
+            if ((Dgv != null) && (Dgv.Rows.Count == Count) && !IsMono)
             {   // we already added a new row nothing to do just return last entry
                 addedNew = this[Count - 1];
             }

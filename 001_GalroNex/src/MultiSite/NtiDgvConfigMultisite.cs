@@ -66,6 +66,21 @@ namespace GalroNex.MultiSite
         /// </summary>
         private readonly Timer dupeCheckDebounce = new Timer();
 
+        /// <summary>
+        /// True when running on Mono (see SetCurrentCellAddressCore)
+        /// </summary>
+        private static readonly bool IsMono = Type.GetType("Mono.Runtime") != null;
+
+        /// <summary>
+        /// On Mono, the item last added for the new row (see SetCurrentCellAddressCore)
+        /// </summary>
+        private NtiMultiSiteData monoAddedItem;
+
+        /// <summary>
+        /// On Mono, true while a row the user deletes is taken out (see SetCurrentCellAddressCore)
+        /// </summary>
+        private bool isMonoDeletingRow;
+
         #endregion Private member vars
 
         #region Constructors
@@ -80,7 +95,12 @@ namespace GalroNex.MultiSite
             bool isDesignTime = LicenseManager.UsageMode == LicenseUsageMode.Designtime;
             if (!isDesignTime)
             {
+                // Mono sizes an all-cells column over the grid's new row before that row has the
+                // column's cell, and throws: the columns are built without the new row.
+                bool allowUserToAddRows = this.AllowUserToAddRows;
+                this.AllowUserToAddRows = false;
                 this.BuildColumns();
+                this.AllowUserToAddRows = allowUserToAddRows;
                 this.SetGridDefaults();
             }
         }
@@ -199,6 +219,98 @@ namespace GalroNex.MultiSite
             this.UserDeletedRow -= this.NtiDgvConfigMultisite_UserDeletedRow;
             this.RowValidated -= this.NtiDgvConfigMultisite_RowValidated;
             this.dupeCheckDebounce.Tick -= this.dupeCheckDebounce_Tick;
+        }
+
+        /// <summary>
+        /// Mono's grid, as the current cell enters the new row of a bound grid, takes that row out
+        /// with the current cell in it and throws. There the new row is entered with the mouse
+        /// only: its item is added to the list first (as .NET adds it once typing starts), and an
+        /// item added so and left untouched is taken out again when the current cell moves to
+        /// another row or the grid loses the focus. A move into the new row by key stays where
+        /// it is; one made while a row is deleted goes to the row before the deleted one.
+        /// </summary>
+        protected override bool SetCurrentCellAddressCore(int columnIndex, int rowIndex, bool setAnchorCellAddress, bool validateCurrentCell, bool throughMouseClick)
+        {
+            BindingSource bindingSource = this.DataSource as BindingSource;
+            if (IsMono && bindingSource != null && rowIndex >= 0 && !this.ReadOnly)
+            {
+                if (this.isMonoDeletingRow)
+                {
+                    if (rowIndex == this.NewRowIndex)
+                    {
+                        rowIndex = this.NewRowIndex - 2;
+                        columnIndex = rowIndex < 0 ? -1 : columnIndex;
+                        rowIndex = rowIndex < 0 ? -1 : rowIndex;
+                    }
+                }
+                else if (rowIndex == this.NewRowIndex && !throughMouseClick)
+                {
+                    return false;
+                }
+                else
+                {
+                    int removedIndex = this.DropMonoAddedItem(rowIndex);
+                    rowIndex = removedIndex >= 0 && rowIndex > removedIndex ? rowIndex - 1 : rowIndex;
+
+                    if (rowIndex == this.NewRowIndex)
+                    {
+                        this.monoAddedItem = bindingSource.AddNew() as NtiMultiSiteData;
+                        this.OnDefaultValuesNeeded(new DataGridViewRowEventArgs(this.Rows[rowIndex]));
+                        if (this.monoAddedItem != null)
+                        {
+                            this.monoAddedItem.ClearDirtyFlag();
+                        }
+                    }
+                }
+            }
+
+            return base.SetCurrentCellAddressCore(columnIndex, rowIndex, setAnchorCellAddress, validateCurrentCell, throughMouseClick);
+        }
+
+        /// <inheritdoc />
+        protected override void OnUserDeletingRow(DataGridViewRowCancelEventArgs e)
+        {
+            base.OnUserDeletingRow(e);
+            this.isMonoDeletingRow = IsMono && !e.Cancel;
+        }
+
+        /// <inheritdoc />
+        protected override void OnUserDeletedRow(DataGridViewRowEventArgs e)
+        {
+            this.isMonoDeletingRow = false;
+            base.OnUserDeletedRow(e);
+        }
+
+        /// <inheritdoc />
+        protected override void OnLeave(EventArgs e)
+        {
+            this.DropMonoAddedItem(-1);
+            base.OnLeave(e);
+        }
+
+        /// <summary>
+        /// Takes the item added for the new row on Mono out of the list when it is still
+        /// untouched and not at keepRowIndex; returns its former index, or -1.
+        /// </summary>
+        private int DropMonoAddedItem(int keepRowIndex)
+        {
+            if (this.monoAddedItem != null && this.monoAddedItem.IsDirty)
+            {
+                // Typed in: from now on a row like any other.
+                this.monoAddedItem = null;
+            }
+
+            BindingSource bindingSource = this.DataSource as BindingSource;
+            int addedIndex = (this.monoAddedItem == null || bindingSource == null) ? -1 : bindingSource.IndexOf(this.monoAddedItem);
+            if (addedIndex < 0 || addedIndex == keepRowIndex)
+            {
+                return -1;
+            }
+
+            this.monoAddedItem = null;
+            this.CurrentCell = null;
+            bindingSource.RemoveAt(addedIndex);
+            return addedIndex;
         }
 
         /// <summary>

@@ -775,7 +775,7 @@ namespace GalroNex.MultiSite
             if (Connection.SiteInfoCache.IsCached)
             {
                 //provide a default networkID
-                e.Row.Cells[(int)NtiMultiSiteColumn.NetworkId].Value = Connection.SiteInfoCache.NetworkId;
+                e.Row.Cells[(int)NtiMultiSiteColumn.NetworkId].Value = Connection.SiteInfoCache.NetworkId.ToString(CultureInfo.InvariantCulture);
             }
         }
 

@@ -61,7 +61,9 @@ namespace GalroNex.RealTimeDisplay
             // 
             this.flpResources.AutoScroll = true;
             this.flpResources.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.flpResources.Location = new System.Drawing.Point(3, 16);
             this.flpResources.Name = "flpResources";
+            this.flpResources.Size = new System.Drawing.Size(778, 131);
             this.flpResources.TabIndex = 0;
             // 
             // splitSessions

@@ -22,8 +22,8 @@ namespace GalroNex.RealTimeDisplay
     public partial class NtiRealTimeDisplay : Form
     {
         /// <summary>
-        /// Repeater id of the site's control channel. Until the site reports a control channel
-        /// change, the control channel is the one reported as repeater 0.
+        /// Repeater id of the site's control channel: the site's CcId when a display opens, then the
+        /// new one of each control channel change. Slots reported as repeater 0 show on it too.
         /// </summary>
         public static string ControlChannelId = "0";
 
@@ -64,6 +64,8 @@ namespace GalroNex.RealTimeDisplay
             if (netCon.SiteInfoCache != null)
             {
                 this.Text = String.Format("{0} - {1}", this.Text, netCon.SiteInfoCache.SiteId);
+                // The site's own control channel, until it reports a rollover.
+                ControlChannelId = netCon.SiteInfoCache.CcId.ToString();
             }
 
             rtdMessageHandling = new RtdMessageHandling(netCon.Con);

@@ -665,7 +665,7 @@ namespace SytaDor.Configuration
       //===============================================================================================
       public bool SaveDrarizaLegacyUserRoleFile(CancellationToken ct, NtiUserRoleFileLegacy legacyUrFile)
       {
-         ConfigAdapterXrtUserRolesLegacy userRolesAdapter = new ConfigAdapterXrtUserRolesLegacy();
+         ConfigAdapterDrarizaUserRolesLegacy userRolesAdapter = new ConfigAdapterDrarizaUserRolesLegacy(legacyUrFile);
          return userRolesAdapter.SaveLegacy(ct, netConnection.Con);
       }
       //===============================================================================================

@@ -34,6 +34,12 @@ namespace SytaDor.Connections
 
         public string ComPort { get; set; }
 
+        /// <summary>
+        /// The ping sent to idle connections. The device fills in what it reports in it, such as
+        /// the fingerprint of its unit registry (SuFingerprint).
+        /// </summary>
+        public NnmPing Ping { get; private set; } = new NnmPing();
+
         #endregion
 
         #region Events
@@ -45,6 +51,13 @@ namespace SytaDor.Connections
         public event NtiOnBeforeTokenHandler OnBeforeTokenIssued;
 
         public event NtiRebootStatusRequestHandler OnRebootStatusRequest;
+
+        /// <summary>
+        /// Raised before a ping goes to a connection, with a copy of Ping of its own, so the owner
+        /// can put the device's state for that connection in it (reboot state and whether this
+        /// connection holds it). Without a handler every connection gets Ping itself.
+        /// </summary>
+        public event Action<NtiConnection, NnmPing> OnBeforePing;
         #endregion
 
         #region Public Methods
@@ -253,7 +266,7 @@ namespace SytaDor.Connections
             }
             pingThread = new Thread(() =>
             {
-                NnmPing ping = new NnmPing();
+                NnmPing ping = Ping;
                 while (running)
                 {
                     lock (connections)
@@ -265,7 +278,21 @@ namespace SytaDor.Connections
                             {
                                 if (conn.LastMsgReceivedMs >= PING_FREQUENCY_MS)
                                 {
-                                    conn.Send(ping);
+                                    NnmPing connPing = ping;
+                                    Action<NtiConnection, NnmPing> fillPing = OnBeforePing;
+                                    if (fillPing != null)
+                                    {
+                                        // A copy of the common ping, so what is filled in for
+                                        // one connection stays its own.
+                                        connPing = new NnmPing
+                                        {
+                                            SiteNo = ping.SiteNo, PingFlags = ping.PingFlags, SuFingerprint = ping.SuFingerprint,
+                                            SerialNo = ping.SerialNo, RebootState = ping.RebootState,
+                                            YouAreTheRebootStateTokenHolder = ping.YouAreTheRebootStateTokenHolder
+                                        };
+                                        fillPing(conn, connPing);
+                                    }
+                                    conn.Send(connPing);
                                 }
                             }
                         }

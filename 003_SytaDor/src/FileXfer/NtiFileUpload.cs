@@ -202,11 +202,11 @@ namespace SytaDor.FileXfer
 
                 //Send the header to Current File
                 NnmFileXferHdr fileHdr = new NnmFileXferHdr(this.tmpId, this.fileName, this.fileSize);
-                // The timer and the running flag are set only after the header is sent. Block
-                // requests that arrive before then are ignored as not running.
-                remoteHost.Con.Send(fileHdr);
+                // The timer and the running flag are set before the header is sent, so the
+                // first block request, which may come at once, is answered.
                 timer.Start();
                 running = true;
+                remoteHost.Con.Send(fileHdr);
             }
 
             return ret;
