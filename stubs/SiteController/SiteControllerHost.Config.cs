@@ -30,8 +30,13 @@ namespace SiteController
         /// From "reboot now" until the site goes down (its pings say RebootNow meanwhile), and how
         /// long it then takes no connection.
         /// </summary>
-        public static int RebootDelayMs = 3000;
-        public static int RestartMs = 3000;
+        private const int REBOOT_DELAY_MS = 3000;
+        private const int RESTART_MS = 3000;
+
+        /// <summary>
+        /// How often the site looks whether the session a pending reboot waits for has ended.
+        /// </summary>
+        private const int SESSION_CHECK_MS = 500;
 
         /// <summary>
         /// A configuration file a client is uploading: what it asked for with it and what has
@@ -52,11 +57,12 @@ namespace SiteController
         private readonly Dictionary<NtiConnection, Upload> uploads = new Dictionary<NtiConnection, Upload>();
 
         /// <summary>
-        /// Called once from the constructor: the pings carry the reboot state, and the site takes
-        /// no connection while it restarts.
+        /// Called once from the constructor: requests are read with the site's own builder, the
+        /// pings carry the reboot state, and the site takes no connection while it restarts.
         /// </summary>
-        private void HookRebootState()
+        private void HookConfigServer()
         {
+            server.MsgBuilderFactory = () => new SiteMsgBuilder();
             server.OnBeforePing += (con, ping) =>
             {
                 lock (site.SyncRoot)
@@ -222,8 +228,9 @@ namespace SiteController
         }
 
         /// <summary>
-        /// The session on con asked for a reboot: later (pending until the site reboots) or now
-        /// (the site goes down after RebootDelayMs). Runs under site.SyncRoot.
+        /// The session on con asked for a reboot: now (the site goes down after REBOOT_DELAY_MS)
+        /// or later, which is the end of that session (ConfigRebootDialog's end-of-session
+        /// option): the site reboots once the session is gone. Runs under site.SyncRoot.
         /// </summary>
         private void SetRebootState(NtiConnection con, RebootFlags flag)
         {
@@ -235,12 +242,35 @@ namespace SiteController
             site.RebootHolder = con;
             if (flag == RebootFlags.RebootNow)
             {
-                Task.Delay(RebootDelayMs).ContinueWith(t => Restart());
+                Task.Delay(REBOOT_DELAY_MS).ContinueWith(t => Restart());
+            }
+            else
+            {
+                Task.Run(() =>
+                {
+                    while (true)
+                    {
+                        Thread.Sleep(SESSION_CHECK_MS);
+                        lock (site.SyncRoot)
+                        {
+                            if (site.RebootState != RebootFlags.RebootPending || site.RebootHolder != con)
+                            {
+                                return;
+                            }
+                            if (con.IsConnected)
+                            {
+                                continue;
+                            }
+                        }
+                        Restart();
+                        return;
+                    }
+                });
             }
         }
 
         /// <summary>
-        /// The site reboots: every session ends, it takes no connection for RestartMs, then it is
+        /// The site reboots: every session ends, it takes no connection for RESTART_MS, then it is
         /// up again with nothing pending. (Connections are closed outside site.SyncRoot: the ping
         /// thread takes it while it holds the server's connection list.)
         /// </summary>
@@ -248,6 +278,10 @@ namespace SiteController
         {
             lock (site.SyncRoot)
             {
+                if (site.IsRestarting)
+                {
+                    return;
+                }
                 site.IsRestarting = true;
             }
             Console.WriteLine("Rebooting");
@@ -260,7 +294,7 @@ namespace SiteController
             {
                 con.Disconnect();
             }
-            Thread.Sleep(RestartMs);
+            Thread.Sleep(RESTART_MS);
             lock (site.SyncRoot)
             {
                 uploads.Clear();
@@ -270,6 +304,18 @@ namespace SiteController
                 site.IsRestarting = false;
             }
             Console.WriteLine("Up again");
+        }
+    }
+
+    /// <summary>
+    /// The site's message builder: op code 176 is NnmRtdControlChannelChange when the site sends
+    /// it and NnmResetConfiguration when a client does, so what the site reads as 176 is the reset.
+    /// </summary>
+    public class SiteMsgBuilder : NtiNetMsgBuilder
+    {
+        protected override NtiNetMsg CreateMessage()
+        {
+            return opcode == NnmResetConfiguration.OP_CODE ? new NnmResetConfiguration() : base.CreateMessage();
         }
     }
 }

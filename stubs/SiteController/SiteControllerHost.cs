@@ -48,7 +48,7 @@ namespace SiteController
             };
             server.OnBeforeTokenIssued += (sender, e) => e.NetworkManagerVersion = site.Info.NetworkManagerVersion ?? "";
             server.OnNtiConnection += OnConnectionChanged;
-            HookRebootState();
+            HookConfigServer();
             server.OnBeforePing += StampPing;
 
             // One handler a request type: add more here.

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using GalroNex.AlertsAlarms;
 using SytaDor.AlertsAlarms;
@@ -15,6 +16,7 @@ namespace GalroNex.Tests
     /// The alert e-mail notification groups (FrmAlertNotifications) and their test
     /// (FrmAlertNotificationTester) against the stand-in.
     /// </summary>
+    [Collection("AlertsAlarms")]
     public class AlertNotificationsTests : IClassFixture<SiteFixture>
     {
         private readonly SiteFixture site;
@@ -26,13 +28,13 @@ namespace GalroNex.Tests
         }
 
         /// <summary>
-        /// Opens the form and waits until it lists the site's groups.
+        /// Opens the form and waits until it lists the site's groups (it has one at least).
         /// </summary>
         private static FrmAlertNotifications Open(NtiNetConnection netCon)
         {
             FrmAlertNotifications form = new FrmAlertNotifications(netCon);
             form.Show();
-            PumpUntil(() => Field<Panel>(form, "pnlEmailNotifications").Enabled);
+            PumpUntil(() => Field<ListBox>(form, "lstbEmailNfc").Items.Count > 0 && Field<Panel>(form, "pnlEmailNotifications").Enabled);
             return form;
         }
 
@@ -54,6 +56,7 @@ namespace GalroNex.Tests
         {
             NtiNetConnection netCon;
             MelderiaNetConnMgr mgr = site.Connect("admin", "admin123", out netCon);
+            SynchronizationContext previous = UseFormsContext();
             try
             {
                 using (FrmAlertNotifications form = Open(netCon))
@@ -85,6 +88,7 @@ namespace GalroNex.Tests
             }
             finally
             {
+                SynchronizationContext.SetSynchronizationContext(previous);
                 mgr.Stop();
             }
         }
@@ -100,6 +104,7 @@ namespace GalroNex.Tests
         {
             NtiNetConnection netCon;
             MelderiaNetConnMgr mgr = site.Connect("admin", "admin123", out netCon);
+            SynchronizationContext previous = UseFormsContext();
             try
             {
                 using (FrmAlertNotifications form = Open(netCon))
@@ -119,6 +124,7 @@ namespace GalroNex.Tests
             }
             finally
             {
+                SynchronizationContext.SetSynchronizationContext(previous);
                 mgr.Stop();
             }
         }

@@ -23,9 +23,9 @@ namespace GalroNex.AlertsAlarms
 
             InitializeComponent();
             SetupControllerAlertColumns();
-            // The user role is read only for UCIPAD. XRTSERVER and any other app type keep the
+            // The user role is read only for DRARIZA. XRT and any other app type keep the
             // default role, so the watch-only lockout applies only when that default is
-            // USER_WATCH. Repeater columns exist only for UCIPAD.
+            // Monitor. Repeater columns exist only for DRARIZA.
             if (AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.DRARIZA)
             {
                 aaManagement_userrole = netConn.LastKnowUserRole;

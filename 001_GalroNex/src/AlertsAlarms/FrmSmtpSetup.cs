@@ -220,6 +220,9 @@ namespace GalroNex.AlertsAlarms
                 chkIsSslConnection.Checked = settings.IsSslConnection;
                 chkIsTslConnection.Checked = settings.IsTlsConnection;
             }
+            // Errors set while the fields were still empty (validation runs when the load disables
+            // the group that holds the focus) no longer apply to the loaded values.
+            errorProvider.Clear();
             // The baseline is taken after the fields are filled, so the loaded values count as
             // clean and Save stays off until the operator changes something.
             this.deviceSettingsStr = GetFieldValuesStr();

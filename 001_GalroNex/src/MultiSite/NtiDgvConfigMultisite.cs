@@ -76,11 +76,6 @@ namespace GalroNex.MultiSite
         /// </summary>
         private NtiMultiSiteData monoAddedItem;
 
-        /// <summary>
-        /// On Mono, true while a row the user deletes is taken out (see SetCurrentCellAddressCore)
-        /// </summary>
-        private bool isMonoDeletingRow;
-
         #endregion Private member vars
 
         #region Constructors
@@ -227,39 +222,28 @@ namespace GalroNex.MultiSite
         /// only: its item is added to the list first (as .NET adds it once typing starts), and an
         /// item added so and left untouched is taken out again when the current cell moves to
         /// another row or the grid loses the focus. A move into the new row by key stays where
-        /// it is; one made while a row is deleted goes to the row before the deleted one.
+        /// it is.
         /// </summary>
         protected override bool SetCurrentCellAddressCore(int columnIndex, int rowIndex, bool setAnchorCellAddress, bool validateCurrentCell, bool throughMouseClick)
         {
             BindingSource bindingSource = this.DataSource as BindingSource;
             if (IsMono && bindingSource != null && rowIndex >= 0 && !this.ReadOnly)
             {
-                if (this.isMonoDeletingRow)
-                {
-                    if (rowIndex == this.NewRowIndex)
-                    {
-                        rowIndex = this.NewRowIndex - 2;
-                        columnIndex = rowIndex < 0 ? -1 : columnIndex;
-                        rowIndex = rowIndex < 0 ? -1 : rowIndex;
-                    }
-                }
-                else if (rowIndex == this.NewRowIndex && !throughMouseClick)
+                if (rowIndex == this.NewRowIndex && !throughMouseClick)
                 {
                     return false;
                 }
-                else
-                {
-                    int removedIndex = this.DropMonoAddedItem(rowIndex);
-                    rowIndex = removedIndex >= 0 && rowIndex > removedIndex ? rowIndex - 1 : rowIndex;
 
-                    if (rowIndex == this.NewRowIndex)
+                int removedIndex = this.DropMonoAddedItem(rowIndex);
+                rowIndex = removedIndex >= 0 && rowIndex > removedIndex ? rowIndex - 1 : rowIndex;
+
+                if (rowIndex == this.NewRowIndex)
+                {
+                    this.monoAddedItem = bindingSource.AddNew() as NtiMultiSiteData;
+                    this.OnDefaultValuesNeeded(new DataGridViewRowEventArgs(this.Rows[rowIndex]));
+                    if (this.monoAddedItem != null)
                     {
-                        this.monoAddedItem = bindingSource.AddNew() as NtiMultiSiteData;
-                        this.OnDefaultValuesNeeded(new DataGridViewRowEventArgs(this.Rows[rowIndex]));
-                        if (this.monoAddedItem != null)
-                        {
-                            this.monoAddedItem.ClearDirtyFlag();
-                        }
+                        this.monoAddedItem.ClearDirtyFlag();
                     }
                 }
             }
@@ -267,18 +251,33 @@ namespace GalroNex.MultiSite
             return base.SetCurrentCellAddressCore(columnIndex, rowIndex, setAnchorCellAddress, validateCurrentCell, throughMouseClick);
         }
 
-        /// <inheritdoc />
-        protected override void OnUserDeletingRow(DataGridViewRowCancelEventArgs e)
+        /// <summary>
+        /// Mono's grid deletes the selected rows on the Delete key without raising UserDeletingRow
+        /// and UserDeletedRow, so the local site row could go and the form would not see the
+        /// change. There the rows are deleted here, with both events, as .NET does.
+        /// </summary>
+        protected override bool ProcessDataGridViewKey(KeyEventArgs e)
         {
-            base.OnUserDeletingRow(e);
-            this.isMonoDeletingRow = IsMono && !e.Cancel;
-        }
+            BindingSource bindingSource = this.DataSource as BindingSource;
+            if (IsMono && bindingSource != null && e.KeyCode == Keys.Delete && this.AllowUserToDeleteRows && !this.ReadOnly
+                && !this.IsCurrentCellInEditMode && this.SelectedRows.Count > 0)
+            {
+                foreach (DataGridViewRow row in this.SelectedRows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).OrderByDescending(r => r.Index).ToList())
+                {
+                    DataGridViewRowCancelEventArgs args = new DataGridViewRowCancelEventArgs(row);
+                    this.OnUserDeletingRow(args);
+                    if (!args.Cancel)
+                    {
+                        this.CurrentCell = null;
+                        bindingSource.RemoveAt(row.Index);
+                        this.OnUserDeletedRow(new DataGridViewRowEventArgs(row));
+                    }
+                }
 
-        /// <inheritdoc />
-        protected override void OnUserDeletedRow(DataGridViewRowEventArgs e)
-        {
-            this.isMonoDeletingRow = false;
-            base.OnUserDeletedRow(e);
+                return true;
+            }
+
+            return base.ProcessDataGridViewKey(e);
         }
 
         /// <inheritdoc />

@@ -126,6 +126,7 @@ namespace GalroNex.Reboot
             this.Shown += new System.EventHandler(this.FrmRebootStatus_Shown);
             ((System.ComponentModel.ISupportInitialize)(this.pbStatus)).EndInit();
             this.groupInfo.ResumeLayout(false);
+            this.groupInfo.PerformLayout();
             this.groupStatus.ResumeLayout(false);
             this.panelButtons.ResumeLayout(false);
             this.ResumeLayout(false);

@@ -72,9 +72,9 @@ namespace GalroNex.Reboot
         }
 
         /// <summary>
-        /// Shows the result of the send. An ack is a success; a nak, no reply (timeout) or any
-        /// other reply is an error. Can be called from any thread. Nothing is shown once the
-        /// send was cancelled.
+        /// Shows the result of the send. An ack is a success, shown with the site's reboot state;
+        /// a nak, no reply (timeout) or any other reply is an error. Can be called from any
+        /// thread. Nothing is shown once the send was cancelled.
         /// </summary>
         protected void HandleSendResults(NtiNetMsg reply)
         {
@@ -94,8 +94,11 @@ namespace GalroNex.Reboot
                 if (reply is NnmAck)
                 {
                     this.pbStatus.Image = null;
-                    this.lblStatus.Text = Translator.Lang.GetString("@FrmRebootStatus_Success");
                     this.btnCancel.Text = Translator.Lang.GetString("@FrmRebootStatus_Close");
+                    // The site reports the reboot state that follows (in its pings): it is shown
+                    // under the result and follows the site while the dialog is open.
+                    ShowSuccessAndRebootState();
+                    netCon.CachedRebootState.RebootStateChanged += CachedRebootState_RebootStateChanged;
                 }
                 else
                 {
@@ -110,6 +113,26 @@ namespace GalroNex.Reboot
                     }
                     SetButtonsForError();
                 }
+            }
+        }
+
+        private void ShowSuccessAndRebootState()
+        {
+            this.lblStatus.Text = Translator.Lang.GetString("@FrmRebootStatus_Success") + Environment.NewLine +
+                                  string.Format(Translator.Lang.GetString("@FrmRebootStatus_RebootState"), netCon.CachedRebootState.RebootState);
+        }
+
+        private void CachedRebootState_RebootStateChanged(object sender, NtiSiteRebootStateChangedEventArgs e)
+        {
+            if (!IsDisposed && IsHandleCreated)
+            {
+                BeginInvoke((MethodInvoker)(() =>
+                {
+                    if (!IsDisposed)
+                    {
+                        ShowSuccessAndRebootState();
+                    }
+                }));
             }
         }
 
@@ -131,6 +154,8 @@ namespace GalroNex.Reboot
         {
             if (!tokenSource.IsCancellationRequested)
                 tokenSource.Cancel();
+            if (netCon != null)
+                netCon.CachedRebootState.RebootStateChanged -= CachedRebootState_RebootStateChanged;
         }
     }
 }

@@ -205,7 +205,7 @@ namespace GalroNex.UserReg
             if (ValMultiGroupId())
             {
                 //verify 
-                if (!overrideConfirm && System.Windows.Forms.MessageBox.Show(Translator.Lang.GetString("@UserRegForm_KEY_99"), Translator.Lang.GetString("@UserRegForm_KEY_100"), System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes)
+                if (overrideConfirm || System.Windows.Forms.MessageBox.Show(Translator.Lang.GetString("@UserRegForm_KEY_99"), Translator.Lang.GetString("@UserRegForm_KEY_100"), System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes)
                 {
                     // The delete message is built from a new model filled from the controls, so
                     // the ID that is deleted is the one showing in txtMultiGroupId.
@@ -256,8 +256,7 @@ namespace GalroNex.UserReg
                             System.Windows.Forms.DialogResult status = System.Windows.Forms.MessageBox.Show(Translator.Lang.GetString("@UserRegForm_KEY_104"), Translator.Lang.GetString("@UserRegForm_KEY_58"), System.Windows.Forms.MessageBoxButtons.RetryCancel);
                             if (status == System.Windows.Forms.DialogResult.Retry)
                             {
-                                // Retry goes to DeleteGroup, not DeleteMultiGroup.
-                                this.DeleteGroup(true);
+                                this.DeleteMultiGroup(true);
                             }
                             return;
                         }
@@ -269,7 +268,7 @@ namespace GalroNex.UserReg
                         System.Windows.Forms.DialogResult status = System.Windows.Forms.MessageBox.Show(Translator.Lang.GetString("@UserRegForm_KEY_104"), Translator.Lang.GetString("@UserRegForm_KEY_58"), System.Windows.Forms.MessageBoxButtons.RetryCancel);
                         if (status == System.Windows.Forms.DialogResult.Retry)
                         {
-                            this.DeleteGroup(true);
+                            this.DeleteMultiGroup(true);
                         }
                         return;
                     }

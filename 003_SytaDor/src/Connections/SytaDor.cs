@@ -35,6 +35,13 @@ namespace SytaDor.Connections
         public string ComPort { get; set; }
 
         /// <summary>
+        /// Makes the message builder of each accepted socket connection. A device whose requests
+        /// share an op code with a message it sends (NnmResetConfiguration and
+        /// NnmRtdControlChannelChange are both 176) gives one that builds its requests.
+        /// </summary>
+        public Func<NtiNetMsgBuilder> MsgBuilderFactory { get; set; } = () => new NtiNetMsgBuilder();
+
+        /// <summary>
         /// The ping sent to idle connections. The device fills in what it reports in it, such as
         /// the fingerprint of its unit registry (SuFingerprint).
         /// </summary>
@@ -196,7 +203,7 @@ namespace SytaDor.Connections
 
                 if (newCon.Connected)
                 {
-                    NtiSocketConnection con = new NtiSocketConnection(newCon, new NtiNetMsgBuilder());
+                    NtiSocketConnection con = new NtiSocketConnection(newCon, MsgBuilderFactory());
                     con.IsVerified = false;
                     con.TimeConnected = default(DateTime);
                     con.NnmConnectionLoss += OnConnectionLoss;
