@@ -113,7 +113,7 @@ namespace GalroNex
             this.lvSites.HideSelection = false;
             this.lvSites.MultiSelect = false;
             this.lvSites.Name = "lvSites";
-            this.lvSites.Size = new System.Drawing.Size(984, 110);
+            this.lvSites.Size = new System.Drawing.Size(1200, 90);
             this.lvSites.View = System.Windows.Forms.View.Details;
             this.lvSites.ItemActivate += new System.EventHandler(this.lvSites_ItemActivate);
             // 
@@ -128,7 +128,7 @@ namespace GalroNex
             // 
             // FrmMain
             // 
-            this.ClientSize = new System.Drawing.Size(984, 661);
+            this.ClientSize = new System.Drawing.Size(1200, 860);
             this.Controls.Add(this.lvSites);
             this.Controls.Add(this.statusMain);
             this.Controls.Add(this.menuMain);

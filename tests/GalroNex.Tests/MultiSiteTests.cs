@@ -68,6 +68,7 @@ namespace GalroNex.Tests
             MelderiaNetConnMgr mgr = site.Connect("admin", "admin123", out netCon);
             RebootFlags shown = RebootFlags.NoReboot;
             mgr.RebootStateChanged += (s, e) => shown = e.SelSiteRebootState.RebootState;
+            SynchronizationContext previous = UseFormsContext();
             try
             {
                 using (NtiMultiSiteConfigSpreadsheet form = Open(netCon))
@@ -100,6 +101,7 @@ namespace GalroNex.Tests
             }
             finally
             {
+                SynchronizationContext.SetSynchronizationContext(previous);
                 mgr.Stop();
             }
         }
@@ -117,6 +119,7 @@ namespace GalroNex.Tests
             WaitUntilTheSiteIsUp();
             NtiNetConnection netCon;
             MelderiaNetConnMgr mgr = site.Connect("admin", "admin123", out netCon);
+            SynchronizationContext previous = UseFormsContext();
             try
             {
                 using (NtiMultiSiteConfigSpreadsheet form = Open(netCon))
@@ -135,6 +138,7 @@ namespace GalroNex.Tests
             }
             finally
             {
+                SynchronizationContext.SetSynchronizationContext(previous);
                 mgr.Stop();
             }
         }

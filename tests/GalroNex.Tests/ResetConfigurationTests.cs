@@ -27,11 +27,19 @@ namespace GalroNex.Tests
         /// </summary>
         private static string Reset(NtiNetConnection netCon, Func<string, bool> answered)
         {
-            using (FrmResetConfigurationStatus dialog = new FrmResetConfigurationStatus(netCon))
+            SynchronizationContext previous = UseFormsContext();
+            try
             {
-                dialog.Show();
-                PumpUntil(() => answered(Field<Label>(dialog, "lblStatus").Text));
-                return Field<Label>(dialog, "lblStatus").Text;
+                using (FrmResetConfigurationStatus dialog = new FrmResetConfigurationStatus(netCon))
+                {
+                    dialog.Show();
+                    PumpUntil(() => answered(Field<Label>(dialog, "lblStatus").Text));
+                    return Field<Label>(dialog, "lblStatus").Text;
+                }
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
             }
         }
 
