@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using GalroNex.AlertsAlarms;
 using SytaDor.AlertsAlarms;
@@ -33,6 +32,7 @@ namespace GalroNex.Tests
         private static FrmAlertNotifications Open(NtiNetConnection netCon)
         {
             FrmAlertNotifications form = new FrmAlertNotifications(netCon);
+            RunUiWorkHere(form);
             form.Show();
             PumpUntil(() => Field<ListBox>(form, "lstbEmailNfc").Items.Count > 0 && Field<Panel>(form, "pnlEmailNotifications").Enabled);
             return form;
@@ -56,7 +56,6 @@ namespace GalroNex.Tests
         {
             NtiNetConnection netCon;
             MelderiaNetConnMgr mgr = site.Connect("admin", "admin123", out netCon);
-            SynchronizationContext previous = UseFormsContext();
             try
             {
                 using (FrmAlertNotifications form = Open(netCon))
@@ -88,7 +87,6 @@ namespace GalroNex.Tests
             }
             finally
             {
-                SynchronizationContext.SetSynchronizationContext(previous);
                 mgr.Stop();
             }
         }
@@ -104,7 +102,6 @@ namespace GalroNex.Tests
         {
             NtiNetConnection netCon;
             MelderiaNetConnMgr mgr = site.Connect("admin", "admin123", out netCon);
-            SynchronizationContext previous = UseFormsContext();
             try
             {
                 using (FrmAlertNotifications form = Open(netCon))
@@ -124,7 +121,6 @@ namespace GalroNex.Tests
             }
             finally
             {
-                SynchronizationContext.SetSynchronizationContext(previous);
                 mgr.Stop();
             }
         }

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using GalroNex.AlertsAlarms;
 using SytaDor.AlertsAlarms;
@@ -30,15 +31,56 @@ namespace GalroNex.Tests
         }
 
         /// <summary>
-        /// Makes this thread the forms' UI thread for the test: the forms queue their UI work to
-        /// it (not to the test runner's context), and PumpUntil runs it. Returns the context to
-        /// put back.
+        /// Installs a WinForms context on this thread for a test; returns the context to put back.
         /// </summary>
         public static SynchronizationContext UseFormsContext()
         {
             SynchronizationContext previous = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             return previous;
+        }
+
+        /// <summary>
+        /// The form's UI work (its GuiTaskScheduler) runs on this thread, when PumpUntil lets it.
+        /// (Mono's WindowsFormsSynchronizationContext, which the form takes, posts to the first
+        /// thread that used it, and in a test run that is another test's thread.)
+        /// </summary>
+        public static void RunUiWorkHere(Form form)
+        {
+            SynchronizationContext previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new ThreadContext());
+            TaskScheduler here = TaskScheduler.FromCurrentSynchronizationContext();
+            SynchronizationContext.SetSynchronizationContext(previous);
+            form.GetType().GetField("GuiTaskScheduler", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, here);
+        }
+
+        /// <summary>
+        /// Runs what is posted to it on the thread that made it, when that thread handles its
+        /// messages.
+        /// </summary>
+        private sealed class ThreadContext : SynchronizationContext
+        {
+            private readonly Control marshal = new Control();
+
+            public ThreadContext()
+            {
+                marshal.CreateControl();
+            }
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                marshal.BeginInvoke(d, state);
+            }
+
+            public override void Send(SendOrPostCallback d, object state)
+            {
+                marshal.Invoke(d, state);
+            }
+
+            public override SynchronizationContext CreateCopy()
+            {
+                return this;
+            }
         }
 
         /// <summary>
@@ -75,7 +117,6 @@ namespace GalroNex.Tests
         {
             NtiNetConnection netCon;
             MelderiaNetConnMgr mgr = site.Connect("admin", "admin123", out netCon);
-            SynchronizationContext previous = UseFormsContext();
             try
             {
                 using (FrmAlertAlarmManagement form = new FrmAlertAlarmManagement(netCon))
@@ -104,7 +145,6 @@ namespace GalroNex.Tests
             }
             finally
             {
-                SynchronizationContext.SetSynchronizationContext(previous);
                 mgr.Stop();
             }
         }

@@ -1,4 +1,3 @@
-using System.Threading;
 using System.Windows.Forms;
 using GalroNex.AlertsAlarms;
 using SytaDor.Connections;
@@ -29,6 +28,7 @@ namespace GalroNex.Tests
         private static FrmSmtpSetup Open(NtiNetConnection netCon)
         {
             FrmSmtpSetup form = new FrmSmtpSetup(netCon);
+            RunUiWorkHere(form);
             form.Show();
             PumpUntil(() => Field<GroupBox>(form, "groupSmtpSettings").Enabled && Field<TextBox>(form, "txtHostName").Text != "");
             return form;
@@ -39,7 +39,6 @@ namespace GalroNex.Tests
         {
             NtiNetConnection netCon;
             MelderiaNetConnMgr mgr = site.Connect("admin", "admin123", out netCon);
-            SynchronizationContext previous = UseFormsContext();
             try
             {
                 using (FrmSmtpSetup form = Open(netCon))
@@ -68,7 +67,6 @@ namespace GalroNex.Tests
             }
             finally
             {
-                SynchronizationContext.SetSynchronizationContext(previous);
                 mgr.Stop();
             }
         }
@@ -85,7 +83,6 @@ namespace GalroNex.Tests
         {
             NtiNetConnection netCon;
             MelderiaNetConnMgr mgr = site.Connect("admin", "admin123", out netCon);
-            SynchronizationContext previous = UseFormsContext();
             try
             {
                 using (FrmSmtpSetup form = Open(netCon))
@@ -106,7 +103,6 @@ namespace GalroNex.Tests
             }
             finally
             {
-                SynchronizationContext.SetSynchronizationContext(previous);
                 mgr.Stop();
             }
         }
