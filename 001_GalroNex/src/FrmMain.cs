@@ -354,9 +354,17 @@ namespace GalroNex
             OpenSiteChild(netCon => new MelderiaAirLoggerDownloader(netCon, OutputFolder, new NtiDataSetToAtrCsvExporter()));
         }
 
+        /// <summary>
+        /// One display a site: the site has one feed, which closing a display stops. Children are
+        /// closed on a site change, so an open display is the selected site's.
+        /// </summary>
         private void mnuRealTimeDisplay_Click(object sender, EventArgs e)
         {
-            OpenSiteChild(netCon => new NtiRealTimeDisplay(netCon));
+            NtiRealTimeDisplay open = MdiChildren.OfType<NtiRealTimeDisplay>().FirstOrDefault();
+            if (open != null)
+                open.Activate();
+            else
+                OpenSiteChild(netCon => new NtiRealTimeDisplay(netCon));
         }
 
         private void mnuSiteAccess_Click(object sender, EventArgs e)
@@ -425,7 +433,7 @@ namespace GalroNex
 
             NtiSiteInfoCache info = netCon.SiteInfoCache;
             lblSite.Text = string.Format(Translator.Lang.GetString("@FrmMain_KEY_18"), info.SiteId, info.NetworkId,
-                                         info.NtiVersion, info.Role, netCon.Status);
+                                         SytaDor.NnmNtiInfoResp.GetNtiVersionString(info.NtiVersion), info.Role, netCon.Status);
             lblReboot.Text = string.Format(Translator.Lang.GetString("@FrmMain_KEY_19"), netCon.CachedRebootState.RebootState);
             lblStatus.Text = "";
         }

@@ -195,19 +195,12 @@ namespace SiteController
         }
 
         /// <summary>
-        /// A new site configuration (NnmSaveConfig). The site all-call group follows its priority
-        /// monitor setting; the group gets a new time stamp when that setting changed.
+        /// A new site configuration (NnmSaveConfig). The site all-call priority monitor setting
+        /// is kept in it alone: a configuration save is no registry change.
         /// </summary>
         public void StoreConfig(NtiConfig config)
         {
             Config = config;
-            NtiSiteAllCallGroup siteAllCall = UnitRecords.OfType<NtiSiteAllCallGroup>().FirstOrDefault();
-            if (siteAllCall != null && siteAllCall.IsPriorityMonitor != config.SITE_ALL_CALL_IS_PRIORITY_MONITOR)
-            {
-                NtiSiteAllCallGroup changed = CopyRecord(siteAllCall);
-                changed.IsPriorityMonitor = config.SITE_ALL_CALL_IS_PRIORITY_MONITOR;
-                StoreRecord(changed);
-            }
         }
 
         /// <summary>

@@ -45,6 +45,7 @@ namespace GalroNex.Tests
                     LanguageSelectionControl control = Field<LanguageSelectionControl>(form, "langSelControl");
                     ComboBox languages = Field<ComboBox>(control, "cmbLanguage");
                     Assert.Equal(2, languages.Items.Count);
+                    Assert.False(Field<Button>(control, "btnSave").Enabled);
                     languages.SelectedIndex = 0;
                     Field<Button>(control, "btnSave").PerformClick();
                 }

@@ -173,7 +173,7 @@ namespace GalroNex.Tests
                 TextBox txtUserId = Field<TextBox>(form, "txtUserId");
                 txtUserId.Text = "0";
                 Call(form, "SaveUser");
-                Assert.Equal(string.Format(Translator.Lang.GetString("@UserRegForm_KEY_34"), Field<Label>(form, "label2").Text, 1, 16776351),
+                Assert.Equal(string.Format(Translator.Lang.GetString("@UserRegForm_KEY_34"), "Unit ID:", 1, 16776351),
                     errors.GetError(txtUserId));
 
                 txtUserId.Text = "1001";

@@ -27,9 +27,9 @@ namespace GalroNex.AlertsAlarms
         /// </summary>
         private char[] EMAIL_ADDR_SEPARATOR_CHARS = { ';', ',' };
         /// <summary>
-        /// Stays OPERATIONS when no connection is given.
+        /// Stays Monitor when no connection is given.
         /// </summary>
-        private UserRolesEnum notificationRole = UserRolesEnum.Manager;
+        private UserRolesEnum notificationRole = UserRolesEnum.Monitor;
 
         /// <summary>
         /// Both fields hold the same connection. Trigger setup reads netConn, while load, save and
@@ -235,10 +235,10 @@ namespace GalroNex.AlertsAlarms
                                 SetFormDisabled(false);
 
                                 // Runs after SetFormDisabled(false) because that call re-enables
-                                // the buttons this turns off. A controller with the operations
+                                // the buttons this turns off. A controller with the monitor
                                 // role is read-only.
                                 if ((AppIdentifier.Instance.AppType == ComEnum.DeviceTypeEnum.DRARIZA) &&
-                                        (notificationRole == UserRolesEnum.Manager))
+                                        (notificationRole == UserRolesEnum.Monitor))
                                 {
                                     SetReadOnlyForm();
                                 }

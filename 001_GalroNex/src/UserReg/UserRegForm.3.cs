@@ -338,6 +338,7 @@ namespace GalroNex.UserReg
             }            
             // This is set before saving so SaveMultiGroup can tell a button save from a menu save.
             this.isClickSaveButton = true;
+            this.lastClickedSaveBtnTime = new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds;
             this.SaveMultiGroup();
         }
 

@@ -491,6 +491,7 @@ namespace GalroNex.UserReg
             else
             {
                 isClickSaveButton = true;
+                lastClickedSaveBtnTime = new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds;
                 SaveSiteAllCallGroup();
             }
         }

@@ -186,6 +186,8 @@ namespace GalroNex.UserReg
             lblGroupRecordStatus.TextChanged += lblGroupRecordStatus_TextChanged;
             lblMultigroupRecordStatus.TextChanged += lblMultigroupRecordStatus_TextChanged;
             txtSearch.TextChanged += (sender, e) => LiveSearch(txtSearch.Text);
+            // Mono sizes a tool strip's text box to its text: keep the designed width (the .resx's).
+            txtSearch.TextBox.MinimumSize = new System.Drawing.Size(120, 0);
         }
 
         private ToolStripTextBox ChildSearchBox

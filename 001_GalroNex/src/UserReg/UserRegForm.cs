@@ -24,6 +24,7 @@ namespace GalroNex.UserReg
             }
             else
             {
+                lastClickedSaveBtnTime = new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds;
                 SaveUser();
                 ignoreSendDisableCommand = false;
                 isClickSaveButton = true;
@@ -698,6 +699,7 @@ namespace GalroNex.UserReg
                 // For groups the click flag is set before the save runs. In btnUserSave_Click it
                 // is set afterwards.
                 isClickSaveButton = true;
+                lastClickedSaveBtnTime = new TimeSpan(DateTime.Now.Ticks).TotalMilliseconds;
                 SaveGroup();
             }
         }
