@@ -442,7 +442,8 @@ namespace GalroNex
         /// <summary>
         /// A connection counts as done once it has been attempted, and has either settled at
         /// Unauthorized or Disconnected or been authenticated, and has, if authenticated, attempted
-        /// its downloads. An empty list counts as completed.
+        /// its downloads. Nothing counts as completed before the start task has created the
+        /// connections; after that, an empty list does.
         /// </summary>
         private bool IsAllConnectionsCompleted()
         {

@@ -10,11 +10,17 @@ namespace GalroNex{
         /// <summary>
         /// Lets the creator choose the status the link reports before its first use.
         /// </summary>
-        public new NtiNetConnection.NncStatus InitialStatus
+        public NtiNetConnection.NncStatus InitialStatus
         {
-            get { return base.InitialStatus; }
-            set { base.InitialStatus = value; }
+            get { return initialStatus; }
+            set { initialStatus = value; }
         }
+
+        /// <summary>
+        /// Defaults to neverUsed, so a caller that never sets InitialStatus gets the same starting
+        /// status as the base args.
+        /// </summary>
+        private NtiNetConnection.NncStatus initialStatus = NtiNetConnection.NncStatus.Idle;
 
       }
 
@@ -24,11 +30,16 @@ namespace GalroNex{
       /// </summary>
       public class NtiSerialConnectionArgsWithInitialStatus:NtiSerialConnectionArgs{
 
-        public new NtiNetConnection.NncStatus InitialStatus
+        public NtiNetConnection.NncStatus InitialStatus
         {
-            get { return base.InitialStatus; }
-            set { base.InitialStatus = value; }
+            get { return initialStatus; }
+            set { initialStatus = value; }
         }
+
+        /// <summary>
+        /// Unset, this stays neverUsed, matching the default of the base serial args.
+        /// </summary>
+        private NtiNetConnection.NncStatus initialStatus = NtiNetConnection.NncStatus.Idle;
       }
 
     /// <summary>
@@ -37,10 +48,15 @@ namespace GalroNex{
     /// </summary>
       public class NtiModemConnectionArgsWithInitialStatus:NtiModemConnectionArgs{
 
-        public new NtiNetConnection.NncStatus InitialStatus
+        public NtiNetConnection.NncStatus InitialStatus
         {
-            get { return base.InitialStatus; }
-            set { base.InitialStatus = value; }
+            get { return initialStatus; }
+            set { initialStatus = value; }
         }
+
+       /// <summary>
+       /// Unset, this stays neverUsed, matching the default of the base modem args.
+       /// </summary>
+       private NtiNetConnection.NncStatus initialStatus = NtiNetConnection.NncStatus.Idle;
       }
 }

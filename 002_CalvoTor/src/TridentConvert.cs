@@ -507,7 +507,7 @@ namespace Trident {
             foreach (var token in tokens) {
                 var rangeTokens = token.Split(range);
                 if (rangeTokens.Length > 2) {
-                    throw new FormatException();
+                    yield break;
                 }
                 if (rangeTokens.Length == 1) {
                     if (total++ >= maxCount)

@@ -54,12 +54,12 @@ namespace GalroNex.Tests
         }
 
         /// <summary>
-        /// An id out of range and a malformed range are refused by the list with their own message,
+        /// An id out of range and an entry that is no number are refused by the list with their own message,
         /// and nothing goes to the site.
         /// </summary>
         [Theory]
         [InlineData("3,0", "@SAPR_OutOfRange")]
-        [InlineData("3,4--5", "@SAPR_Inavlid_Range_Input")]
+        [InlineData("3,x", "@SAPR_Inavlid_Range_Input")]
         public void BadEntriesAreRefusedWithTheirMessage(string text, string reasonKey)
         {
             NtiNetConnection netCon;

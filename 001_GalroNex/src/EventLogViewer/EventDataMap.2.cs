@@ -37,14 +37,6 @@ namespace GalroNex.EventLogViewer
         /// </summary>
         public abstract int MapLength { get; }
 
-        /// <summary>
-        /// True when the map is ordered newest (or greatest key) first.
-        /// </summary>
-        public bool IsReversed
-        {
-            get { return isReversed; }
-        }
-
         public EventDataMap(bool isReversed)
         {
             this.isReversed = isReversed;

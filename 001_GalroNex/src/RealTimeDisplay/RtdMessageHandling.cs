@@ -205,7 +205,7 @@ namespace GalroNex.RealTimeDisplay
                     if (ResourceAdded != null)
                     {
                         NnmResourceAddedRtd ra = (NnmResourceAddedRtd)ntiRtdMsg;
-                        if (ra.PeerMode != RepeaterStatus.PM_PS_ENABLED)
+                        if (ra.isExitMode)
                         {
                             this.NewResourceAdded(String.Format("{0}:{1}", ntiRtdMsg.RepeaterId, ntiRtdMsg.RepeaterSlot),ra.PeerMode);
                         }

@@ -11,7 +11,7 @@ namespace GalroNex.Reboot
     /// sends the command (DoSendCommand), shows the progress and then the result. The Cancel
     /// button cancels the pending send and closes the dialog.
     /// </summary>
-    public partial class FrmRebootStatus : Form
+    public abstract partial class FrmRebootStatus : Form
     {
         /// <summary>
         /// What the dialog does when it is shown.
@@ -47,20 +47,9 @@ namespace GalroNex.Reboot
         }
 
         /// <summary>
-        /// Sends the command on a pool thread and hands the reply to HandleSendResults. The base
-        /// command is a plain reboot of the site.
+        /// Sends the command without blocking and hands the reply to HandleSendResults.
         /// </summary>
-        protected virtual void DoSendCommand()
-        {
-            System.Threading.Tasks.Task.Factory.StartNew(() =>
-            {
-                if (tokenSource.IsCancellationRequested)
-                    return;
-
-                NnmTrans trans = new NnmTrans(netCon.Con);
-                HandleSendResults(trans.DoTask(tokenSource.Token, new NnmReboot()));
-            }, CancellationToken.None, System.Threading.Tasks.TaskCreationOptions.None, System.Threading.Tasks.TaskScheduler.Default);
-        }
+        protected abstract void DoSendCommand();
 
         /// <summary>
         /// Shows the error image and turns the Cancel button into a Close button.

@@ -189,9 +189,8 @@ namespace GalroNex.UserReg
         }
 
         /// <summary>
-        /// Deletes the current multi-group after a Yes/No prompt. If overrideConfirm is true, the
-        /// &amp;&amp; short-circuits and the delete never runs, so only callers passing false can
-        /// delete.
+        /// Deletes the current multi-group after a Yes/No prompt; overrideConfirm skips the prompt,
+        /// as the retry after a failed delete does.
         /// </summary>
         private void DeleteMultiGroup(bool overrideConfirm)
         {

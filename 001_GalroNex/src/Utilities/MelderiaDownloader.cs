@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
@@ -135,8 +134,8 @@ namespace GalroNex.Utilities
         }
 
         /// <summary>
-        /// One run: download (the file list and its files for a multi-file type), check the
-        /// length, ask where to save, then copy or export. Ends in Completed, Cancelled or Error.
+        /// One run: download, check the length, ask where to save, then copy or export. Ends in
+        /// Completed, Cancelled or Error.
         /// </summary>
         private void DoDownload(CancellationTokenSource cts)
         {
@@ -153,15 +152,8 @@ namespace GalroNex.Utilities
                     Directory.CreateDirectory(outputFolder);
                 }
 
-                if (args.FileTransferType == EnumFileTransferType.MultiFileDownload)
-                {
-                    tempFile = DownloadFiles(cts);
-                }
-                else
-                {
-                    SetState(cts, EnumOverallState.Running, EnumDownloadState.Downloading);
-                    tempFile = NnmCommHelper.DownloadFile(token, args.Connection, args.FileType, (bytesRecd, fileLen) => OnPacketReceived(cts, bytesRecd, fileLen));
-                }
+                SetState(cts, EnumOverallState.Running, EnumDownloadState.Downloading);
+                tempFile = NnmCommHelper.DownloadFile(token, args.Connection, args.FileType, (bytesRecd, fileLen) => OnPacketReceived(cts, bytesRecd, fileLen));
 
                 if (token.IsCancellationRequested)
                 {
@@ -267,62 +259,6 @@ namespace GalroNex.Utilities
             {
                 DisplayCompleteMessage();
             }
-        }
-
-        /// <summary>
-        /// Multi-file type: downloads the list of files the site holds for the type, then each
-        /// listed file by name, and joins them in list order into one temporary file.
-        /// </summary>
-        private TempFile DownloadFiles(CancellationTokenSource cts)
-        {
-            CancellationToken token = cts.Token;
-            List<NtiArchiveFileInfo> files;
-
-            SetState(cts, EnumOverallState.Running, EnumDownloadState.DownloadingFileList);
-            using (TempFile listFile = NnmCommHelper.DownloadFile(token, args.Connection, args.FileType))
-            {
-                if (listFile == null)
-                    return null;
-
-                using (FileStream fs = File.OpenRead(listFile.FilePath))
-                {
-                    files = NtiArchiveHelper.ParseFiles(fs, args.Connection.ProtocolVersion);
-                }
-            }
-
-            SetState(cts, EnumOverallState.Running, EnumDownloadState.Downloading);
-            TempFile joined = new TempFile();
-            try
-            {
-                using (FileStream os = new FileStream(joined.FilePath, FileMode.Create, FileAccess.Write))
-                {
-                    foreach (NtiArchiveFileInfo fileInfo in files)
-                    {
-                        NnmFileXferReqPath request = new NnmFileXferReqPath() { FileName = fileInfo.FileName };
-                        Interlocked.Exchange(ref bytesReceived, 0);
-                        using (TempFile part = NnmCommHelper.DownloadFile(token, args.Connection, request, (bytesRecd, fileLen) => OnPacketReceived(cts, bytesRecd, fileLen)))
-                        {
-                            if (part == null)
-                            {
-                                joined.Dispose();
-                                return null;
-                            }
-
-                            using (FileStream ips = File.OpenRead(part.FilePath))
-                            {
-                                ips.CopyTo(os);
-                            }
-                        }
-                    }
-                }
-            }
-            catch
-            {
-                joined.Dispose();
-                throw;
-            }
-
-            return joined;
         }
 
         /// <summary>

@@ -45,14 +45,6 @@ namespace SytaDor.EventLog
         /// </summary>
         public abstract int EncoderVersion { get; }
 
-        /// <summary>
-        /// True once Stop has been called.
-        /// </summary>
-        public bool IsStopped
-        {
-            get { return isStopped; }
-        }
-
         #endregion
 
         #region methods

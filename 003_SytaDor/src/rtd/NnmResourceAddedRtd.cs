@@ -26,6 +26,14 @@ namespace SytaDor.rtd
         public RepeaterStatus PeerMode;
 
         /// <summary>
+        /// Whether the resource is in a peer mode other than PM_PS_ENABLED.
+        /// </summary>
+        public bool isExitMode
+        {
+            get { return PeerMode != RepeaterStatus.PM_PS_ENABLED; }
+        }
+
+        /// <summary>
         /// Gets the operation code of this message.
         /// </summary>
         public override int OpCode
