@@ -4,13 +4,14 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using GalroNex.AirLog;
 using GalroNex.Utilities;
 using SytaDor;
 using SytaDor.Connections;
 using SytaDor.Util;
-using SytaDor.Util.Communication;
 using Xunit;
+using static GalroNex.Tests.FormDriver;
 
 namespace GalroNex.Tests
 {
@@ -24,9 +25,8 @@ namespace GalroNex.Tests
         }
 
         /// <summary>
-        /// The steps MelderiaDownloader joins once the user picked "CSV" in its save dialog: the
-        /// download of the file type the air-time downloader asks for, then the exporter the form
-        /// was given (with the decoder the form put on it).
+        /// The air-time logger downloads the site's log and, once the user saved it as CSV in its
+        /// save dialog and read its success message, the files it wrote hold one row per call.
         /// </summary>
         [Fact]
         public void DownloadsTheAirLogAndExportsOneCsvRowPerCall()
@@ -34,25 +34,29 @@ namespace GalroNex.Tests
             string outDir = Path.Combine(Path.GetTempPath(), "GalroNexAirLog-" + Guid.NewGuid().ToString("N"));
             NtiNetConnection netCon;
             MelderiaNetConnMgr mgr = site.Connect("admin", "admin123", out netCon);
-            NtiDataSetToAtrCsvExporter exporter = new NtiDataSetToAtrCsvExporter();
             try
             {
-                using (MelderiaAirLoggerDownloader form = new MelderiaAirLoggerDownloader(netCon, outDir, exporter))
-                using (TempFile file = NnmCommHelper.DownloadFile(CancellationToken.None, netCon, MelderiaModuleRegister.MonRel_ADR_Log_Entry))
+                using (MelderiaAirLoggerDownloader form = new MelderiaAirLoggerDownloader(netCon, outDir, new NtiDataSetToAtrCsvExporter()))
                 {
                     NtiDownloaderArgs args = (NtiDownloaderArgs)typeof(MelderiaDownloader)
                         .GetField("args", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
                     Assert.StartsWith(Path.Combine(outDir, "Air Time Logger Files", "Network_12_Site_3", "Network_12_Site_3_AirTimeLog_"), args.DefaultOutputPath);
-                    Assert.Equal(site.Host.Site.EncodeAirLog(), File.ReadAllBytes(file.FilePath));
 
-                    Directory.CreateDirectory(outDir);
-                    bool? success = null;
-                    exporter.Completed += result => success = result;
-                    using (FileStream fs = File.OpenRead(file.FilePath))
+                    Answer(f => f.GetType().Name == "DialogForm", f =>
                     {
-                        exporter.ExportAsync(fs, Path.Combine(outDir, "log.csv"), CancellationToken.None).Wait();
-                    }
-                    Assert.True(success);
+                        // Mono's save dialog: its form's owner holds the controls.
+                        FileDialog dialog = Field<FileDialog>(f, "owner");
+                        Func<string, object> part = name => typeof(FileDialog).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                        ((ComboBox)part("fileTypeComboBox")).SelectedIndex = args.FileTypeFilters.IndexOf(EnumFileTypeFilters.csv);
+                        ((ComboBox)part("fileNameComboBox")).Text = Path.Combine(outDir, "log.csv");
+                        ((Button)part("openSaveButton")).PerformClick();
+                    });
+                    Answer(f => f.GetType().Name == "MessageBoxForm", f => f.DialogResult = DialogResult.OK);
+                    Assert.NotEqual(IntPtr.Zero, form.Handle);
+                    form.Start();
+                    PumpUntil(() => form.IsFormClosing, 30);
+                    Assert.Equal(EnumOverallState.Completed, form.OverallState);
+                    Assert.Equal(Path.Combine(outDir, "log.csv"), form.ActualOutputPath);
                 }
 
                 NtiAirTimeRecord[] calls = site.Host.Site.AirLog.ToArray();

@@ -1,12 +1,12 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using GalroNex.EventLogViewer;
 using SytaDor.EventLog;
 using Trident;
 using Xunit;
+using static GalroNex.Tests.FormDriver;
 
 namespace GalroNex.Tests
 {
@@ -38,16 +38,6 @@ namespace GalroNex.Tests
                 log.WriteTo(fs);
             }
             return path;
-        }
-
-        private static void Call(FrmEventLog form, string method, params object[] args)
-        {
-            typeof(FrmEventLog).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, args);
-        }
-
-        private static T Field<T>(FrmEventLog form, string name)
-        {
-            return (T)typeof(FrmEventLog).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
         }
 
         private static List<string[]> Rows(FrmEventLog form)

@@ -1,11 +1,11 @@
 using System.Globalization;
 using System.IO;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using GalroNex.General;
 using GalroNex.Language;
 using Xunit;
+using static GalroNex.Tests.FormDriver;
 
 namespace GalroNex.Tests
 {
@@ -19,11 +19,6 @@ namespace GalroNex.Tests
             {
                 get { return File; }
             }
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
         [Fact]

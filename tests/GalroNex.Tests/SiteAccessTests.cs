@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using GalroNex.UserReg;
@@ -11,6 +10,7 @@ using SytaDor;
 using SytaDor.Connections;
 using SytaDor.Util;
 using Xunit;
+using static GalroNex.Tests.FormDriver;
 
 namespace GalroNex.Tests
 {
@@ -75,8 +75,7 @@ namespace GalroNex.Tests
                     TextBox txtList = Field<TextBox>(list, "txtList");
                     ErrorProvider errProvider = Field<ErrorProvider>(list, "errProvider");
                     txtList.Text = text;
-                    typeof(AddRemoveList).GetMethod("btnAddSave_Click", BindingFlags.NonPublic | BindingFlags.Instance)
-                        .Invoke(list, new object[] { null, EventArgs.Empty });
+                    Call(list, "btnAddSave_Click", null, EventArgs.Empty);
 
                     string reason = string.Format(Translator.Lang.GetString(reasonKey), 1, CommonConfig.MAX_UR_ID);
                     string expected = string.Format(Translator.Lang.GetString("@SAPR_NoEntriesSaved"), reason);
@@ -92,11 +91,6 @@ namespace GalroNex.Tests
             {
                 mgr.Stop();
             }
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
     }
 }

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
 using System.Linq;
-using System.Reflection;
-using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
 using GalroNex.UserReg;
@@ -12,6 +10,7 @@ using SiteController;
 using SytaDor;
 using SytaDor.Connections;
 using Xunit;
+using static GalroNex.Tests.FormDriver;
 
 namespace GalroNex.Tests
 {
@@ -275,53 +274,6 @@ namespace GalroNex.Tests
             }
             Assert.NotEqual(0, records.Rows.Count);
             return form;
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
-        private static void Call(object owner, string name, params object[] args)
-        {
-            try
-            {
-                owner.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, args);
-            }
-            catch (TargetInvocationException ex)
-            {
-                ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
-            }
-        }
-
-        /// <summary>
-        /// Runs what is posted to it on the thread that made it, when that thread handles its
-        /// messages. (Mono's WindowsFormsSynchronizationContext posts to the first thread that used
-        /// it, which in a test run is not this GUI thread.)
-        /// </summary>
-        private sealed class ThreadContext : SynchronizationContext
-        {
-            private readonly Control marshal = new Control();
-
-            public ThreadContext()
-            {
-                marshal.CreateControl();
-            }
-
-            public override void Post(SendOrPostCallback d, object state)
-            {
-                marshal.BeginInvoke(d, state);
-            }
-
-            public override void Send(SendOrPostCallback d, object state)
-            {
-                marshal.Invoke(d, state);
-            }
-
-            public override SynchronizationContext CreateCopy()
-            {
-                return this;
-            }
         }
 
         /// <summary>

@@ -1,7 +1,5 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using GalroNex.UserRoles;
@@ -9,6 +7,7 @@ using SytaDor.auth;
 using SytaDor.Connections;
 using SytaDor.UserRole;
 using Xunit;
+using static GalroNex.Tests.FormDriver;
 
 namespace GalroNex.Tests
 {
@@ -42,17 +41,17 @@ namespace GalroNex.Tests
                     PumpUntil(() => list.Items.Count == 3 && list.Enabled);
 
                     Answer(f => f is AddNewUserRole, f => Fill(f, "operator", "op123", "op123", UserRolesEnum.Manager));
-                    Call(form, "addNewUserToolStripMenuItem_Click");
+                    Call(form, "addNewUserToolStripMenuItem_Click", null, EventArgs.Empty);
                     PumpUntil(() => list.Enabled);
 
                     Select(list, "monitor");
                     Answer(f => f is ChangeUserRole, f => Fill(f, null, "mon456", "mon456", UserRolesEnum.Monitor));
-                    Call(form, "changePasswordToolStripMenuItem_Click");
+                    Call(form, "changePasswordToolStripMenuItem_Click", null, EventArgs.Empty);
                     PumpUntil(() => list.Enabled);
 
                     Select(list, "manager");
                     Answer(f => f.GetType().Name == "MessageBoxForm", f => f.DialogResult = DialogResult.Yes);
-                    Call(form, "deleteUserToolStripMenuItem_Click");
+                    Call(form, "deleteUserToolStripMenuItem_Click", null, EventArgs.Empty);
                     PumpUntil(() => list.Enabled);
                 }
             }
@@ -88,7 +87,7 @@ namespace GalroNex.Tests
                 string shown = null;
                 Answer(f => f.GetType().Name == "MessageBoxForm", f =>
                 {
-                    shown = (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+                    shown = Field<string>(f, "msgbox_text");
                     f.DialogResult = DialogResult.OK;
                 });
                 Fill(dialog, name, password, confirm, UserRolesEnum.Monitor);
@@ -118,52 +117,12 @@ namespace GalroNex.Tests
             Field<TextBox>(dialog, dialog is AddNewUserRole ? "txtPassword" : "txtNewPassword").Text = password;
             Field<TextBox>(dialog, "txtConfirmPassword").Text = confirm;
             Field<ComboBox>(dialog, "cbRole").SelectedIndex = (int)role;
-            Call(dialog, "btnOk_Click");
-        }
-
-        /// <summary>
-        /// Answers the next modal form that matches once it is shown (the handlers open theirs with
-        /// ShowDialog, whose loop runs this timer).
-        /// </summary>
-        private static void Answer(Func<Form, bool> matches, Action<Form> answer)
-        {
-            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                Form open = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && matches(f));
-                if (open != null)
-                {
-                    timer.Dispose();
-                    answer(open);
-                }
-            };
-            timer.Start();
+            Call(dialog, "btnOk_Click", null, EventArgs.Empty);
         }
 
         private static void Select(ListView list, string name)
         {
             list.Items.Cast<ListViewItem>().First(i => i.Text == name).Selected = true;
-        }
-
-        private static void PumpUntil(Func<bool> condition)
-        {
-            Stopwatch watch = Stopwatch.StartNew();
-            while (!condition() && watch.Elapsed.TotalSeconds < 30)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-            Assert.True(condition());
-        }
-
-        private static void Call(object owner, string method)
-        {
-            owner.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, new object[] { null, EventArgs.Empty });
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
     }
 }
