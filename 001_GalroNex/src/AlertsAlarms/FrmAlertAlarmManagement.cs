@@ -49,8 +49,9 @@ namespace GalroNex.AlertsAlarms
             // initial load is in progress.
             LoadAlertsAlarmsFromController(false);
 
-            //register for new faults and alarms
-            netConn.AlertsAlarmsUpdated += new EventHandler(netConn_AlertsAlarmsUpdated);
+            //register for new faults and alarms, unless the first load closed the form
+            if (!IsDisposed && DialogResult == DialogResult.None)
+                netConn.AlertsAlarmsUpdated += new EventHandler(netConn_AlertsAlarmsUpdated);
         }
 
         void netConn_AlertsAlarmsUpdated(object sender, EventArgs e)
