@@ -366,6 +366,14 @@ namespace GalroNex.EventLogViewer
         }
 
         #region sub-map query functions
+        private class DescendingItemComparer : IComparer<DataMapItem<DateTime>>
+        {
+            public int Compare(DataMapItem<DateTime> x, DataMapItem<DateTime> y)
+            {
+                return y.CompareTo(x);
+            }
+        }
+
         private bool getStartEndDtIndexes(DateTime startDt, DateTime endDt, out int startIndex, out int endIndex)
         {
             bool retVal = true;
@@ -376,7 +384,11 @@ namespace GalroNex.EventLogViewer
             try
             {
                 // find beginning of new list
-                startIndex = dateItemList.BinarySearch(new DataMapItem<DateTime>(startDt, 0));
+                // a reversed list is newest first, so search it in descending order from endDt
+                IComparer<DataMapItem<DateTime>> comparer = isReversed ? new DescendingItemComparer() : null;
+                DateTime firstDt = isReversed ? endDt : startDt;
+                DateTime lastDt = isReversed ? startDt : endDt;
+                startIndex = dateItemList.BinarySearch(new DataMapItem<DateTime>(firstDt, 0), comparer);
                 if (startIndex < 0)
                 {
                     // A miss returns the complement of the first larger item, so the range starts
@@ -385,7 +397,7 @@ namespace GalroNex.EventLogViewer
                 }
                 
                 // find end of new list
-                endIndex = dateItemList.BinarySearch(new DataMapItem<DateTime>(endDt, 0));
+                endIndex = dateItemList.BinarySearch(new DataMapItem<DateTime>(lastDt, 0), comparer);
                 if (endIndex < 0)
                 {
                     // On a miss the complement points past endDt, so step back one to keep only
