@@ -147,9 +147,9 @@ namespace GalroNex.General {
                     case ListViewHitTestLocations.RightOfClientArea:
                     case ListViewHitTestLocations.LeftOfClientArea:
                     case ListViewHitTestLocations.AboveClientArea:
-                        // This test is true for right and middle button messages alike, so middle
-                        // clicks are also reported as Right clicks.
-                        if (m.Msg >= WM_RBUTTONDOWN) {
+                        // Only the right button release is reported, so each right click raises
+                        // the event once.
+                        if (m.Msg == WM_RBUTTONUP) {
                             this.OnRightClickPrevented(
                                 new RightClickPreventedArgs(MouseButtons.Right, 1, x, y, 0));
                         }
@@ -161,10 +161,11 @@ namespace GalroNex.General {
                     case ListViewHitTestLocations.StateImage:
                         ListViewItem item = this.GetItemAt(x, y);
                         // Right and middle clicks on an item are always consumed, so they never
-                        // change the selection; only the event reports them.
+                        // change the selection; only the event reports right clicks.
                         if (m.Msg >= WM_RBUTTONDOWN) {
-                            this.OnRightClickPrevented(
-                                new RightClickPreventedArgs(MouseButtons.Right, 1, x, y, 0, item));
+                            if (m.Msg == WM_RBUTTONUP)
+                                this.OnRightClickPrevented(
+                                    new RightClickPreventedArgs(MouseButtons.Right, 1, x, y, 0, item));
                             return;
                         }
                         else if(item!=null) {
