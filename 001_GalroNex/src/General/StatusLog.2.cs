@@ -106,6 +106,7 @@ namespace GalroNex.General {
       if (this.InvokeRequired == false) {
         // Colour and font are set on the empty selection at the caret, so the appended text takes
         // them. Both are restored afterwards.
+        Select(TextLength, 0);
         Color origCol = SelectionColor;
         Font origFont = SelectionFont;
         SelectionColor = textColor;
@@ -126,6 +127,7 @@ namespace GalroNex.General {
 
     public virtual void AddText(String text, Color textColor, Font textFont) {
       if (this.InvokeRequired == false) {
+        Select(TextLength, 0);
         Color origCol = SelectionColor;
         Font origFont = SelectionFont;
         SelectionColor = textColor;
@@ -143,6 +145,7 @@ namespace GalroNex.General {
 
     public virtual void AddText(String text, Font textFont) {
       if (this.InvokeRequired == false) {
+        Select(TextLength, 0);
         Font origFont = SelectionFont;
         SelectionFont = textFont;
         AddText(text);
@@ -157,6 +160,7 @@ namespace GalroNex.General {
 
     public virtual void AddText(String text, Color textColor) {
       if (this.InvokeRequired == false) {
+        Select(TextLength, 0);
         Color origCol = SelectionColor;
         SelectionColor = textColor;
         AddText(text);
