@@ -24,9 +24,9 @@ namespace GalroNex.Masks
             // outer else branch.
             if (e.KeyCode != Keys.Left && e.KeyCode != Keys.Right && e.KeyCode != Keys.Home && e.KeyCode != Keys.End && e.KeyCode != Keys.Space)
             {
-                // This condition is true for every key, because KeyCode cannot equal both Decimal
-                // and OemPeriod. The else branch that suppresses the key is never reached.
-                if (!e.Shift || e.KeyCode != Keys.Decimal || e.KeyCode != Keys.OemPeriod)
+                // Keys pressed with Shift produce symbols rather than digits or periods, so they are
+                // suppressed by the else branch.
+                if (!e.Shift || e.KeyCode == Keys.Back || e.KeyCode == Keys.Delete)
                 {
                     // Editing inside the text. Typing at the very end is handled by the later else
                     // branch, which enforces segment length and period count.
@@ -100,13 +100,16 @@ namespace GalroNex.Masks
                                         if (obj.Text.Substring(sel, 1).Equals("."))
                                         {
                                             sel++;
-                                            if (obj.Text.Substring(sel, 1).Equals("_"))
+                                            if (sel < obj.TextLength)
                                             {
-                                                obj.Text = obj.Text.Remove(sel, 1);
-                                            }
-                                            else if (obj.Text.Substring(sel, 1) != ".")
-                                            {
-                                                e.SuppressKeyPress = true;
+                                                if (obj.Text.Substring(sel, 1).Equals("_"))
+                                                {
+                                                    obj.Text = obj.Text.Remove(sel, 1);
+                                                }
+                                                else if (obj.Text.Substring(sel, 1) != ".")
+                                                {
+                                                    e.SuppressKeyPress = true;
+                                                }
                                             }
                                         }
                                         else if (obj.Text.Substring(sel, 1).Equals("_"))
@@ -138,7 +141,7 @@ namespace GalroNex.Masks
                                     // Last segment, which has no closing period. When it already
                                     // holds three characters, the character at the caret is
                                     // overwritten.
-                                    if (tempSplit[3].ToString().Length == 3)
+                                    if (tempSplit[tempSplit.Length - 1].ToString().Length == 3)
                                     {
                                         if (obj.Text.Substring(sel, 1).Equals("_"))
                                         {
@@ -312,7 +315,7 @@ namespace GalroNex.Masks
                 obj.SelectionLength = curLength;
 
             }
-            else if (curLength > 1)
+            else if (curLength >= 1)
             { /* basically removes selected section except for periods */
                 // Same removal as in IpMask: temp and curLength step back after each removal so
                 // the shifted character is checked next.
