@@ -107,6 +107,33 @@ namespace GalroNex.Tests
         }
 
         /// <summary>
+        /// A save that the closing form cancels ends: the form is enabled again.
+        /// </summary>
+        [Fact]
+        public void ASaveCancelledByClosingEnds()
+        {
+            WaitUntilTheSiteIsUp();
+            NtiNetConnection netCon;
+            MelderiaNetConnMgr mgr = site.Connect("admin", "admin123", out netCon);
+            SynchronizationContext previous = UseFormsContext();
+            try
+            {
+                using (NtiMultiSiteConfigSpreadsheet form = Open(netCon))
+                {
+                    Call(form, "EnableForm", false);
+                    Field<CancellationTokenSource>(form, "tokenSource").Cancel();
+                    Call(form, "DoStartSaveTask", RebootFlags.NoReboot);
+                    PumpUntil(() => Field<Button>(form, "btnClose").Enabled);
+                }
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
+                mgr.Stop();
+            }
+        }
+
+        /// <summary>
         /// A host that is no address, a port out of range, a site id twice: the cell says so and
         /// the grid holds an entry error, which keeps the form from saving.
         /// </summary>

@@ -651,7 +651,7 @@ namespace GalroNex.MultiSite
                 bool isContinue = true;
                 bool callbackRetVal = false;
 
-                while (isContinue)
+                while (isContinue && !tokenSource.IsCancellationRequested)
                 {
                     string retryPromptTitle = Translator.Lang.GetString("@NtiMultiSite_Unhandled_Title");
                     string retryPromptDesc = Translator.Lang.GetString("@NtiMultiSite_Unhandled_Desc");
@@ -708,7 +708,16 @@ namespace GalroNex.MultiSite
                         }
                         else
                         {
-                            CheckAccess(nakException.NakReason);
+                            bool hasAccess = true;
+                            Task.Factory.StartNew(() =>
+                            {
+                                if (!tokenSource.IsCancellationRequested)
+                                    hasAccess = CheckAccess(nakException.NakReason);
+                            }, CancellationToken.None, TaskCreationOptions.None, GuiTaskScheduler).Wait();
+                            if (!hasAccess)
+                            {
+                                isContinue = false;
+                            }
 
                             retryPromptTitle = Translator.Lang.GetString("@NtiMultiSiteConfigForm_KEY_62");
                             retryPromptDesc = String.Format(Translator.Lang.GetString("@NtiMultiSiteConfigForm_KEY_61"), nakException.NakReason.Description());
