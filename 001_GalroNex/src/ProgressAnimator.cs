@@ -189,6 +189,7 @@ namespace GalroNex
 
             totalBoxesCount = getBoxCount();
             currentBoxIndex = 0;
+            lastSize = panelProgress.Size;
 
             // determine initial left and right control starting locations within the panel
             int iTotalBoxesWidthPixels = totalBoxesCount * (indicatorBoxWidth + indicatorBoxSpacerWidth) - indicatorBoxSpacerWidth;
@@ -331,7 +332,7 @@ namespace GalroNex
         // helper method for timerResizeDebounce_Tick to modify the indicator layout after a resize
         private void editIndicatorLayout()
         {
-            // With no boxes there is no last box to extend from, so nothing is added here.
+            // With no boxes there is no last box to extend from, so growth rebuilds the layout instead.
             if (panelProgress.Controls.Count > 0)
             {
                 // Boxes are appended or removed at the right end only. The row is not re-centred,
@@ -376,7 +377,17 @@ namespace GalroNex
                             totalBoxesCount--;
                         }
                     }
+
+                    // Keep the running index inside the remaining boxes.
+                    if (currentBoxIndex >= totalBoxesCount)
+                    {
+                        currentBoxIndex = bScanForward ? totalBoxesCount : totalBoxesCount - 1;
+                    }
                 }
+            }
+            else if (panelProgress.Size.Width > lastSize.Width)
+            {
+                createIndicatorBoxLayout();
             }
 
             lastSize = panelProgress.Size;
