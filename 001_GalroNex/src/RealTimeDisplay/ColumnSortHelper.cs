@@ -34,7 +34,7 @@ namespace GalroNex.RealTimeDisplay
             //This handles that CCx is at the top
             else if (av1.ResourceID.Substring(0, 2) == "CC")
             {
-                RetVal = -1;
+                RetVal = (av2.ResourceID.Substring(0, 2) == "CC") ? String.CompareOrdinal(av1.ResourceID, av2.ResourceID) : -1;
                 return RetVal;
             }
             else if (av2.ResourceID.Substring(0, 2) == "CC")
