@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.Diagnostics;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -88,6 +90,32 @@ namespace GalroNex.Tests
                 int afterClose = rtdMessages;
                 Thread.Sleep(1000);
                 Assert.Equal(afterClose, rtdMessages);
+            }
+            finally
+            {
+                mgr.Stop();
+            }
+        }
+
+        /// <summary>
+        /// A locked repeater's slot shows its state in red on a coral button, not as a call.
+        /// </summary>
+        [Fact]
+        public void ALockedRepeaterSlotShowsAsAnAlarm()
+        {
+            NtiNetConnection netCon;
+            MelderiaNetConnMgr mgr = site.Connect("monitor", "monitor123", out netCon);
+            try
+            {
+                using (NtiRealTimeDisplay form = new NtiRealTimeDisplay(netCon))
+                {
+                    Assert.NotEqual(IntPtr.Zero, form.Handle);
+                    FormDriver.Call(form, "rtd_NewResourceAdded", "9:2", RepeaterStatus.PM_PS_LOCKED);
+                    IDictionary resources = FormDriver.Field<IDictionary>(form, "resources");
+                    PumpUntil(() => resources.Contains("9:2"), 5);
+                    Assert.Equal(Color.Red, FormDriver.Field<Label>(resources["9:2"], "callType").ForeColor);
+                    Assert.Equal(Color.LightCoral, FormDriver.Field<Button>(resources["9:2"], "resourceID").BackColor);
+                }
             }
             finally
             {

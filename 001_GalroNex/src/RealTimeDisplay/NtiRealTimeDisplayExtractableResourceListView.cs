@@ -42,6 +42,7 @@ namespace GalroNex.RealTimeDisplay
             set
             {
                 callType.Text = value;
+                callType.ForeColor = Color.Black;
                 if (!String.IsNullOrEmpty(callType.Text))
                 {
                     if (callType.Text == "Repeater Disabled")
@@ -57,21 +58,21 @@ namespace GalroNex.RealTimeDisplay
                         callType.ForeColor = Color.Red;
                     }
                 }
-                // The red set above is overwritten here for every slot except a control channel,
-                // so only a "CC" slot keeps a red alarm colour; an ID shorter than two characters
-                // throws ArgumentOutOfRangeException.
+                // The red alarm colour set above is kept for every slot; an ID shorter than two
+                // characters throws ArgumentOutOfRangeException.
                 if (ResourceID.Substring(0, 2) != "CC")
                 {
-                    callType.ForeColor = Color.Black;
                     if (!String.IsNullOrEmpty(callType.Text))
                     {
-                        // Exact text match: any other non-empty call type, including the alarm
-                        // texts, shows green on a non-control slot.
+                        // Exact text match: interference and the red repeater states above show
+                        // coral; any other non-empty call type shows green on a non-control slot.
                         if (callType.Text == "Interference Detected!")
                         {
                             resourceID.BackColor = Color.LightCoral;
                             callType.ForeColor = Color.Red;
                         }
+                        else if (callType.ForeColor == Color.Red)
+                            resourceID.BackColor = Color.LightCoral;
                         else
                             resourceID.BackColor = Color.LightGreen;
                     }
