@@ -199,15 +199,15 @@ namespace GalroNex.RealTimeDisplay
                 }
                 else if (ntiRtdMsg.OpCode == (UInt16)RtdOpCode.NnmOpCode_ResourceAddedReq)
                 {
-                    // Both resource branches depend on ResourceAdded having a subscriber. If only
-                    // ResourceAdded is subscribed, an exit-mode message invokes a null
-                    // NewResourceAdded.
+                    // Both resource branches depend on ResourceAdded having a subscriber. An
+                    // exit-mode message is only passed on when NewResourceAdded has a subscriber.
                     if (ResourceAdded != null)
                     {
                         NnmResourceAddedRtd ra = (NnmResourceAddedRtd)ntiRtdMsg;
                         if (ra.isExitMode)
                         {
-                            this.NewResourceAdded(String.Format("{0}:{1}", ntiRtdMsg.RepeaterId, ntiRtdMsg.RepeaterSlot),ra.PeerMode);
+                            if (this.NewResourceAdded != null)
+                                this.NewResourceAdded(String.Format("{0}:{1}", ntiRtdMsg.RepeaterId, ntiRtdMsg.RepeaterSlot),ra.PeerMode);
                         }
                         else
                         {
