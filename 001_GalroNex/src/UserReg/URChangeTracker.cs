@@ -37,6 +37,10 @@ namespace GalroNex.UserReg
                 disabled = value;
 
                 if (disabled)
+                    lock (suFingerprintLock)
+                        didNotifyUser = false;
+
+                if (disabled)
                     Task.Factory.StartNew(() =>
                     {
                         if (token.IsCancellationRequested)
