@@ -400,7 +400,7 @@ namespace GalroNex.UserReg
                     if (dbItem.GetRecordType() == (int)RecordType.SacGroup && dbItem.Id == siteAllCallGroup.Id)
                     {
                         NtiSiteAllCallGroup tmp = (NtiSiteAllCallGroup)dbItem;
-                        if (tmp.TimeStamp > multiGroup.TimeStamp)
+                        if (tmp.TimeStamp > siteAllCallGroup.TimeStamp)
                         {
                             exist = true;
                         }
