@@ -34,6 +34,8 @@ namespace GalroNex.Tests
             string outDir = Path.Combine(Path.GetTempPath(), "GalroNexAirLog-" + Guid.NewGuid().ToString("N"));
             NtiNetConnection netCon;
             MelderiaNetConnMgr mgr = site.Connect("admin", "admin123", out netCon);
+            lock (site.Host.Site.SyncRoot)
+                site.Host.Site.AirLog[2].ErrorDescription = "Target \"1001\" busy, answered";
             try
             {
                 using (MelderiaAirLoggerDownloader form = new MelderiaAirLoggerDownloader(netCon, outDir, new NtiDataSetToAtrCsvExporter()))
@@ -67,6 +69,7 @@ namespace GalroNex.Tests
                 string end = DateTimeHelper.JavaTimeToDateTime(calls[1].CallEndTime).ToString(DateTimeHelper.GetLocalizedDtFormatWithMillis());
                 Assert.Equal(string.Join(",", Hex(calls[1].CallId), "1001", "100", "Group Call", "1", "2", start, end, "Normal shutdown", ""), rows[2]);
                 Assert.StartsWith(Hex(calls[0].CallId) + ",1001,100,Registration,", rows[1]);
+                Assert.EndsWith(",Normal shutdown,\"Target \"\"1001\"\" busy, answered\"", rows[3]);
                 Assert.EndsWith(",The subscriber did not answer,No answer from the target radio", rows[5]);
 
                 string[] keyTimes = File.ReadAllLines(Path.Combine(outDir, "log_KeyTimes_1.csv"));
@@ -79,6 +82,8 @@ namespace GalroNex.Tests
             }
             finally
             {
+                lock (site.Host.Site.SyncRoot)
+                    site.Host.Site.SeedAirLog();
                 mgr.Stop();
                 if (Directory.Exists(outDir))
                     Directory.Delete(outDir, true);

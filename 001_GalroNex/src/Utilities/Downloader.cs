@@ -119,6 +119,14 @@ namespace GalroNex.Utilities
         public NtiBinaryToDataSetDecoder Decoder { get; set; }
 
         public abstract Task ExportAsync(Stream inputStream, String outputPath, CancellationToken token);
+
+        protected static String EscapeCsv(Object value)
+        {
+            String text = Convert.ToString(value);
+            if (text.IndexOfAny(new[] { ',', '"', '\r', '\n' }) < 0)
+                return text;
+            return "\"" + text.Replace("\"", "\"\"") + "\"";
+        }
     }
 
     public class NtiDataSetToCsvExporter : NtiExporter
@@ -179,7 +187,7 @@ namespace GalroNex.Utilities
 
                         foreach (DataRow row in dt.Rows)
                         {
-                            this.streamWriter.WriteLine(String.Join(",", row.ItemArray));
+                            this.streamWriter.WriteLine(String.Join(",", row.ItemArray.Select(v => EscapeCsv(v))));
                             if (token.IsCancellationRequested) { break; }
                         }
                     }
@@ -197,10 +205,12 @@ namespace GalroNex.Utilities
                     this.streamWriter.Flush();
                     this.streamWriter.Close();
                     this.streamWriter.Dispose();
+                    this.streamWriter = null;
                 }
 
                 if (this.fileStream != null)
                     this.fileStream.Close();
+                this.fileStream = null;
 
                 UpdateComplete(success);
             };

@@ -183,11 +183,10 @@ namespace GalroNex.Utilities
           writer.WriteLine(String.Join(",", dataTable.Columns.Cast<DataColumn>().Select(item => item.ColumnName)));
         }
 
-        // Values are joined with commas without quoting, so a value that contains a comma shifts
-        // the columns of that line.
+        // A value holding a comma, quote or line break is quoted, so it stays in its column.
         for (int row = 0; row < maxRecordsPerSheet && dataRow < dataTable.Rows.Count; row++, dataRow++) {
           DataRow dt = dataTable.Rows[dataRow];
-          writer.WriteLine(String.Join(",", dt.ItemArray));
+          writer.WriteLine(String.Join(",", dt.ItemArray.Select(value => EscapeCsv(value))));
           rowCounts[dataTable.TableName]++;
 
           if (token.IsCancellationRequested) {
