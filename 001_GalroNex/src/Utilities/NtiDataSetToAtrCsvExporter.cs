@@ -81,8 +81,8 @@ namespace GalroNex.Utilities
 
       NtiProgress.NtiCompleted completedDelegate = new NtiProgress.NtiCompleted((success) => {
         lock (exportLockObject) {
-          // Flushes and closes every open writer and stream, then clears both maps so a later
-          // export opens fresh files.
+          // Flushes and closes every open writer and stream, then clears the per-table maps so a
+          // later export opens fresh files and counts from the start.
           foreach (KeyValuePair<string, StreamWriter> writerKeyValue in streamWriters) {
             writerKeyValue.Value.Flush();
             writerKeyValue.Value.Close();
@@ -93,6 +93,8 @@ namespace GalroNex.Utilities
           }
           streamWriters.Clear();
           fileStreams.Clear();
+          rowCounts.Clear();
+          sheetNumbers.Clear();
         }
         UpdateComplete(success);
       });
