@@ -100,10 +100,13 @@ namespace Trident
 
 				if (Char.IsDigit(space1[0]) && Char.IsDigit(space2[0]))
 				{
-					// A digit run too large for an int makes int.Parse throw OverflowException.
-					int thisNumericChunk = int.Parse(str1);
-					int thatNumericChunk = int.Parse(str2);
-					result = thisNumericChunk.CompareTo(thatNumericChunk);
+					// Digit runs compare by value without parsing: once leading zeros are dropped,
+					// a longer run is larger, and runs of equal length compare digit by digit.
+					string thisNumericChunk = new string(space1, 0, loc1).TrimStart('0');
+					string thatNumericChunk = new string(space2, 0, loc2).TrimStart('0');
+					result = thisNumericChunk.Length != thatNumericChunk.Length
+						? thisNumericChunk.Length.CompareTo(thatNumericChunk.Length)
+						: string.CompareOrdinal(thisNumericChunk, thatNumericChunk);
 				}
 				else
 				{
