@@ -713,7 +713,7 @@ namespace Trident
             int firstByte = -1;
             for (int i = 0; i < workingArray.Length - 1; i++)
             {
-                if (workingArray[i] > 0)
+                if (workingArray[i] > 0 || firstByte != -1)
                 {
                     fullLength++;   //Increment resulting array size
                     if (firstByte == -1)
@@ -909,6 +909,16 @@ namespace Trident
                 remainder = (int)Math.Round((decimal)val * multFactor);
             }
             byte[] remainderEnc = EncodeVlUint(remainder);
+            if (remainderEnc.Length < octetPercision)
+            {
+                byte[] padded = new byte[octetPercision];
+                for (int i = 0; i < padded.Length - remainderEnc.Length; i++)
+                {
+                    padded[i] = 0x80;
+                }
+                remainderEnc.CopyTo(padded, padded.Length - remainderEnc.Length);
+                remainderEnc = padded;
+            }
             workStream.Write(remainderEnc, 0, remainderEnc.Length);
             workStream.Flush();
             return workStream.ToArray();
@@ -1507,7 +1517,7 @@ namespace Trident
             else if (uIntBytes.Length == 3)
                 retVal = ByteShift.GetUint24FromBuf(new MemoryStream(uIntBytes));
             else if (uIntBytes.Length == 4)
-                retVal = ByteShift.GetUint32(new MemoryStream(uIntBytes));
+                retVal = ByteShift.GetUIntFromBuff(new MemoryStream(uIntBytes), ProcType.BigEndian);
             else
                 throw new IOException("The given uIntBytes must be 0-4 bytes in length.");
             return retVal;
