@@ -90,8 +90,8 @@ namespace Trident.Config
 			}
 			else
 			{
-				// A null value throws here.
-				returnVal = value.ToString();
+				// A null value is written as an empty string.
+				returnVal = value == null ? string.Empty : value.ToString();
 			}
 			return returnVal;
 		}
