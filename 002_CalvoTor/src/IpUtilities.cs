@@ -296,7 +296,7 @@ namespace Trident
                 // WaitOne returns.
                 pingSender.PingCompleted += (sender, args) =>
                     {
-                        ret = args.Reply.Status;
+                        ret = (args.Error == null && !args.Cancelled && args.Reply != null) ? args.Reply.Status : IPStatus.Unknown;
                         waiter.Set();
                     };
                 pingSender.SendAsync(destination, destination);
