@@ -111,9 +111,9 @@ namespace Trident.ObservableCollections
             var toRemove = data.ToList();
             foreach (var t in other)
             {
-                // List.Remove uses default equality, not the set's comparer, so with a custom
-                // comparer items may be removed that the set would consider present in other.
-                toRemove.Remove(t);
+                // Matched with the set's comparer, so items the set considers present in other
+                // are kept.
+                toRemove.RemoveAll(x => data.Comparer.Equals(x, t));
             }
 
             foreach (var t in toRemove)
