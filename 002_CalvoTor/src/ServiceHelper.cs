@@ -65,10 +65,20 @@ namespace Trident
             p.StartInfo.Arguments = string.Format("{0} \"{1}\" /nopause", command, (serviceName ?? string.Empty).Replace("\"", string.Empty));
             p.EnableRaisingEvents = true;
 
-            p.Start();
-            // If the helper is still running after 30 seconds, ExitCode throws because the process
+            try
+            {
+                p.Start();
+            }
+            catch (System.ComponentModel.Win32Exception)
+            {
+                return false;
+            }
+            // If the helper is still running after 30 seconds, false is returned because the process
             // has not exited.
-            p.WaitForExit(30000);
+            if (!p.WaitForExit(30000))
+            {
+                return false;
+            }
 
             // Exit code 0 means success; any other code is reported as false.
             return p.ExitCode == 0;
