@@ -46,14 +46,19 @@ namespace Trident.Streams
             ReadHeader(stream, out version, out key, out dataCrc, out dataSize);
 
             rv = registrar.CreateObject(key);
-            // For an unregistered key nothing is read past the header, so the body bytes stay
-            // unread in the stream.
+            // For an unregistered key the body bytes are read and discarded so the next message
+            // starts at its header.
             if (rv != null)
             {
                 // Apply the version from the header to the stream so we read it in the correct format
                 stream.Version = version;
 
                 rv.DoReadBody(stream, dataSize, dataCrc);
+            }
+            else
+            {
+                var skipped = new byte[dataSize];
+                stream.Read(skipped, 0, dataSize);
             }
 
             // The caller's version is restored so the header version applies only to this message.
