@@ -68,9 +68,8 @@ namespace Trident.Streams
 
         public override int Read( byte[] buffer, int offset, int count )
         {
-            Position += count;
             Array.Clear(buffer, offset, count);
-            return count;
+            return 0;
         }
 
         public override long Seek( long offset, SeekOrigin origin )
