@@ -247,7 +247,7 @@ namespace Trident.Streams
 						Position += offset;
 						break;
 					case SeekOrigin.End:
-						Position = Length - offset;
+						Position = Length + offset;
 						break;
 				}
 			}
