@@ -83,7 +83,7 @@ namespace Trident.Streams
         public override int Read( byte[] buffer, int offset, int count )
         {
             int act = master.Read( buffer, offset, count );
-            slave.Write( buffer, offset, count );
+            slave.Write( buffer, offset, act );
             return act;
         }
 
