@@ -425,12 +425,16 @@ namespace Trident.Threading
                 bool valid = false;
                 Dictionary<string, HashSet<string>> proposedSupercedes = new Dictionary<string,HashSet<string>>();
                 lockNamesLock.EnterReadLock();
+                try
+                {
                 while (myList != null)
                 {
                     ThreadNode tn = myList.Value;
 
                     string otherName;
                     lockNames.TryGetValue(tn.lockId, out otherName);
+                    if (otherName == null)
+                        otherName = tn.treeNode.Name;
                     if (name == otherName)
                     {
                         if (tn.type < type)
@@ -444,7 +448,7 @@ namespace Trident.Threading
                             break;
                         }
                     }
-                    else if (li.supercedes.Contains(otherName))
+                    else if (li.supercedes.Contains(otherName) || li.supercedes.Contains(nameFilter.Replace(otherName, string.Empty)))
                     {
                         valid = true;
                         exceptionMessage = otherName;
@@ -462,7 +466,11 @@ namespace Trident.Threading
                     myList = myList.Previous;
 
                 }
-                lockNamesLock.ExitReadLock();
+                }
+                finally
+                {
+                    lockNamesLock.ExitReadLock();
+                }
 
                 foreach (KeyValuePair<string, HashSet<string>> kvp in proposedSupercedes)
                 {
@@ -564,6 +572,34 @@ namespace Trident.Threading
             finally
             {
                 lockNamesLock.ExitWriteLock();
+            }
+
+            if (supercedes != null)
+            {
+                LockInfo li;
+                lockInfoLock.EnterWriteLock();
+                try
+                {
+                    if (!lockInfo.TryGetValue(description, out li))
+                    {
+                        li = new LockInfo(description);
+                        lockInfo[description] = li;
+                    }
+                }
+                finally
+                {
+                    lockInfoLock.ExitWriteLock();
+                }
+
+                li.contentLock.EnterWriteLock();
+                try
+                {
+                    li.supercedes.UnionWith(supercedes);
+                }
+                finally
+                {
+                    li.contentLock.ExitWriteLock();
+                }
             }
         }
 
