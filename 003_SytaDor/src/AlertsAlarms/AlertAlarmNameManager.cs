@@ -86,15 +86,18 @@ namespace SytaDor.AlertsAlarms
        public string GetControllerAlertName(int alertIndex)
         {
             StringBuilder alertName = new StringBuilder();
-            if (this.controllerAlertNamesDict.ContainsKey(alertIndex))
+            lock (controllerAlertNamesDict)
             {
-                alertName.Append(this.controllerAlertNamesDict[alertIndex].AlertName);
-            }
-            else
-            {
-                // Unknown codes get a localized fallback with the code as at least two hex digits,
-                // for example 10 becomes "0A".
-                alertName.AppendFormat(ProjResourceMgrFact.GetString("@AlertAlarmNameManager_KEY_1"), (alertIndex.ToString("X2")));
+                if (this.controllerAlertNamesDict.ContainsKey(alertIndex))
+                {
+                    alertName.Append(this.controllerAlertNamesDict[alertIndex].AlertName);
+                }
+                else
+                {
+                    // Unknown codes get a localized fallback with the code as at least two hex digits,
+                    // for example 10 becomes "0A".
+                    alertName.AppendFormat(ProjResourceMgrFact.GetString("@AlertAlarmNameManager_KEY_1"), (alertIndex.ToString("X2")));
+                }
             }
             return alertName.ToString();
         }
@@ -107,13 +110,16 @@ namespace SytaDor.AlertsAlarms
        public string GetRepeaterAlarmName(int alarmIndex)
         {
             StringBuilder alarmName = new StringBuilder();
-            if (this.repeaterAlarmsNamesDict.ContainsKey(alarmIndex))
+            lock (repeaterAlarmsNamesDict)
             {
-                alarmName.Append(this.repeaterAlarmsNamesDict[alarmIndex].AlarmName);
-            }
-            else
-            {
-                alarmName.AppendFormat(ProjResourceMgrFact.GetString("@AlertAlarmNameManager_KEY_2"), alarmIndex.ToString("X2"));
+                if (this.repeaterAlarmsNamesDict.ContainsKey(alarmIndex))
+                {
+                    alarmName.Append(this.repeaterAlarmsNamesDict[alarmIndex].AlarmName);
+                }
+                else
+                {
+                    alarmName.AppendFormat(ProjResourceMgrFact.GetString("@AlertAlarmNameManager_KEY_2"), alarmIndex.ToString("X2"));
+                }
             }
             return alarmName.ToString();
         }
@@ -194,7 +200,10 @@ namespace SytaDor.AlertsAlarms
             catch (Exception)
             {
                 // On any read or parse failure the table is left empty rather than half-filled.
-                this.controllerAlertNamesDict.Clear();
+                lock (controllerAlertNamesDict)
+                {
+                    this.controllerAlertNamesDict.Clear();
+                }
             }
         }
 
@@ -248,7 +257,10 @@ namespace SytaDor.AlertsAlarms
             }
             catch (Exception)
             {
-                this.repeaterAlarmsNamesDict.Clear();
+                lock (repeaterAlarmsNamesDict)
+                {
+                    this.repeaterAlarmsNamesDict.Clear();
+                }
             }
         }
     }
