@@ -333,7 +333,14 @@ namespace Trident
         public static ulong GetULongFromBuff(System.IO.Stream s, ProcType t)
         {
             byte[] bytes = new byte[8];
-            s.Read(bytes, 0, bytes.Length);
+            int got = 0;
+            while (got < bytes.Length)
+            {
+                int n = s.Read(bytes, got, bytes.Length - got);
+                if (n <= 0)
+                    break;
+                got += n;
+            }
             return GetULongFromBuff(bytes, 0, t);
         }
 

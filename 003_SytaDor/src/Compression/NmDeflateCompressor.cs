@@ -151,7 +151,16 @@ namespace SytaDor.Compression
  
                         // get next filenameSize bytes, this is the filename
                         byte[] filenameBytes = new byte[filenameLength];
-                        sourceStream.Read(filenameBytes, 0, filenameLength);
+                        int filenameRead = 0;
+                        while (filenameRead < filenameLength)
+                        {
+                            int readCount = sourceStream.Read(filenameBytes, filenameRead, filenameLength - filenameRead);
+                            if (readCount <= 0)
+                            {
+                                break;
+                            }
+                            filenameRead += readCount;
+                        }
                         string currentFilename = Encoding.ASCII.GetString(filenameBytes);
                         currentFilename.Trim(Path.DirectorySeparatorChar);
  
@@ -176,7 +185,7 @@ namespace SytaDor.Compression
                             Directory.CreateDirectory(Path.GetDirectoryName(outputFileName));
                         }
  
-                        if (outputFileName.Contains(".exe"))
+                        if (outputFileName.EndsWith(".exe"))
                         {
                             NmExeDecompressFileName = Path.GetFileName(outputFileName);
                         }
