@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -129,6 +130,28 @@ namespace GalroNex.Tests
             finally
             {
                 SynchronizationContext.SetSynchronizationContext(previous);
+                mgr.Stop();
+            }
+        }
+
+        /// <summary>
+        /// The site configuration loaded with the table keeps its fractional thresholds where the
+        /// decimal separator is a comma.
+        /// </summary>
+        [Fact]
+        public void TheSiteConfigurationLoadsUnderACommaDecimalCulture()
+        {
+            NtiNetConnection netCon;
+            MelderiaNetConnMgr mgr = site.Connect("admin", "admin123", out netCon);
+            CultureInfo before = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                Assert.Equal(1.75, netCon.ConfigurationManager.LoadSiteConfig(CancellationToken.None).ATT_TH_ZERO);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = before;
                 mgr.Stop();
             }
         }

@@ -142,16 +142,15 @@ namespace SytaDor.Configuration.Adapters
                     if (rootElement != null && long.TryParse(rootElement.Value, out retryValue)) SiteConfig.CALL_ALERT_RETRY = retryValue;
                     rootElement = element.Element("ATT_TH_ZERO");
                     double attZeroValue;
-                    // This parse uses the current thread culture, while save writes with the
-                    // invariant culture; the two agree only where the culture's decimal separator
-                    // is a point.
-                    if (rootElement != null && double.TryParse(rootElement.Value, out attZeroValue)) SiteConfig.ATT_TH_ZERO = attZeroValue;
+                    // This parse uses the invariant culture, the same culture save writes with,
+                    // so the decimal separator is a point whatever the machine's locale.
+                    if (rootElement != null && double.TryParse(rootElement.Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out attZeroValue)) SiteConfig.ATT_TH_ZERO = attZeroValue;
                     rootElement = element.Element("ATT_TH_ONE");
                     double attOneValue;
-                    if (rootElement != null && double.TryParse(rootElement.Value, out attOneValue)) SiteConfig.ATT_TH_ONE = attOneValue;
+                    if (rootElement != null && double.TryParse(rootElement.Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out attOneValue)) SiteConfig.ATT_TH_ONE = attOneValue;
                     rootElement = element.Element("ATT_TH_TWO");
                     double attTwoValue;
-                    if (rootElement != null && double.TryParse(rootElement.Value, out attTwoValue)) SiteConfig.ATT_TH_TWO = attTwoValue;
+                    if (rootElement != null && double.TryParse(rootElement.Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out attTwoValue)) SiteConfig.ATT_TH_TWO = attTwoValue;
                     rootElement = element.Element("ATT_SAMPLE_MS");
                     int attMsValue;
                     if (rootElement != null && int.TryParse(rootElement.Value, out attMsValue)) SiteConfig.ATT_SAMPLE_MS = attMsValue;
@@ -225,7 +224,7 @@ namespace SytaDor.Configuration.Adapters
                                 // The parse result is ignored on purpose: a value that does not
                                 // parse still writes 0.0 into its slot, because TryParse sets the
                                 // out value to zero on failure.
-                                double.TryParse(innerInnerElements[i3].Value, out fqValue);
+                                double.TryParse(innerInnerElements[i3].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fqValue);
                                 SiteConfig.FQWT[i1, i2, i3] = fqValue;
                             }
                         }
