@@ -235,7 +235,7 @@ namespace SytaDor.Connections
 
                         // Messages up to 10 KB go out in one write with no BytesSent report.
                         // Larger ones are chunked so progress can be reported and CancelMsg can
-                        // stop them between chunks.
+                        // stop them before their first chunk.
                         if (ms.Length <= 1024 * 10) {
                             Send(ms.ToArray(), 0, (int)ms.Length);
                         } else {
@@ -243,10 +243,10 @@ namespace SytaDor.Connections
                             int readCounter = 0;
                             ms.Position = 0;
                             while ((readCounter = ms.Read(buf, 0, buf.Length)) != 0) {
-                                // Cancellation is only checked between 10 KB chunks. A 25 KB
-                                // message cancelled mid-send has already written 10 or 20 KB, and
-                                // the far end gets a truncated frame.
-                                if (msgToCancel != null && nm == msgToCancel) {
+                                // Cancellation is only honoured before the first chunk is written.
+                                // Once a frame has started it is sent whole, so the far end
+                                // stays in step.
+                                if (msgToCancel != null && nm == msgToCancel && ms.Position == readCounter) {
                                     msgToCancel = null;
                                     break;
                                 }
