@@ -71,6 +71,17 @@ namespace GalroNex.Tests
         }
 
         [Fact]
+        public void AModemOnAPortThatWillNotOpenFailsAtOnce()
+        {
+            NtiModemConnectionArgs args = new NtiModemConnectionArgs { PortName = "/dev/no-such-port", DialNumber = "1", TimeoutIntervalMs = 60000 };
+            NtiNetConnection netCon = new NtiNetConnection(args.InitialStatus, DeviceTypeEnum.DRARIZA);
+            netCon.Args = args;
+            Stopwatch watch = Stopwatch.StartNew();
+            Assert.False(netCon.Connect());
+            Assert.True(watch.Elapsed.TotalSeconds < 5);
+        }
+
+        [Fact]
         public void TheConnectionManagerLogsInAndSelectsTheSite()
         {
             NtiNetConnection netCon;

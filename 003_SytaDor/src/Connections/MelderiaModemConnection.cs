@@ -109,12 +109,14 @@ namespace SytaDor.Connections
                 Thread.Sleep( 500 );		// some people need this between connecting and sending commands
 
                 if (sp.IsOpen) {
+                    dialStatus = DialEventStatus.Dialing;
                     dialThread = new Thread(new ThreadStart(DialWorker));
                     dialThread.Start();
-                }
+                } else
+                    dialStatus = DialEventStatus.NoModem;
 
                 // Waits with no limit for DialWorker to set a status. If the port failed to open,
-                // no dial thread runs and this loop spins for ever.
+                // no dial thread runs and the status is already NoModem.
                 while (dialStatus == DialEventStatus.Dialing)
                     Thread.Sleep(50);
 
@@ -132,7 +134,7 @@ namespace SytaDor.Connections
 
         public override bool Disconnect()
         {
-            // Any state other than Waiting makes a Connect still polling return false.
+            // Any state other than Dialing makes a Connect still polling return false.
             dialStatus = DialEventStatus.NoModem;
 
             if (dialThread != null) {
