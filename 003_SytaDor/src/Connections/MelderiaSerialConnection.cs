@@ -89,6 +89,7 @@ namespace SytaDor.Connections
 
                         if (sp.IsOpen) {
                             c = true;
+                            cancellationSource = new CancellationTokenSource();
                             running = true;
 
                             // separate thread to deal with sending messages (to, for example, handle future slow comm ports).
@@ -136,7 +137,7 @@ namespace SytaDor.Connections
                     } else {
                         // Reads at most what is buffered right now, and never more than 4096
                         // bytes, because buf is that size.
-                        recd = sp.Read(buf, 0, sp.BytesToRead);
+                        recd = sp.Read(buf, 0, Math.Min(sp.BytesToRead, buf.Length));
                         msg = new byte[recd];
                         Array.Copy(buf, msg, recd);
                         incomingData.Add(msg);
