@@ -764,12 +764,14 @@ namespace SytaDor
     }
 
     /// <summary>
-    /// Carries the same address fields as NnmSaveNetwork. The OpCode it inherits returns 48, not
-    /// the 49 declared here, because OP_CODE in the derived class hides the base constant.
+    /// Carries the same address fields as NnmSaveNetwork. OpCode is overridden here so it returns
+    /// the 49 declared in this class rather than the base constant.
     /// </summary>
     public class NnmNetworkResp : NnmSaveNetwork
     {
         public const int OP_CODE = 49;
+        public override int OpCode { get { return OP_CODE; } }
+        public override void Accept(IMelderiaNetMsgElementVisitor visitor) { visitor.Visit(this); }
         public NnmNetworkResp()
         {
         }
