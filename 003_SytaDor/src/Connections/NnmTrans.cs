@@ -71,11 +71,13 @@ namespace SytaDor.Connections
         // one shot message transactions can be handled here, as well as the sending
         // part of the pair of async messages that we always have.
         public void Send( MelderiaNetMsg m ) {
-            // Handlers are added on every Send. A retry in SendWait adds another set while
-            // teardown removes one, so some can be left subscribed.
+            // Handlers are added on every Send. Any set left from an earlier Send is removed
+            // first, so only one set stays subscribed.
+            TearDownEvents();
             SetupEvents();
 
             sent = m;
+            Received = null;
             // State is set to WAITING before the timer starts and the message is sent, so a fast
             // reply cannot be overwritten back to WAITING.
             ChangeState( NnmTransState.WAITING );
