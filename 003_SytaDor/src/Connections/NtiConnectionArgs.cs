@@ -96,6 +96,16 @@ namespace SytaDor.Connections
             }
             args.IsSwitchPort = IsSwitchPort;
             args.SwitchPortDelay = SwitchPortDelay;
+            args.PortName = PortName;
+            args.BaudRate = BaudRate;
+            args.EnableModem = EnableModem;
+            args.TimeoutIntervalMs = TimeoutIntervalMs;
+            args.UserName = UserName;
+            args.ConnectionName = ConnectionName;
+            args.SecurityToken = SecurityToken;
+            args.Device = Device;
+            args.EnableAdvancedConfigTab = EnableAdvancedConfigTab;
+            args.InitialStatus = InitialStatus;
 
             return args;
         }
