@@ -733,6 +733,10 @@ namespace SytaDor.Connections
 
         public bool DoRetry() {
             bool connected = false;
+            if (connection != null) {
+                connection.NnmReceived -= new NnmHandler(con_NnmReceived);
+                connection.NnmConnectionLoss -= new NnmConnectionStatus(con_NnmConnectionLoss);
+            }
             connected = Connect();
             return connected;
         }
