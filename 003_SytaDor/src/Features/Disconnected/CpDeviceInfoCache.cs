@@ -33,8 +33,11 @@ namespace SytaDor.Features.Disconnected
         {
             get
             {
-                CpDeviceInfo[] diCacheArr = diCache.Values.ToArray<CpDeviceInfo>();
-                return diCacheArr;
+                lock (diCache)
+                {
+                    CpDeviceInfo[] diCacheArr = diCache.Values.ToArray<CpDeviceInfo>();
+                    return diCacheArr;
+                }
             }
         }
 
