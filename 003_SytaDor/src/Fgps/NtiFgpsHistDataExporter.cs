@@ -74,7 +74,12 @@ namespace SytaDor.Fgps
         {
             using (StreamWriter sw = new StreamWriter(oStream))
             {
-                sw.WriteLine(NtiFgpsHistDataExportColsCsvExt.GetHeaderRow());
+                // NetworkId, SiteId and Count are left out of the header, as rows hold no values for them.
+                sw.WriteLine(string.Join(",", Enum.GetValues(typeof(NtiFgpsHistDataExportColsCsv)).Cast<NtiFgpsHistDataExportColsCsv>()
+                            .Where(col => col != NtiFgpsHistDataExportColsCsv.NetworkId
+                                && col != NtiFgpsHistDataExportColsCsv.SiteId
+                                && col != NtiFgpsHistDataExportColsCsv.Count)
+                            .Select(col => col.Description())));
 
                 int superframeProcessedCount = 0;
 
@@ -121,9 +126,8 @@ namespace SytaDor.Fgps
                             sw.Write(w.NumberOfResponses.ToString(CultureInfo.InvariantCulture));
                             sw.Write(",");
                             sw.Write(w.MissedReportsCount.ToString(CultureInfo.InvariantCulture));
-                            // Each row holds 13 values, while the header row below holds 15 titles
-                            // (NetworkId and SiteId are never written), so the titles and the data
-                            // do not line up column for column.
+                            // Each row holds 13 values, one for each title in the header row
+                            // (NetworkId and SiteId are never written).
                             sw.Write(Environment.NewLine);
                         }
                     }
