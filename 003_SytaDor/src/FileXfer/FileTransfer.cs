@@ -232,6 +232,11 @@ namespace SytaDor.FileXfer
                 return;
             }
 
+            if (!nnmFileBlockResp.FileID.Equals(fileId))
+            {
+                return;
+            }
+
             if (blockStatus == null)
             {
                 // An empty first block means there is no content, so the transfer finishes without
@@ -240,6 +245,15 @@ namespace SytaDor.FileXfer
                 {
                     // The file transfer content has no data.  Existing
                     // logic was never going to request it.
+                    lock (blocksRequested)
+                    {
+                        // Only the outstanding request for block 0 ends the transfer, and only once.
+                        if (!blocksRequested.Remove(0))
+                        {
+                            return;
+                        }
+                        running = false;
+                    }
                     TransferComplete();
                     return;
                 }
@@ -269,10 +283,6 @@ namespace SytaDor.FileXfer
                 // got a valid block back so reset timeouts
                 numTimeouts = 0;
 
-                lock (blockStatus)
-                {
-                    blockStatus[nnmFileBlockResp.BlockNo] = true;
-                }
                 lock (blocksRequested)
                 {
                     // A block that already timed out, or a duplicate, is no longer listed and is
@@ -280,6 +290,11 @@ namespace SytaDor.FileXfer
                     if (blocksRequested.Contains(nnmFileBlockResp.BlockNo))
                     {
                         blocksRequested.Remove(nnmFileBlockResp.BlockNo);
+
+                        lock (blockStatus)
+                        {
+                            blockStatus[nnmFileBlockResp.BlockNo] = true;
+                        }
 
                         if (file.CanWrite)
                         {
