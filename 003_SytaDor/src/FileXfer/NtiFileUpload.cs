@@ -82,7 +82,7 @@ namespace SytaDor.FileXfer
 
         /// <summary>
         /// The stream may be null, for example when the file path does not exist. In that case
-        /// fileSize stays 0, and closing the stream at completion would fail.
+        /// fileSize stays 0.
         /// </summary>
         public NtiFileUpload(NtiNetConnection con, string origFilePath, int fileType, Stream stream)
         {
@@ -224,8 +224,11 @@ namespace SytaDor.FileXfer
             // failure.
             timer.Close();
             this.fileSize = 0;
-            this.fileStream.Close();
-            this.fileStream.Dispose();
+            if (this.fileStream != null)
+            {
+                this.fileStream.Close();
+                this.fileStream.Dispose();
+            }
             if (this.TransferComplete != null)
                 this.TransferComplete(this, this.TransferSuccessful);
         }
@@ -253,7 +256,7 @@ namespace SytaDor.FileXfer
                         // The last block may be shorter than FileBlockSize. Block and BlockLen
                         // carry only the bytes actually read, for example 300 bytes left with a
                         // block size of 1024 gives a length of 300.
-                        this.blockRead = this.fileStream.Read(tmpbytes, 0, tmpbytes.Length);
+                        this.blockRead = this.fileStream != null ? this.fileStream.Read(tmpbytes, 0, tmpbytes.Length) : 0;
                         fileResp.FileID = this.tmpId.Clone();
                         fileResp.BlockNo = this.lastBlock;
                         fileResp.BlockLen = this.blockRead;
