@@ -78,6 +78,15 @@ namespace SytaDor.FileXfer
             // Block numbering restarts at zero for each header.
             currentBlockNo = 0;
             DownloadState.Value = FileDownloadState.Transfering;
+            if (nnmFileXferHdr.FileSize == 0)
+            {
+                buffer.Flush();
+                connection.Con.Send(new NnmFileXferComplete() { fileId = this.FileTransferId });
+                DownloadState.Value = FileDownloadState.Done;
+                TransferResult = FileTransferResult.Successful;
+                TransferState = FileTransferState.Done;
+                return;
+            }
             RequestNextBlock();
         }
 
