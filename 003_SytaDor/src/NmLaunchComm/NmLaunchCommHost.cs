@@ -72,8 +72,8 @@ namespace SytaDor.NmLaunchComm
 
 				// The implementation
 				NmLaunchCommService service = new NmLaunchCommService();
-				// The service gets the parameter value as it is at Start. Setting LaunchParameters
-				// on the host afterwards does not reach a service that is already running.
+				// The service gets the parameter value as it is at Start. It is refreshed from
+				// the host's LaunchParameters each time a client requests the parameters.
 				service.LaunchParameters = this.LaunchParameters;
 				service.LaunchParametersRequested += new EventHandler(this.service_LaunchParametersRequested);
 
@@ -103,6 +103,12 @@ namespace SytaDor.NmLaunchComm
 			if (this.LaunchParametersRequested != null)
 			{
 				this.LaunchParametersRequested(this, EventArgs.Empty);
+			}
+
+			NmLaunchCommService service = this.serviceHost != null ? this.serviceHost.SingletonInstance as NmLaunchCommService : null;
+			if (service != null)
+			{
+				service.LaunchParameters = this.LaunchParameters;
 			}
 		}
 
