@@ -62,7 +62,7 @@ namespace SytaDor
 
         /// <summary>
         /// Parses the whole stream at once; handlers cannot subscribe before construction, so
-        /// events raised here reach no one.
+        /// the records are kept in atrRecs.
         /// </summary>
         public NtiAirTimeRecord(Stream s)
         {
@@ -70,8 +70,8 @@ namespace SytaDor
         }
 
         /// <summary>
-        /// Reads records until the stream ends; each record goes only to RecordParsed and is not
-        /// added to atrRecs.
+        /// Reads records until the stream ends; each record goes to RecordParsed, or to atrRecs
+        /// when no handler is attached.
         /// </summary>
         public void ParseRecords(Stream s)
         {
@@ -122,6 +122,10 @@ namespace SytaDor
                 if (RecordParsed != null)
                 {
                     RecordParsed(newRec, (ulong)s.Position, (ulong)s.Length);
+                }
+                else
+                {
+                    atrRecs.Add(newRec);
                 }
             }
 
