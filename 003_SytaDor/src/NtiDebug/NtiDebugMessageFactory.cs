@@ -84,11 +84,12 @@ namespace SytaDor.NtiDebug
 
                     case NdmfState.HCRC2:
                         crc16 |= buf[i];
-                        // On a bad header CRC only the state resets; header is kept, so later
-                        // bytes add to the old header.
+                        // On a bad header CRC the state and the header reset, so later
+                        // bytes start a new header.
                         if (ByteShift.GetCrc16CCITT(header.ToArray()) != crc16)
                         {
                             state = NdmfState.OP_CODE1;
+                            header = new MemoryStream();
                         }
                         else
                         {
