@@ -250,10 +250,11 @@ namespace SytaDor
         /// <returns>A deep copy of this NtiSite object.</returns>
         public NtiSite DeepCopy()
         {
-            // MemberwiseClone copies references, so the IP array and NEIGHBOR_SITES array stay
-            // shared with the source. Writing into one of them through the copy also changes the
-            // original.
+            // MemberwiseClone copies references, so the IP array and NEIGHBOR_SITES array are
+            // cloned afterwards so that the copy does not share them with the source.
             NtiSite copy = (NtiSite)this.MemberwiseClone();
+            copy.IP = this.IP == null ? null : (byte[])this.IP.Clone();
+            copy.NEIGHBOR_SITES = this.NEIGHBOR_SITES == null ? null : (int[])this.NEIGHBOR_SITES.Clone();
             // Tuuid(Tuuid) takes the source's own byte array, so the copy's UID object is new but
             // still shares its bytes with the original.
             copy.UID = new Tuuid(this.UID);
