@@ -46,8 +46,8 @@ namespace SytaDor {
 		}
 
 		public void Write(byte[] val, int start, int len) {
-			// This check uses >=, so a block write needs at least one byte more free space than
-			// len. For example, with capacity 8 and size 0, an 8-byte write is rejected.
+			// This check uses >, so a block write fits when len is at most the free space. For
+			// example, with capacity 8 and size 0, an 8-byte write is accepted.
 			if (!this.IsFull(len)) {
 				// Copies up to the physical end of the array and then wraps to index 0. For
 				// example, with capacity 8, writeIdx 6 and len 4, two bytes go at 6 and 7 and two
@@ -178,11 +178,11 @@ namespace SytaDor {
 		}
 
 		/// <summary>
-		/// Counts a write that would exactly fill the buffer as full, which matches the &gt;= rule
+		/// Counts a write as full only when it would exceed the free space, which matches the &gt; rule
 		/// in the block Write.
 		/// </summary>
 		public bool IsFull(int toWrite) {
-			return this.size + toWrite >= this.buf.Length;
+			return this.size + toWrite > this.buf.Length;
 		}
 
 		/// <summary>
