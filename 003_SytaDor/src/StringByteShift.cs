@@ -24,9 +24,9 @@ namespace SytaDor
             // OverflowException. The length is a single byte, from 0 to 255.
             int len = s.ReadByte();
             byte[] strBytes = new byte[len];
-            // The return value of Read is ignored. On a short read, the trailing bytes stay zero
-            // and are decoded as NUL characters.
-            s.Read(strBytes, 0, strBytes.Length);
+            // If the stream ends early, the trailing bytes stay zero and are decoded as NUL
+            // characters.
+            ReadFully(s, strBytes);
             return Encoding.ASCII.GetString( strBytes );
         }
 
@@ -55,7 +55,7 @@ namespace SytaDor
             // The length is a big-endian ushort, from 0 to 65535.
             int len = ByteShift.GetUShortFromBuff(s, ProcType.BigEndian);
             byte[] strBytes = new byte[len];
-            s.Read(strBytes, 0, strBytes.Length);
+            ReadFully(s, strBytes);
             return Encoding.ASCII.GetString(strBytes);
         }
 
@@ -158,10 +158,22 @@ namespace SytaDor
         string uniString = "";
         int bytes = ByteShift.GetUint16(s);
         byte[] byteFormUniString = new byte[bytes];
-        // A short read here leaves zero bytes, which decode as NUL characters.
-        s.Read(byteFormUniString, 0, bytes);
+        // If the stream ends early, the missing bytes stay zero, which decode as NUL characters.
+        ReadFully(s, byteFormUniString);
         uniString = Encoding.Unicode.GetString(byteFormUniString);
         return uniString;
+      }
+
+      private static void ReadFully(Stream s, byte[] buf)
+      {
+        int got = 0;
+        while (got < buf.Length)
+        {
+          int n = s.Read(buf, got, buf.Length - got);
+          if (n <= 0)
+            break;
+          got += n;
+        }
       }
 
       /// <summary>
