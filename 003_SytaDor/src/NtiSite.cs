@@ -255,8 +255,8 @@ namespace SytaDor
             NtiSite copy = (NtiSite)this.MemberwiseClone();
             copy.IP = this.IP == null ? null : (byte[])this.IP.Clone();
             copy.NEIGHBOR_SITES = this.NEIGHBOR_SITES == null ? null : (int[])this.NEIGHBOR_SITES.Clone();
-            // Tuuid(Tuuid) takes the source's own byte array, so the copy's UID object is new but
-            // still shares its bytes with the original.
+            // Tuuid(Tuuid) copies the source's bytes, so the copy's UID shares nothing with the
+            // original.
             copy.UID = new Tuuid(this.UID);
             return copy;
         }

@@ -58,8 +58,8 @@ namespace SytaDor
     /// </param>
     public Tuuid(Tuuid clone)
     {
-      // This copies the reference to the array, not the bytes, so both Tuuids share storage.
-      val = clone.ToByteArray();
+      // This copies the bytes into a new array, so the two Tuuids do not share storage.
+      val = (byte[])clone.ToByteArray().Clone();
     }
 
     #region Object Overrides
@@ -92,7 +92,7 @@ namespace SytaDor
         byte[] otherVal = other.ToByteArray();
         isEqual = true;
         // The loop walks this array's length, so a shorter other array throws
-        // IndexOutOfRangeException. GetHashCode is not overridden to match this Equals.
+        // IndexOutOfRangeException. GetHashCode is overridden to match this Equals.
         for (int i = 0; i < thisVal.Length; ++i) 
         {
             if (thisVal[i] != otherVal[i]) 
@@ -103,6 +103,23 @@ namespace SytaDor
         }
       }
       return isEqual;
+    }
+
+    /// <summary>
+    /// Returns a hash code based on the tuuid bytes, consistent with Equals.
+    /// </summary>
+    /// <returns>The hash code.</returns>
+    public override int GetHashCode()
+    {
+      unchecked
+      {
+        int hash = 17;
+        foreach (byte b in ToByteArray())
+        {
+          hash = hash * 31 + b;
+        }
+        return hash;
+      }
     }
 
     /// <summary>
@@ -190,7 +207,7 @@ namespace SytaDor
   /// </returns>
   public virtual Tuuid Clone()
     {
-      // The clone shares its byte array with the source, through the copy constructor.
+      // The clone gets its own copy of the byte array, through the copy constructor.
       return new Tuuid(this);
     }
         /// <summary>
