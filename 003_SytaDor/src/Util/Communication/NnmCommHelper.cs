@@ -116,9 +116,13 @@ namespace SytaDor.Util.Communication {
 
 				NtiNetMsg response = upload.SendFileHeader(rebootFlag, ct);
 				if(response is NnmAck) {
-					// Wait throws when cancelled, so the else branch below is reached only if
-					// cancellation happens after the signal.
-					mresCompletedSignal.Wait(ct);
+					// Wait throws when cancelled; that is caught here so that the else branch
+					// below stops the upload and false is returned.
+					try {
+						mresCompletedSignal.Wait(ct);
+					}
+					catch(OperationCanceledException) {
+					}
 					if(!ct.IsCancellationRequested) {
 						if(ret && upload.PostTransferResult == NnmFileXferComplete.ResultEnum.Success) {
 							if(rebootFlag != RebootFlags.NoReboot) {
@@ -135,6 +139,7 @@ namespace SytaDor.Util.Communication {
 						}
 					}
 					else {
+						ret = false;
 						upload.StopUpload();
 					}
 				}
