@@ -63,7 +63,9 @@ namespace SytaDor.Util {
                                             break;
                                         XmlTextReader reader = new XmlTextReader(inputStream);
                                         reader.XmlResolver = null;
-                                        while (reader.Read()) { 
+                                        var readerAdvanced = false;
+                                        while (readerAdvanced || reader.Read()) { 
+                                        readerAdvanced = false;
                                         progress = (UInt64)inputStream.Position;
                                         if (reader.NodeType == XmlNodeType.Element && reader.Name == "CallRecord") {
                                             // XElement doesn't support streaming. See XStreamingElement for build elements.
@@ -71,6 +73,7 @@ namespace SytaDor.Util {
                                                 // ReadFrom consumes the whole element and leaves the
                                                 // reader positioned after it.
                                                 XElement el = (XElement) XNode.ReadFrom(reader);
+                                                readerAdvanced = true;
                                                 var row = dt.NewRow();
                                                     try {
                                                         updateRowWithRecord(row, el);
