@@ -14,6 +14,7 @@ namespace SytaDor.Util {
         public StateStopwatch(T val)
         {
             value = val;
+            timer.Restart();
         }
 
         private T value;
