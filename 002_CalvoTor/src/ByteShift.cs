@@ -1366,7 +1366,16 @@ namespace Trident
             // One length byte (0-255) comes before the ASCII data.
             int stringLength = s.ReadByte();
             byte[] stringBytes = new byte[stringLength];
-            s.Read(stringBytes, 0, stringBytes.Length);
+            int read = 0;
+            while (read < stringBytes.Length)
+            {
+                int n = s.Read(stringBytes, read, stringBytes.Length - read);
+                if (n <= 0)
+                {
+                    break;
+                }
+                read += n;
+            }
             return Encoding.ASCII.GetString(stringBytes);
         }
 
@@ -1388,7 +1397,16 @@ namespace Trident
             // A 16-bit big-endian length prefix allows up to 65535 ASCII bytes.
             int stringLength = GetUShortFromBuff(s, ProcType.BigEndian);
             byte[] stringBytes = new byte[stringLength];
-            s.Read(stringBytes, 0, stringBytes.Length);
+            int read = 0;
+            while (read < stringBytes.Length)
+            {
+                int n = s.Read(stringBytes, read, stringBytes.Length - read);
+                if (n <= 0)
+                {
+                    break;
+                }
+                read += n;
+            }
             return Encoding.ASCII.GetString(stringBytes);
         }
         public static void PutBigStringInBuf(string s, Stream o)
