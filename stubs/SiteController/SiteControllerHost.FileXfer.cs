@@ -1,6 +1,6 @@
 // Part of the site controller stand-in: the site's side of a file download through the file
 // transfer (NnmFileXferReq -> NnmFileXferHdr, then NnmFileBlockReq/NnmFileBlockResp until the
-// client sends NnmFileXferComplete), as 003's FileXfer/FileTransfer asks for it.
+// client sends NnmFileXferComplete), as SytaDor's FileXfer/FileTransfer asks for it.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -5,7 +5,7 @@ namespace Trident
 {
     /// <summary>
     /// The protocol's string codecs, hex text and password hashing. They are built from the
-    /// SytaDor string strategies, so this part of ByteShift lives beside them.
+    /// SytaDor string strategies.
     /// </summary>
     public static partial class ByteShift
     {
