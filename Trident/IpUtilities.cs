@@ -361,11 +361,11 @@ namespace Trident
             try
             {
                 // The ping times out after 1000 ms and sends an empty payload.
-                PingReply currects = pingSender.Send(dest, 1000, new byte[] { }, options);
-                if (currects != null)
+                PingReply reply = pingSender.Send(dest, 1000, new byte[] { }, options);
+                if (reply != null)
                 {
-                    ret = currects.Status;
-                    responseFrom = currects.Address;
+                    ret = reply.Status;
+                    responseFrom = reply.Address;
                 }
             }
             catch (Exception)

@@ -196,12 +196,12 @@ namespace SytaDor.Connections
         {
             try
             {
-                byte[] hnrpMsg = new byte[len];
+                byte[] sendBuffer = new byte[len];
                 for (int i = 0; i < len; i++)
                 {
-                    hnrpMsg[i] = msg[start + i];
+                    sendBuffer[i] = msg[start + i];
                 }
-                sock.Send(hnrpMsg);
+                sock.Send(sendBuffer);
             }
             catch (Exception e)
             {
