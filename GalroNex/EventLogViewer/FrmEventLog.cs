@@ -179,7 +179,7 @@ namespace GalroNex.EventLogViewer
             if (column != EVENT_DATA_COLUMNS.COL_TIMESTAMP)
             {
                 EventDataMapByString byString = column == EVENT_DATA_COLUMNS.COL_EVENTTYPE
-                    ? (EventDataMapByString)new EventDataMapByEventType(reversed)
+                    ? new EventDataMapByEventType(reversed)
                     : new EventDataMapByDetails(reversed);
                 byString.MapStream(logStream, byDate.DateItemList, logParser);
                 map = byString;

@@ -78,7 +78,7 @@ namespace GalroNex.MultiSite
         /// </summary>
         private static IPAddress ParseIp(string host)
         {
-            IPAddress ip = null;
+            IPAddress ip;
             IPAddress.TryParse(host, out ip);
             return ip;
         }

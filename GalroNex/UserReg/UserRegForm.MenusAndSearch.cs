@@ -1033,7 +1033,7 @@ namespace GalroNex.UserReg
 
                 // The creation time, in Unix seconds, is stored on the ID box. It is sent later as
                 // the record timestamp when the multigroup is saved.
-                this.txtMultiGroupId.Tag = (object)DateTimeToUnixTimestamp(DateTime.UtcNow);
+                this.txtMultiGroupId.Tag = DateTimeToUnixTimestamp(DateTime.UtcNow);
 
                 // The new record defaults to the last list entry, which is stored priority 1.
                 this.cmbMultiPriority.SelectedIndex = this.cmbMultiPriority.Items.Count - 1;

@@ -990,7 +990,7 @@ namespace GalroNex.UserReg
             this.newToolStripMenuItem2.Enabled = false;
             // The cast through object lets an MDI parent that is not an IMainFrm throw
             // InvalidCastException. A null parent passes the cast and is skipped.
-            IMainFrm frm = (IMainFrm)(object)this.MdiParent;
+            IMainFrm frm = (IMainFrm)this.MdiParent;
             if (frm != null)
             {
                 frm.ToggleMainMenuStatePreserveX(false);
@@ -1015,7 +1015,7 @@ namespace GalroNex.UserReg
             this.newToolStripMenuItem.Enabled = true;
             this.newToolStripMenuItem1.Enabled = true;
             this.newToolStripMenuItem2.Enabled = true;
-            IMainFrm frm = (IMainFrm)(object)this.MdiParent;
+            IMainFrm frm = (IMainFrm)this.MdiParent;
             if (frm != null)
             {
                 frm.ToggleMainMenuStatePreserveX(true);

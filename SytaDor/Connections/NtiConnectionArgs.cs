@@ -231,7 +231,7 @@ namespace SytaDor.Connections
         //IP address and port used to connect
         public IPAddress IpAddress;
         public String Host = "";
-        public int Port = 4444;
+        public int Port = NtiConfig.CONTROL_PORT;
 
         public override string ToString()
         {

@@ -66,7 +66,7 @@ namespace SytaDor.EventLog
         /// </summary>
         public void EncodeHeader(Stream os)
         {
-            ByteShift.PutUint32((long)HEADER_MAGIC, os);
+            ByteShift.PutUint32(HEADER_MAGIC, os);
             ByteShift.PutUint16(EncoderVersion, os);
         }
 

@@ -13,7 +13,7 @@ namespace SiteController
 {
     public static class Program
     {
-        public const int DefaultPort = 4444;
+        public const int DefaultPort = SytaDor.NtiConfig.CONTROL_PORT;
 
         public static int Main(string[] args)
         {

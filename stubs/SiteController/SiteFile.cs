@@ -120,7 +120,7 @@ namespace SiteController
     public class SmtpEntry
     {
         [XmlAttribute] public string HostName = "";
-        [XmlAttribute] public int Port = 25;
+        [XmlAttribute] public int Port = SytaDor.smtp.NtiSmtpSettings.DEFAULT_SMTP_PORT;
         [XmlAttribute] public bool AuthRequired;
         [XmlAttribute] public string AuthUsername = "";
         [XmlAttribute] public string AuthPassword = "";

@@ -35,8 +35,7 @@ namespace SytaDor.Features.Disconnected
             {
                 lock (diCache)
                 {
-                    CpDeviceInfo[] diCacheArr = diCache.Values.ToArray<CpDeviceInfo>();
-                    return diCacheArr;
+                    return diCache.Values.ToArray<CpDeviceInfo>();
                 }
             }
         }
