@@ -26,7 +26,7 @@ namespace SytaDor
             byte[] strBytes = new byte[len];
             // If the stream ends early, the trailing bytes stay zero and are decoded as NUL
             // characters.
-            ReadFully(s, strBytes);
+            ByteShift.ReadFully(s, strBytes);
             return Encoding.ASCII.GetString( strBytes );
         }
 
@@ -55,7 +55,7 @@ namespace SytaDor
             // The length is a big-endian ushort, from 0 to 65535.
             int len = ByteShift.GetUShortFromBuff(s, ProcType.BigEndian);
             byte[] strBytes = new byte[len];
-            ReadFully(s, strBytes);
+            ByteShift.ReadFully(s, strBytes);
             return Encoding.ASCII.GetString(strBytes);
         }
 
@@ -159,21 +159,9 @@ namespace SytaDor
         int bytes = ByteShift.GetUint16(s);
         byte[] byteFormUniString = new byte[bytes];
         // If the stream ends early, the missing bytes stay zero, which decode as NUL characters.
-        ReadFully(s, byteFormUniString);
+        ByteShift.ReadFully(s, byteFormUniString);
         uniString = Encoding.Unicode.GetString(byteFormUniString);
         return uniString;
-      }
-
-      private static void ReadFully(Stream s, byte[] buf)
-      {
-        int got = 0;
-        while (got < buf.Length)
-        {
-          int n = s.Read(buf, got, buf.Length - got);
-          if (n <= 0)
-            break;
-          got += n;
-        }
       }
 
       /// <summary>

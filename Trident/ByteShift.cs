@@ -330,17 +330,27 @@ namespace Trident
             }
         }
         // readers and writers
-        public static ulong GetULongFromBuff(System.IO.Stream s, ProcType t)
+
+        /// <summary>
+        /// Reads until the buffer is full or the stream ends; bytes an early end leaves unread
+        /// stay zero.
+        /// </summary>
+        public static void ReadFully(Stream s, byte[] buffer)
         {
-            byte[] bytes = new byte[8];
             int got = 0;
-            while (got < bytes.Length)
+            while (got < buffer.Length)
             {
-                int n = s.Read(bytes, got, bytes.Length - got);
+                int n = s.Read(buffer, got, buffer.Length - got);
                 if (n <= 0)
                     break;
                 got += n;
             }
+        }
+
+        public static ulong GetULongFromBuff(System.IO.Stream s, ProcType t)
+        {
+            byte[] bytes = new byte[8];
+            ReadFully(s, bytes);
             return GetULongFromBuff(bytes, 0, t);
         }
 
@@ -1366,16 +1376,7 @@ namespace Trident
             // One length byte (0-255) comes before the ASCII data.
             int stringLength = s.ReadByte();
             byte[] stringBytes = new byte[stringLength];
-            int read = 0;
-            while (read < stringBytes.Length)
-            {
-                int n = s.Read(stringBytes, read, stringBytes.Length - read);
-                if (n <= 0)
-                {
-                    break;
-                }
-                read += n;
-            }
+            ReadFully(s, stringBytes);
             return Encoding.ASCII.GetString(stringBytes);
         }
 
@@ -1397,16 +1398,7 @@ namespace Trident
             // A 16-bit big-endian length prefix allows up to 65535 ASCII bytes.
             int stringLength = GetUShortFromBuff(s, ProcType.BigEndian);
             byte[] stringBytes = new byte[stringLength];
-            int read = 0;
-            while (read < stringBytes.Length)
-            {
-                int n = s.Read(stringBytes, read, stringBytes.Length - read);
-                if (n <= 0)
-                {
-                    break;
-                }
-                read += n;
-            }
+            ReadFully(s, stringBytes);
             return Encoding.ASCII.GetString(stringBytes);
         }
         public static void PutBigStringInBuf(string s, Stream o)

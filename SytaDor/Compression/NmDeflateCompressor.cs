@@ -151,16 +151,7 @@ namespace SytaDor.Compression
  
                         // get next filenameSize bytes, this is the filename
                         byte[] filenameBytes = new byte[filenameLength];
-                        int filenameRead = 0;
-                        while (filenameRead < filenameLength)
-                        {
-                            int readCount = sourceStream.Read(filenameBytes, filenameRead, filenameLength - filenameRead);
-                            if (readCount <= 0)
-                            {
-                                break;
-                            }
-                            filenameRead += readCount;
-                        }
+                        Trident.ByteShift.ReadFully(sourceStream, filenameBytes);
                         string currentFilename = Encoding.ASCII.GetString(filenameBytes);
                         currentFilename.Trim(Path.DirectorySeparatorChar);
  

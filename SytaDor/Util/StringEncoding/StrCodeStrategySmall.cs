@@ -38,14 +38,7 @@ namespace SytaDor.Util.StringEncoding {
             byte[] buffer = new byte[len];
             // Exactly len bytes are copied into their own stream, so the base decoder, which reads
             // to the end, stops at this string.
-            int read = 0;
-            while (read < len) {
-                int n = ins.Read(buffer, read, len - read);
-                if (n <= 0) {
-                    break;
-                }
-                read += n;
-            }
+            Trident.ByteShift.ReadFully(ins, buffer);
             return baseStrategy.Decode(new MemoryStream(buffer));
         }
 
