@@ -988,7 +988,7 @@ namespace GalroNex.UserReg
             this.newToolStripMenuItem.Enabled = false;
             this.newToolStripMenuItem1.Enabled = false;
             this.newToolStripMenuItem2.Enabled = false;
-            // The cast through object lets an MDI parent that is not an IMainFrm throw
+            // The cast lets an MDI parent that is not an IMainFrm throw
             // InvalidCastException. A null parent passes the cast and is skipped.
             IMainFrm frm = (IMainFrm)this.MdiParent;
             if (frm != null)
