@@ -53,9 +53,9 @@ namespace GalroNex.AlertsAlarms
         ///<returns>True or False</returns>
         private bool IsFormDirty()
         {
-            // The comparison ignores case, so changing only the letter case of a value does not
-            // make the form dirty.
-            return !deviceSettingsStr.Equals(GetFieldValuesStr(), StringComparison.InvariantCultureIgnoreCase);
+            // The comparison is case-sensitive, so changing only the letter case of a value, such
+            // as the password, makes the form dirty.
+            return !deviceSettingsStr.Equals(GetFieldValuesStr(), StringComparison.Ordinal);
         }
 
         /// <summary>
@@ -89,8 +89,8 @@ namespace GalroNex.AlertsAlarms
                 sb.Append(txtHostName.Text);
                 sb.Append(nTxtPort.Text);
                 sb.Append(chkIsAuthRequired.Checked);
-                sb.Append(txtUsername);
-                sb.Append(txtPassword);
+                sb.Append(txtUsername.Text);
+                sb.Append(txtPassword.Text);
                 sb.Append(chkIsTslConnection.Checked);
                 sb.Append(chkIsSslConnection.Checked);
 
@@ -284,10 +284,12 @@ namespace GalroNex.AlertsAlarms
                             retryTitle = Lang.GetString("@FrmSmtpSetup_KEY_5");
                             retryBody = Lang.GetString("@FrmSmtpSetup_KEY_4");
 
-                            // A pending reboot ends the loop at once without offering Retry.
+                            // A pending reboot ends the loop at once without offering Retry, and
+                            // gives the form back to the operator.
                             if (ex.NakReason == NnmNak.NAK_REASONS.NR_REBOOT_OPERATION_INPROGRESS)
                             {
                                 this.ShowRebootPendingWarning();
+                                Task.Factory.StartNew(() => { if (!tokenSource.IsCancellationRequested) this.SetFormEnabled(true); }, CancellationToken.None, TaskCreationOptions.None, GuiTaskScheduler).Wait();
                                 break;
                             }
                         }

@@ -1,6 +1,7 @@
 using System.Windows.Forms;
 using GalroNex.AlertsAlarms;
 using SytaDor.Connections;
+using SytaDor.FileXfer;
 using SytaDor.Util;
 using SytaDor.Util.ComEnum;
 using Xunit;
@@ -51,6 +52,11 @@ namespace GalroNex.Tests
                     Field<CheckBox>(form, "chkIsTslConnection").Checked = true;
                     Call(form, "btnSave_Click", form, System.EventArgs.Empty);
                     PumpUntil(() => Field<Button>(form, "btnClose").Enabled && !Field<Button>(form, "btnSave").Enabled);
+
+                    // A password that differs only in case is a change to save.
+                    Field<TextBox>(form, "txtPassword").Text = "S3cret";
+                    Assert.True(Field<Button>(form, "btnSave").Enabled);
+                    Field<TextBox>(form, "txtPassword").Text = "s3cret";
                 }
                 Assert.Equal(2, site.Host.Site.Smtp.SmtpPort);
                 Assert.Equal("alerts", site.Host.Site.Smtp.SmtpAuthUsername);
@@ -67,6 +73,43 @@ namespace GalroNex.Tests
             }
             finally
             {
+                mgr.Stop();
+            }
+        }
+
+        /// <summary>
+        /// While another session's save waits for a reboot, the site refuses the save: the form
+        /// says so and is the operator's again.
+        /// </summary>
+        [Fact]
+        public void ASaveRefusedForAPendingRebootGivesTheFormBack()
+        {
+            NtiNetConnection netCon;
+            MelderiaNetConnMgr mgr = site.Connect("admin", "admin123", out netCon);
+            try
+            {
+                using (FrmSmtpSetup form = Open(netCon))
+                {
+                    lock (site.Host.Site.SyncRoot)
+                    {
+                        site.Host.Site.RebootState = RebootFlags.RebootPending;
+                        site.Host.Site.RebootHolder = new object();
+                    }
+                    Field<TextBox>(form, "nTxtPort").Text = "3";
+                    Call(form, "btnSave_Click", form, System.EventArgs.Empty);
+                    PumpUntil(() => Field<Button>(form, "btnClose").Enabled);
+
+                    Assert.True(Field<GroupBox>(form, "groupSmtpSettings").Enabled);
+                    Assert.NotEqual(3, site.Host.Site.Smtp.SmtpPort);
+                }
+            }
+            finally
+            {
+                lock (site.Host.Site.SyncRoot)
+                {
+                    site.Host.Site.RebootState = RebootFlags.NoReboot;
+                    site.Host.Site.RebootHolder = null;
+                }
                 mgr.Stop();
             }
         }
