@@ -823,7 +823,6 @@ namespace SytaDor
             ByteShift.PutUint16(e.IsIpMismatch ? (int)1 : (int)0, os);
             ByteShift.PutUint16(e.TrafficSlots, os);
             os.Write(smallString.Encode(e.SiteAlias));
-            StringByteShift.PutString(e.SiteAlias, os);
         }
 
         public void Visit(NnmSiteStatusReq e)

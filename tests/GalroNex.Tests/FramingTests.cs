@@ -1,5 +1,8 @@
 using System.IO;
+using System.Linq;
 using System.Text;
+using SytaDor;
+using SytaDor.SiteStatus;
 using Trident;
 using Xunit;
 
@@ -30,6 +33,20 @@ namespace GalroNex.Tests
             // Over a slice of a larger buffer only the slice counts; no bytes give the inverted start.
             Assert.Equal(0xCE3C, ByteShift.GetCrc16CCITT(Encoding.ASCII.GetBytes("xx123456789yy"), 2, 9));
             Assert.Equal(0xFFFF, ByteShift.GetCrc16CCITT(new byte[0]));
+        }
+
+        [Fact]
+        public void ASiteStatusListIsReadBackAsItWasSent()
+        {
+            NnmSiteStatusListResp sent = new NnmSiteStatusListResp();
+            sent.ssiList.Add(new SiteStatusInfo { SiteNo = 3, NetworkId = 12, IsConnected = true, TrafficSlots = 2, SiteAlias = "Harbour" });
+            sent.ssiList.Add(new SiteStatusInfo { SiteNo = 4, NetworkId = 12, SiteAlias = "Hill" });
+            NtiNetMsgBuilder builder = new NtiNetMsgBuilder();
+
+            Assert.True(builder.Read(builder.Encode(sent)));
+            NnmSiteStatusListResp read = (NnmSiteStatusListResp)builder.Next();
+
+            Assert.Equal(new[] { "3 12 Harbour", "4 12 Hill" }, read.ssiList.Select(s => s.SiteNo + " " + s.NetworkId + " " + s.SiteAlias));
         }
     }
 }
