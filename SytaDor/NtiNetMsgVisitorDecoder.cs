@@ -1882,8 +1882,8 @@ namespace SytaDor
             if (bufStream.Length > 1)
             {
                 e.ResourceType = bufStream.ReadByte();  // 1-byte for resource type
-                // 1-byte for peer mode, only if NNM is sending it.
-                int peerMode = bufStream.ReadByte();
+                // 1-byte for peer mode, only if NNM is sending it: more than the 2-byte trailer is left.
+                int peerMode = bufStream.Length - bufStream.Position > 2 ? bufStream.ReadByte() : -1;
                 if (peerMode > -1)
                 {
                     //Shift to get peerMode from top byte
@@ -2935,8 +2935,6 @@ namespace SytaDor
                 fgpsWindow.Accept(this);
                 e.AddFrameWindow(fgpsWindow.FrameNumber, fgpsWindow);
             }
-
-            CompleteVisit();
         }
 
         /**
