@@ -447,8 +447,11 @@ namespace GalroNex
         /// </summary>
         private bool IsAllConnectionsCompleted()
         {
-            // Until the start task has created the connections, an empty list means not begun.
+            // Until the start task has created the connections, an empty list means not begun, and
+            // the list is not read while the start task may still be adding to it.
             bool retVal = isAllConnectionsCreated;
+            if (!retVal)
+                return false;
 
             foreach (MelderiaNetConnection loopCon in connections)
             {
