@@ -63,7 +63,7 @@ namespace Trident.Converters
 
             DataTable dt = new DataTable();
             using (MemoryStream ms = new MemoryStream(Encoding.Default.GetBytes(source), false))
-            using (StreamReader reader = new StreamReader(ms))
+            using (StreamReader reader = new StreamReader(ms, Encoding.Default))
             {
                 string header;
                 // skip empty lines
@@ -167,7 +167,8 @@ namespace Trident.Converters
         /// <summary>
         /// Splits on the delimiter, then rejoins the pieces between a part with an odd run of
         /// leading quotes and a part with an odd run of trailing quotes, removing those outer
-        /// quotes. For example, "a,b",c gives a,b and c.
+        /// quotes and turning each doubled quote inside into one. For example, "a,b",c gives a,b
+        /// and c, and "say ""hi""" gives say "hi".
         /// </summary>
         private List<string> ParseLine(string line)
         {
@@ -208,17 +209,19 @@ namespace Trident.Converters
                         // start of quoted string
 
                         int countOfTrailingQuotes = TridentConvert.CountAtEnd(part, '"');
-                        if ((countOfTrailingQuotes & 0x01/* is odd */) == 0x01)
+                        // A part of quotes alone, such as the lone quote before a delimiter in
+                        // ",x", only opens the field.
+                        if ((countOfTrailingQuotes & 0x01/* is odd */) == 0x01 && countOfLeadingQuotes < part.Length)
                         {
                             // full quoted string
-                            ret.Add(part.Substring(1, part.Length - 2));
+                            ret.Add(part.Substring(1, part.Length - 2).Replace("\"\"", "\""));
                         }
                         else
                         {
                             // multiple part string
                             joinString.Clear();
                             inQuotes = true;
-                            joinString.Append(part.Substring(1, part.Length - 1));
+                            joinString.Append(part.Substring(1, part.Length - 1).Replace("\"\"", "\""));
                             if (counter < parts.Length)
                             {
                                 joinString.Append(this.delimiter);
@@ -243,8 +246,9 @@ namespace Trident.Converters
                         continue;
                     }
 
-                    joinString.Append(part);
-                    joinString.Append(this.delimiter);
+                    // An even run of quotes at both ends, such as the empty quoted field "", is a
+                    // whole field; a quote inside an unquoted field is kept as it is.
+                    ret.Add(countOfLeadingQuotes > 0 ? part.Substring(1, part.Length - 2).Replace("\"\"", "\"") : part);
                 }
                 else
                 {
@@ -254,7 +258,7 @@ namespace Trident.Converters
                     if ((countOfTrailingQuotesPart2 & 0x01/* is odd */) == 0x00)
                     {
                         // no ending quote on this part
-                        joinString.Append(part);
+                        joinString.Append(part.Replace("\"\"", "\""));
                         if (counter < parts.Length)
                         {
                             joinString.Append(this.delimiter);
@@ -270,7 +274,7 @@ namespace Trident.Converters
                     {
                         // ending quote on this part
                         quoteStateChanged = true;
-                        joinString.Append(part.Substring(0, part.Length - 1));
+                        joinString.Append(part.Substring(0, part.Length - 1).Replace("\"\"", "\""));
                         ret.Add(joinString.ToString());
                         inQuotes = false;
                         joinString.Clear();

@@ -97,13 +97,13 @@ namespace Trident.Converters
         }
 
         /// <summary>
-        /// Quotes a value only when it contains a comma, CR or LF, and doubles embedded quotes only
-        /// then. For example, a,"b" becomes "a,""b""". A value with quotes but no comma passes
-        /// through unchanged. The separator is always a comma.
+        /// Quotes a value only when it contains a comma, a quote, CR or LF, and doubles embedded
+        /// quotes. For example, a,"b" becomes "a,""b""", and say "hi" becomes "say ""hi""". The
+        /// separator is always a comma.
         /// </summary>
         private static string Cleanup(string value)
         {
-            if (value.Contains(',') || value.Contains("\n") || value.Contains("\r"))
+            if (value.Contains(',') || value.Contains("\"") || value.Contains("\n") || value.Contains("\r"))
             {
                 return string.Format("\"{0}\"", value.Replace("\"", "\"\""));
             }
