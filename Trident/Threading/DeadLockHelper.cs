@@ -163,9 +163,10 @@ namespace Trident.Threading
             }
 
             /// <summary>
-            /// Adds the given node as a child of this one if it isn't already known.
+            /// Adds the given node as a child of this one if it isn't already known, and returns the
+            /// child that is kept: the known one, or else the given node.
             /// </summary>
-            public void AddIfNeeded( TreeNode node )
+            public TreeNode AddIfNeeded( TreeNode node )
             {
                 myLock.EnterUpgradeableReadLock();
                 try
@@ -185,6 +186,7 @@ namespace Trident.Threading
                             myLock.ExitWriteLock();
                         }
                     }
+                    return tn ?? node;
                 }
                 finally
                 {
@@ -411,7 +413,7 @@ namespace Trident.Threading
 
             // Add this to the parent.
             TreeNode node = new TreeNode(name, type);
-            parent.AddIfNeeded(node);
+            node = parent.AddIfNeeded(node);
 
             // Notify helper objects that we're in a new context.
             if (type == LockType.Countdown)
