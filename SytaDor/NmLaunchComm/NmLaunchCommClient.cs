@@ -124,15 +124,25 @@ namespace SytaDor.NmLaunchComm
 		{
 			if (this.channel != null)
 			{
-				// The channel is Closed before Dispose is called, with a three-second limit. Close
-				// can throw here, and unlike the factory, there is no Abort fallback for the
-				// channel.
+				// The channel is Closed before Dispose is called, with a three-second limit. Like
+				// the factory, a channel whose Close fails (a faulted one) is aborted instead.
 				IClientChannel client = this.channel as IClientChannel;
-				if (client.State != CommunicationState.Closed)
+				try
 				{
-					client.Close(this.alottedCloseTs);
+					if (client.State != CommunicationState.Closed)
+					{
+						client.Close(this.alottedCloseTs);
+					}
+					((IDisposable)this.channel).Dispose();
 				}
-				((IDisposable)this.channel).Dispose();
+				catch (CommunicationException)
+				{
+					client.Abort();
+				}
+				catch (TimeoutException)
+				{
+					client.Abort();
+				}
 				this.channel = null;
 			}
 
