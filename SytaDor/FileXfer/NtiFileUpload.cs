@@ -265,7 +265,7 @@ namespace SytaDor.FileXfer
                         remoteHost.Con.Send(fileResp);
 
                         if (this.BytesUploaded != null)
-                            this.BytesUploaded(this.blockRead, this.fileSize);
+                            this.BytesUploaded(this.fileStream != null ? this.fileStream.Position : 0, this.fileSize);
                     }
                     else
                     {
