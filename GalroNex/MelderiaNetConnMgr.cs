@@ -449,9 +449,9 @@ namespace GalroNex
         {
             // Until the start task has created the connections, an empty list means not begun, and
             // the list is not read while the start task may still be adding to it.
-            bool retVal = isAllConnectionsCreated;
-            if (!retVal)
+            if (!isAllConnectionsCreated)
                 return false;
+            bool retVal = true;
 
             foreach (MelderiaNetConnection loopCon in connections)
             {
